@@ -615,7 +615,7 @@ namespace SignTool
             AcroFields fields = _reader.AcroFields;
             string _ctrldata = _Ctrltag.ToString().Substring(_Ctrltag.ToString().LastIndexOf(";") + 1);
             AcroFields.Item fieldItem = fields.GetFieldItem(_ctrldata);
-            IList<AcroFields.FieldPosition> fieldPositions = fields.GetFieldPositions(_ctrldata);
+            FieldPositionList fieldPositions = fields.GetFieldPositions(_ctrldata);
 
             // Size is rounded up to whole points, for example a width of 10.2 becomes 11.
             int _field_twidth = (int)Math.Ceiling(_width);

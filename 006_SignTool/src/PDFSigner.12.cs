@@ -35,7 +35,7 @@ namespace SignTool
 
 				// Each entry is one widget of the field; only widgets on the page selected in
 				// hToolcmbNavigation (zero-based index, one-based page) become controls.
-				IList<AcroFields.FieldPosition> fieldPositions = acroFlds.GetFieldPositions(listBoxName);
+				FieldPositionList fieldPositions = acroFlds.GetFieldPositions(listBoxName);
 
 				if (fieldPositions.Count > 0)
 				{
@@ -206,7 +206,7 @@ namespace SignTool
 				string[] stBackGroundColor = null;
 				string ColorString = string.Empty;
 
-				IList<AcroFields.FieldPosition> FldPositions = AcroFlds.GetFieldPositions(comboBoxName);
+				FieldPositionList FldPositions = AcroFlds.GetFieldPositions(comboBoxName);
 				if (FldPositions.Count > 0)
 				{
 					for (int j = 0; j < FldPositions.Count; j++)

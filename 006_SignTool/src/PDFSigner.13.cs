@@ -729,7 +729,7 @@ namespace SignTool
 
                 ptrIndex = int.Parse(tNameList6[7]);
             }
-            var itemLoc = ac.GetFieldPositions(fldName);
+            FieldPositionList itemLoc = ac.GetFieldPositions(fldName);
             if (itemLoc != null && itemLoc.Count > 0)
             {
                 for (int i = 0; i < itemLoc.Count; i++)

@@ -58,13 +58,13 @@ namespace SignTool
                     // only when the field is not read-only.
                     if (!_signedVersion)
                     {
-                        List<String> sigNames = _reader.AcroFields.GetBlankSignatureNames();
+                        IList<String> sigNames = _reader.AcroFields.GetBlankSignatureNames();
 
                       
 
                         for (int i = 0; i < sigNames.Count; ++i)
                         {
-                            IList<iTextSharp.text.pdf.AcroFields.FieldPosition> fps = _reader.AcroFields.GetFieldPositions(sigNames[i].ToString());
+                            iTextSharp.text.pdf.FieldPositionList fps = _reader.AcroFields.GetFieldPositions(sigNames[i].ToString());
                             // Only the first widget of a field is tested, and the combo index is
                             // zero-based while PDF pages are one-based. With a 792-point page and
                             // Y of 100, the test uses 692 against the field's top and bottom.
@@ -81,10 +81,10 @@ namespace SignTool
                     }
                     // Signed fields always get the hand cursor, whatever the signed state or
                     // read-only flag.
-                    List<String> names = _reader.AcroFields.GetSignatureNames();
+                    IList<String> names = _reader.AcroFields.GetSignatureNames();
                     for (int i = 0; i < names.Count; ++i)
                     {
-                        IList<iTextSharp.text.pdf.AcroFields.FieldPosition> fps = _reader.AcroFields.GetFieldPositions(names[i].ToString());
+                        iTextSharp.text.pdf.FieldPositionList fps = _reader.AcroFields.GetFieldPositions(names[i].ToString());
                         if (fps.Count > 0 && this.hToolcmbNavigation.SelectedIndex + 1 == fps[0].page
                            && X <= fps[0].position.Right && X >= fps[0].position.Left
                            && DocHeight - Y <= fps[0].position.Top && DocHeight - Y >= fps[0].position.Bottom)
@@ -136,7 +136,7 @@ namespace SignTool
         void StartRectForControls(int iX, int iY)
         {
             _innerpic.Cursor = Cursors.Cross;
-            _mouseRect = new Rectangle(iX, iY, 0, 0);
+            _mouseRect = new System.Drawing.Rectangle(iX, iY, 0, 0);
             // The checks run in a fixed order, so if several flags were set, the last true one in
             // this order clears the others and wins.
             if (_sign ==true)

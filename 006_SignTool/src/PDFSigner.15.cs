@@ -161,14 +161,14 @@ namespace SignTool
                         {
                             _reader = new PdfReader(_pdfFile);
                         }
-                        List<String> blankSignatureNames = _reader.AcroFields.GetBlankSignatureNames();
+                        IList<String> blankSignatureNames = _reader.AcroFields.GetBlankSignatureNames();
                         if (blankSignatureNames.Count > 0)
                         {
                             for (int k = 0; k < blankSignatureNames.Count; k++)
                             {
                                 if (strSelectedNode == blankSignatureNames[k].ToString())
                                 {
-                                    IList<AcroFields.FieldPosition> fldNamePositions = _reader.AcroFields.GetFieldPositions(blankSignatureNames[k].ToString());
+                                    FieldPositionList fldNamePositions = _reader.AcroFields.GetFieldPositions(blankSignatureNames[k].ToString());
                                     if (fldNamePositions.Count > 0)
                                     {
                                         _posX0 = fldNamePositions[0].position.Left;
@@ -207,14 +207,14 @@ namespace SignTool
 
                         // Signed fields are searched after blank ones with the same rules. A
                         // signed node is also expanded to show its details.
-                        List<String> signatureNames = _reader.AcroFields.GetSignatureNames();
+                        IList<String> signatureNames = _reader.AcroFields.GetSignatureNames();
                         if (signatureNames.Count > 0)
                         {
                             for (int k = 0; k < signatureNames.Count; k++)
                             {
                                 if (strSelectedNode == signatureNames[k].ToString())
                                 {
-                                    IList<AcroFields.FieldPosition> fldNamePositions = _reader.AcroFields.GetFieldPositions(signatureNames[k].ToString());
+                                    FieldPositionList fldNamePositions = _reader.AcroFields.GetFieldPositions(signatureNames[k].ToString());
                                     if (fldNamePositions.Count > 0)
                                     {
                                         _posX0 = fldNamePositions[0].position.Left;
@@ -349,7 +349,7 @@ namespace SignTool
                 // ExtractRevision returns the bytes as they stood when this signature was applied.
                 // These are written to a temp file so a second instance of the program can open
                 // them.
-                Stream ms = _reader.AcroFields.ExtractRevision(signFldName);
+                Stream ms = _reader.AcroFields.ExtractRevision5(signFldName);
                 string randomTempPath = Path.GetTempPath();
                 // The base name is taken after the last backslash and before the last dot. A name
                 // without a dot makes Remove throw, which is caught below.
@@ -431,7 +431,7 @@ namespace SignTool
                 // The crop offsets move field coordinates from page space into the cropped view.
                 // Signed fields are tested in that shifted space using _x1Pos and _y1Pos.
                 float totalCropHeight = _pageRect.Height - _CropTop;
-                List<String> signatureNames = _reader.AcroFields.GetSignatureNames();
+                IList<String> signatureNames = _reader.AcroFields.GetSignatureNames();
 
                 // When signed fields exist, _y1Pos is flipped from top-down picture coordinates to
                 // bottom-up PDF coordinates. This changes the field for later callers. Otherwise
@@ -449,7 +449,7 @@ namespace SignTool
                 // matching field, and the last Tag written wins.
                 for (int k = 0; k < signatureNames.Count; ++k)
                 {
-                    IList<AcroFields.FieldPosition> fp = _reader.AcroFields.GetFieldPositions(signatureNames[k].ToString());
+                    FieldPositionList fp = _reader.AcroFields.GetFieldPositions(signatureNames[k].ToString());
                     if (fp.Count > 0)
                     {
                         if ((hToolcmbNavigation.SelectedIndex + 1) == fp[0].page)
@@ -466,11 +466,11 @@ namespace SignTool
                     }
                 }
 
-                List<String> blankSignatureNames = _reader.AcroFields.GetBlankSignatureNames();
+                IList<String> blankSignatureNames = _reader.AcroFields.GetBlankSignatureNames();
 
                 for (int k = 0; k < blankSignatureNames.Count; ++k)
                 {
-                    IList<AcroFields.FieldPosition> fp = _reader.AcroFields.GetFieldPositions(blankSignatureNames[k].ToString());
+                    FieldPositionList fp = _reader.AcroFields.GetFieldPositions(blankSignatureNames[k].ToString());
                     if (fp.Count > 0)
                     {
                         if ((hToolcmbNavigation.SelectedIndex + 1) == fp[0].page)
@@ -577,7 +577,7 @@ namespace SignTool
                 {
                     _reader = new PdfReader(_pdfFile);
                 }
-                List<String> signatureNames = _reader.AcroFields.GetSignatureNames();
+                IList<String> signatureNames = _reader.AcroFields.GetSignatureNames();
                 if (signatureNames.Count > 0)
                 { 
                     return;
@@ -728,7 +728,7 @@ namespace SignTool
         {
             try
             {
-                IList<AcroFields.FieldPosition> fpos = reader.AcroFields.GetFieldPositions(signFldName);
+                FieldPositionList fpos = reader.AcroFields.GetFieldPositions(signFldName);
                 if (fpos.Count > 0)
                 {
                     for (int k = 0; k < fpos.Count; ++k)
@@ -821,8 +821,8 @@ namespace SignTool
                 {
                     iTextSharp.text.pdf.AcroFields pdfFormFields = _reader.AcroFields;
                     List<string> signatureFieldsLst = new List<string>();
-                    List<string> blankSignatureNames = pdfFormFields.GetBlankSignatureNames();
-                    List<string> signatureNames = pdfFormFields.GetSignatureNames();
+                    IList<string> blankSignatureNames = pdfFormFields.GetBlankSignatureNames();
+                    IList<string> signatureNames = pdfFormFields.GetSignatureNames();
                     List<string> radioList = new List<string>();// Radio
                     List<string> textList = new List<string>();// text
                     List<string> checkList = new List<string>();// check

@@ -45,7 +45,7 @@ namespace SignTool
                 wtr.WriteStartElement("PDFDocument");
                 wtr.WriteStartElement("Fields");
 
-                IList<AcroFields.FieldPosition> fieldPositions = null;
+                FieldPositionList fieldPositions = null;
                 var firstPage = default(iTextSharp.text.Rectangle);
                 var fieldPageNoInString = String.Empty;
                 var PageModeValString = String.Empty;
@@ -205,7 +205,7 @@ namespace SignTool
                     bool isTxtFieldMultiLine = false;
 
 
-                    IList<AcroFields.FieldPosition> txtBoxFieldPositions = acroFields.GetFieldPositions(txtBoxFields[j]);
+                    FieldPositionList txtBoxFieldPositions = acroFields.GetFieldPositions(txtBoxFields[j]);
                     firstPage = reader.GetPageSizeWithRotation(txtBoxFieldPositions[0].page);
 
                     var firstPageHeight = firstPage.Top - firstPage.Bottom;
@@ -363,7 +363,7 @@ namespace SignTool
                     PdfObject radiobtnchildvalue = null;
                     string btnGrpTooltip = string.Empty;
 
-                    IList<AcroFields.FieldPosition> fieldPositionsRadioBtn = acroFields.GetFieldPositions(radiobtnFields[index]);
+                    FieldPositionList fieldPositionsRadioBtn = acroFields.GetFieldPositions(radiobtnFields[index]);
                     firstPage = reader.GetPageSizeWithRotation(fieldPositionsRadioBtn[0].page);
 
                     var firstPageHeight = firstPage.Top - firstPage.Bottom;
@@ -492,7 +492,7 @@ namespace SignTool
                     PdfObject chkboxchildvalue = null;
                     string chkBoxTooltip = string.Empty;
 
-                    IList<AcroFields.FieldPosition> fieldPositionsRadioBtn = acroFields.GetFieldPositions(chkBoxFields[index]);
+                    FieldPositionList fieldPositionsRadioBtn = acroFields.GetFieldPositions(chkBoxFields[index]);
                     firstPage = reader.GetPageSizeWithRotation(fieldPositionsRadioBtn[0].page);
 
                     var firstPageHeight = firstPage.Top - firstPage.Bottom;

@@ -440,7 +440,7 @@ namespace SignTool
         /// widget positions, the widget at Index is tried first, then the field. With no DA at all,
         /// it falls back to Helvetica 8 Regular and leaves ColorName unchanged.
         /// </summary>
-        private void GetFontdataFromdictionary(ref string ColorName, ref int fontsize, ref string ExistfontStyle, ref string fontFamilyname, IList<AcroFields.FieldPosition> fTxtPosition, PdfDictionary item, AcroFields.Item itm, bool _IsCopy, int Index)
+        private void GetFontdataFromdictionary(ref string ColorName, ref int fontsize, ref string ExistfontStyle, ref string fontFamilyname, FieldPositionList fTxtPosition, PdfDictionary item, AcroFields.Item itm, bool _IsCopy, int Index)
                 {
                     bool bfontdat = false;
                     PdfString fontdat = null;

@@ -122,7 +122,7 @@ namespace SignTool
 							}
 						}
 
-						IList<AcroFields.FieldPosition> pos = acroFlds.GetFieldPositions(signFldName);
+						FieldPositionList pos = acroFlds.GetFieldPositions(signFldName);
 						if (pos.Count > 0 && hToolcmbNavigation.SelectedIndex + 1 == pos[0].page)
 						{
 							frmElecSignatureProp frmSigProp = new frmElecSignatureProp();
@@ -295,7 +295,7 @@ namespace SignTool
                     fieldLocked=true;
                 }
                 AcroFields.Item PdfItem = acroFlds.GetFieldItem(sFieldName);
-                IList<AcroFields.FieldPosition> pos = acroFlds.GetFieldPositions(sFieldName);
+                FieldPositionList pos = acroFlds.GetFieldPositions(sFieldName);
 
                 if (PdfItem != null)
                 {
@@ -352,7 +352,7 @@ namespace SignTool
                             tooltipText = getTU.ToUnicodeString();
                         }
                         PdfDictionary kidValue = null;
-                        IList<AcroFields.FieldPosition> pos1 = acroFlds.GetFieldPositions(sFieldName);
+                        FieldPositionList pos1 = acroFlds.GetFieldPositions(sFieldName);
                         // The widget is matched to tagData by checking, after rounding to whole
                         // points, that the tagged bounds lie inside a field position. With more
                         // than one position, the merged value dictionary for index i is used
@@ -427,7 +427,7 @@ namespace SignTool
                         // If no position matches, no dialog is shown and nothing changes.
                         if (fieldfound)
                         {
-                            List<string> fldoptsdisp = acroFlds.GetListSelection(sFieldName);
+                            List<string> fldoptsdisp = new List<string>(acroFlds.GetListSelection(sFieldName));
                             string[] lbdd = acroFlds.GetListOptionDisplay(sFieldName);
                             string[] lbde = acroFlds.GetListOptionExport(sFieldName);
 

@@ -75,7 +75,7 @@ namespace SignTool
                 // GetFieldItem returns null for an unknown name, and then nothing is shown and
                 // nothing is changed.
                 AcroFields.Item itemBasic = acroFlds.GetFieldItem(fieldName);
-                IList<AcroFields.FieldPosition> FldPosition = acroFlds.GetFieldPositions(fieldName);
+                FieldPositionList FldPosition = acroFlds.GetFieldPositions(fieldName);
 
                 PdfArray arrayRect = null;
                 if (itemBasic != null)
@@ -154,7 +154,7 @@ namespace SignTool
                         PdfDictionary actualDict = null;
                         // This gets a fresh list of positions for the same field; the loop below
                         // picks the widget whose box matches the coordinates passed in tagData.
-                        IList<AcroFields.FieldPosition> Pos = acroFlds.GetFieldPositions(fieldName);
+                        FieldPositionList Pos = acroFlds.GetFieldPositions(fieldName);
                         if (Pos.Count > 0)
                         {
                             for (int i = 0; i < Pos.Count; i++)
@@ -543,7 +543,7 @@ namespace SignTool
 
 
                         PdfDictionary actualDict = null;
-                        IList<AcroFields.FieldPosition> Pos = acroFlds.GetFieldPositions(fieldName);
+                        FieldPositionList Pos = acroFlds.GetFieldPositions(fieldName);
                         if (Pos.Count > 0)
                         {
                             for (int i = 0; i < Pos.Count; i++)

@@ -114,7 +114,7 @@ namespace SignTool
 
 
                         PdfDictionary ChkBoxWidget = null;
-                        IList<AcroFields.FieldPosition> fldPosition = acroFlds.GetFieldPositions(fieldName);
+                        FieldPositionList fldPosition = acroFlds.GetFieldPositions(fieldName);
 
                         //Get Widget
                         if (fldPosition.Count > 0)
@@ -447,7 +447,7 @@ namespace SignTool
                 else
                     FieldLocked = true;
                 AcroFields.Item fld = acroFlds.GetFieldItem(fieldName);
-                IList<AcroFields.FieldPosition> fldPosition = acroFlds.GetFieldPositions(fieldName);
+                FieldPositionList fldPosition = acroFlds.GetFieldPositions(fieldName);
                 if (fld != null)
                 {
                     PdfDictionary widget = fld.GetWidget(0);
@@ -510,7 +510,7 @@ namespace SignTool
 
 
                         PdfDictionary ListBoxWidget = null;
-                        IList<AcroFields.FieldPosition> fldPosition1 = acroFlds.GetFieldPositions(fieldName);
+                        FieldPositionList fldPosition1 = acroFlds.GetFieldPositions(fieldName);
 
                         //Get Widget
                         if (fldPosition1.Count > 0)

@@ -284,9 +284,9 @@ namespace SignTool
 
             _innerpic.Cursor = Cursors.Default;
 
-            List<String> sigNames = rdr.AcroFields.GetBlankSignatureNames();
+            IList<String> sigNames = rdr.AcroFields.GetBlankSignatureNames();
             AcroFields.Item fld = rdr.AcroFields.GetFieldItem(oldFName);
-            IList<AcroFields.FieldPosition> positions = rdr.AcroFields.GetFieldPositions(oldFName);
+            FieldPositionList positions = rdr.AcroFields.GetFieldPositions(oldFName);
 
 
             // The size comes only from the first widget of the source field. If the field has no
@@ -457,7 +457,7 @@ namespace SignTool
                     else
                         rdr = new PdfReader(_pdfFile);
 
-                    List<String> names = rdr.AcroFields.GetSignatureNames();
+                    IList<String> names = rdr.AcroFields.GetSignatureNames();
                     if (names.Count > 0)
                     {
                         _isDocumentSigned = true;
@@ -520,7 +520,7 @@ namespace SignTool
             string fieldName = _Ctrltag.ToString().Substring(_Ctrltag.ToString().LastIndexOf(";") + 1);
 
             AcroFields.Item fld = fields.GetFieldItem(fieldName);
-            IList<AcroFields.FieldPosition> positions = fields.GetFieldPositions(fieldName);
+            FieldPositionList positions = fields.GetFieldPositions(fieldName);
             if (fld != null)
             {
                 PdfDictionary widget = fld.GetWidget(0);
@@ -642,7 +642,7 @@ namespace SignTool
             string fontFamilyname = string.Empty;
 
 
-            IList<AcroFields.FieldPosition> fieldPositions = fields.GetFieldPositions(fieldName);
+            FieldPositionList fieldPositions = fields.GetFieldPositions(fieldName);
             AcroFields.Item fld1 = fields.GetFieldItem(fieldName);
 
             Color defaultColor = System.Drawing.Color.Black;

@@ -424,13 +424,13 @@ namespace SignTool
                 // signed document shows no movable signature fields.
                 if (!_signedVersion)
                 {
-                    List<string> ava = _reader.AcroFields.GetBlankSignatureNames();
+                    IList<string> ava = _reader.AcroFields.GetBlankSignatureNames();
 
                     if (ava.Count > 0)
                     {
                         for (int i = 0; i < ava.Count; i++)
                         {
-                            IList<iTextSharp.text.pdf.AcroFields.FieldPosition> poslist = _reader.AcroFields.GetFieldPositions(ava[i].ToString());
+                            iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(ava[i].ToString());
 
                             if (poslist.Count > 0)
                             {
@@ -579,13 +579,13 @@ namespace SignTool
 
                 // Signed fields get no control. Their validity icon is drawn straight onto _hBMP
                 // at the field's top-left, at the icon's own size.
-                List<string> vsa = _reader.AcroFields.GetSignatureNames();
+                IList<string> vsa = _reader.AcroFields.GetSignatureNames();
 
                 if (vsa.Count > 0)
                 {
                     for (int i = 0; i < vsa.Count; i++)
                     {
-                        IList<iTextSharp.text.pdf.AcroFields.FieldPosition> poslist = _reader.AcroFields.GetFieldPositions(vsa[i].ToString());
+                        iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(vsa[i].ToString());
 
                         if (poslist.Count > 0)
                         {

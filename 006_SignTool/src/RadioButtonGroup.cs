@@ -500,7 +500,7 @@ namespace SignTool
                     // In iTextSharp, field type 3 is a radio button.
                     if (af.GetFieldType(datafield.Key.ToString()) == 3 && this._fieldName == datafield.Key.ToString())
                     {
-                        IList<AcroFields.FieldPosition> afList = af.GetFieldPositions(datafield.Key.ToString());
+                        FieldPositionList afList = af.GetFieldPositions(datafield.Key.ToString());
                         if (afList.Count > 0)
                         {
                             for (int widget = 0; widget < afList.Count; widget++)

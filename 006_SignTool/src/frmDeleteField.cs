@@ -241,7 +241,7 @@ namespace SignTool
                         bool foundHiddenFlag = false;
                         iTextSharp.text.pdf.PdfNumber hiddenFieldValue = null;
 
-                        IList<iTextSharp.text.pdf.AcroFields.FieldPosition> fieldPosition = af.GetFieldPositions(kvp.Key.ToString());
+                        iTextSharp.text.pdf.FieldPositionList fieldPosition = af.GetFieldPositions(kvp.Key.ToString());
                         // A field with no widget positions is never listed.
                         if (fieldPosition.Count > 0)
                         {
