@@ -343,6 +343,7 @@ namespace SignTool
                 returnValues.Add("CopyRight", "Copyright 2012, Example Vendor, Inc.");
                 returnValues.Add("UserName", string.Empty);
                 returnValues.Add("CompanyName", string.Empty);
+                returnValues.Add("Version", "2.2");
                 returnValues.Add("SetupPath", Application.StartupPath);
                 if (PDFSigner._licenseRequired)
                 {
@@ -407,10 +408,10 @@ namespace SignTool
             }
             else
             {
-                if (File.Exists(PreferencesFilePath))
+                if (File.Exists(CommonDataFloderPath))
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.Load(PreferencesFilePath);
+                    doc.Load(CommonDataFloderPath);
                     string xPath = "ixsaLiaSignerInformation/AppKey";
                     XmlNode node = doc.SelectSingleNode(xPath);
                     if (node != null)
@@ -591,7 +592,7 @@ namespace SignTool
         {
             XmlDocument xmldocResult = new XmlDocument();
             _rAboutkey = Registry.LocalMachine.OpenSubKey("Software\\ixsaLia Signer", false);
-            string ContactLicenseKey = _rAboutkey.GetValue("License Key").ToString();
+            string ContactLicenseKey = Convert.ToString(_rAboutkey?.GetValue("License Key"));
             string AppKey = GetEncryptionKey();
             StringBuilder sb = new StringBuilder();
             using (XmlWriter xmlwriter = XmlWriter.Create(sb))
