@@ -28,7 +28,7 @@ namespace INTERSIGNLib
         }
 
         /// <summary>
-        /// 45 for a character other than a letter, a digit or a dash, 17 for a key that is not
+        /// 45 for a character other than an ASCII letter, a digit or a dash, 17 for a key that is not
         /// five groups of five characters joined by dashes, and 1 (not a key of this product)
         /// for every other key.
         /// </summary>
@@ -36,7 +36,7 @@ namespace INTERSIGNLib
         {
             foreach (char c in key)
             {
-                if (!char.IsLetterOrDigit(c) && c != '-')
+                if ((!char.IsLetterOrDigit(c) || c > 127) && c != '-')
                     return 45;
             }
             string[] groups = key.Split('-');
