@@ -8,7 +8,6 @@ using System.IO;
 using SigUtil;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
-using System.Windows.Controls;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
 using log4net;

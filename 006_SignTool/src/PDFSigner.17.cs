@@ -13,7 +13,6 @@ using ceTe.DynamicPDF.Rasterizer;
 using System.Xml.XPath;
 using System.Xml.Schema;
 using Microsoft.Win32;
-using prilaTia.Pagecontrol.Encryption;
 using System.Xml.Linq;
 
 
@@ -23,7 +22,7 @@ namespace SignTool
 	/// Provides methods to sign a PDF using Digital Signature and display signature status
     /// on the PDF viewer
 	/// </summary>
-    public class PDFSigner : System.Windows.Forms.Form
+    public partial class PDFSigner : System.Windows.Forms.Form
 	{ 
 		private string _openPwd;
 		private string _pdfFile;
@@ -31,12 +30,8 @@ namespace SignTool
 		private bool _secureWithOpenPwd;
 		
 		private PictureBox _innerpic;
-		private ToolStripComboBox hToolcmbNavigation;
 
 		private System.Text.UTF8Encoding _encoding;
-
-		private iTextSharp.text.pdf.PdfReader _reader;
-		private iTextSharp.text.pdf.PdfStamper _stamper; 
 
 		private bool _chkBoxDirty;
 
@@ -71,8 +66,6 @@ namespace SignTool
         }
 
 
-        private ToolStripMenuItem mnuAboutRegister;
-        
         private string _endSeperator;
 
 

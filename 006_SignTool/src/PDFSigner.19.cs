@@ -12,21 +12,9 @@ using System.Collections.Generic;
 
 namespace SignTool
 {
-	public class PDFSigner : System.Windows.Forms.Form
+	public partial class PDFSigner : System.Windows.Forms.Form
 	{
-		private string _openPwd;
-		private string _pdfFile;
-		private float _x1Pos;
-		private float _x2Pos;
-		private float _y1Pos;
-		private float _y2Pos;
-		private bool _secureWithOpenPwd;
-		private System.Text.UTF8Encoding _encoding;
-		private iTextSharp.text.pdf.PdfReader _reader;
-		private iTextSharp.text.pdf.PdfStamper _stamper;
 		private System.IO.MemoryStream _memoryStream;
-		private System.Windows.Forms.ToolStripComboBox hToolcmbNavigation;
-		private String _endSeperator;
 
 		private bool AddRadioButtonToPDF(float _x1Pos, float _y1Pos, float _x2Pos, float _y2Pos,List<string> RadioBtnList,bool _checkState,bool locked)
 		{

@@ -24,7 +24,7 @@ using log4net;
 
 namespace SignTool
 {
-	public class PDFSigner : System.Windows.Forms.Form
+	public partial class PDFSigner : System.Windows.Forms.Form
 	{
         /// <summary>
         /// Places one or more radio-button widgets on the page chosen in the navigation combo,

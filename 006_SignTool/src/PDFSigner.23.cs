@@ -6,14 +6,12 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using System.Windows.Interop;
 using System.Threading;
 using ceTe.DynamicPDF.Rasterizer;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.security;
-using Csp;
 using SigUtil;
 using log4net;
 using Microsoft.Win32;

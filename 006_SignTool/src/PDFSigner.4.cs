@@ -15,7 +15,6 @@ using INTERSIGNLib;
 using System.Security.Permissions;
 using System.Runtime.Remoting;
 using System.Security.Principal;
-using PadesUtil;
 using System.Xml.XPath;
 
 namespace SignTool

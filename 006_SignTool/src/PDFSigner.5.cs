@@ -10,7 +10,6 @@ using ceTe.DynamicPDF;
 using ceTe.DynamicPDF.Rasterizer;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using SignUtil;
 using Rectangle = iTextSharp.text.Rectangle;
 using Color = System.Drawing.Color;
 

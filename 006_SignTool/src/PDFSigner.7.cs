@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Media.Imaging;
 using iTextSharp.text.pdf;
 using iTextSharp.text.xml;
 using iTextSharp.text;

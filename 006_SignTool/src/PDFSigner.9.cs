@@ -1,5 +1,4 @@
 using ceTe.DynamicPDF.Rasterizer;
-using Interop.INTERSIGNLib;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.security;
@@ -17,7 +16,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using BCMath = Org.BouncyCastle.Math;
-using Certpatch;
 using Org.BouncyCastle.X509;
 using iTextSharp.text.exceptions;
 

@@ -9,8 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Tool;
-using ceTe.DynamicPDF;
+using Rasterizer = ceTe.DynamicPDF.Rasterizer;
 namespace SignTool
 {
     public partial class PDFSigner : Form
