@@ -113,7 +113,7 @@ namespace SignTool
             _stamper = null;
             try
             {
-                string _infilename = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                string _infilename = Path.GetFileName(_pdfFile);
 
                 // The temporary name is the input file name without its extension plus the tick
                 // count, for example "form.pdf" becomes "form" + ticks + ".tmp". A name without a

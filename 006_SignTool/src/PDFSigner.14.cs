@@ -757,10 +757,8 @@ namespace SignTool
                             MessageBox.Show("The selected file is more than 20MB size. Please select the file less than 20MB size.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return false;
                         }
-                        // The attachment name is the file name without its folder: the text after
-                        // the last backslash.
-                        textValue = fileName.Substring(fileName.LastIndexOf("\\"));
-                        textValue = textValue.Remove(0, 1);
+                        // The attachment name is the file name without its folder.
+                        textValue = Path.GetFileName(fileName);
 
                         _reader = null;
                         if (_secureWithOpenPwd)

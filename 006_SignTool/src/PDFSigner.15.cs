@@ -351,9 +351,9 @@ namespace SignTool
                 // them.
                 Stream ms = _reader.AcroFields.ExtractRevision(signFldName);
                 string randomTempPath = Path.GetTempPath();
-                // The base name is taken after the last backslash and before the last dot. A name
+                // The base name is taken after the folder and before the last dot. A name
                 // without a dot makes Remove throw, which is caught below.
-                string reversedFullName = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                string reversedFullName = Path.GetFileName(_pdfFile);
                 string fileName = reversedFullName.Remove(reversedFullName.LastIndexOf("."));
                 // TickCount is added to the name so that opening several versions, or the same one
                 // twice, does not overwrite a temp file that is still open.

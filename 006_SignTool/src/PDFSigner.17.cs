@@ -120,7 +120,7 @@ namespace SignTool
 			{
 				// The temp name is the file's base name plus the tick count, so saving the same
 				// document twice does not reuse a temp file.
-				string strFileName = _pdfFile.Substring(_pdfFile.LastIndexOf(@"\") + 1);
+				string strFileName = Path.GetFileName(_pdfFile);
 				tmpFileName = tmpFileName + strFileName.Remove(strFileName.LastIndexOf(".")) + System.Environment.TickCount.ToString() + ".tmp";
               _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, new FileStream(tmpFileName, FileMode.Create), '\0', false)
                    ;

@@ -77,7 +77,7 @@ namespace SignTool
             _stamper = null;
             try
             {
-                string pdfFileNameWithExtention = _pdfFile.Substring(_pdfFile.LastIndexOf(@"\") + 1);
+                string pdfFileNameWithExtention = Path.GetFileName(_pdfFile);
                 // The temp name is the file name without its extension plus the tick count, so
                 // repeated saves do not collide. For example, form.pdf at tick 12345 becomes
                 // form12345.tmp in the temp directory.

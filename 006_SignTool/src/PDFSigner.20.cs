@@ -66,7 +66,7 @@ namespace SignTool
 
             try
             {
-                string fileName = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                string fileName = Path.GetFileName(_pdfFile);
                 // Environment.TickCount is appended so repeated saves of the same file in one temp
                 // directory do not collide. The file name must contain a '.', or Remove throws.
                 TEMP_PATH = TEMP_PATH + fileName.Remove(fileName.LastIndexOf(".")) + Environment.TickCount + ".tmp";

@@ -182,7 +182,7 @@ namespace SignTool
                             _stamper = null;
                             try
                             {
-                                string name = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                                string name = Path.GetFileName(_pdfFile);
                                 // The temporary name is the file name without its extension, plus
                                 // the current TickCount, plus ".tmp". A file name with no "."
                                 // makes Remove throw, and the outer catch reports that.
@@ -687,7 +687,7 @@ namespace SignTool
                             _stamper = null;
                             try
                             {
-                                string name = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                                string name = Path.GetFileName(_pdfFile);
                                 strTempPath = strTempPath + name.Remove(name.LastIndexOf(".")) + Environment.TickCount.ToString() + ".tmp";
                                 _stamper = new PdfStamper(_reader, new FileStream(strTempPath, FileMode.Create), '\0');
 
