@@ -8,7 +8,6 @@ using System.IO;
 using SigUtil;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
-using System.Windows.Controls;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
 using log4net;
@@ -114,7 +113,7 @@ namespace SignTool
             _stamper = null;
             try
             {
-                string _infilename = _pdfFile.Substring(_pdfFile.LastIndexOf("\\") + 1);
+                string _infilename = Path.GetFileName(_pdfFile);
 
                 // The temporary name is the input file name without its extension plus the tick
                 // count, for example "form.pdf" becomes "form" + ticks + ".tmp". A name without a
