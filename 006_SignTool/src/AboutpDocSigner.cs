@@ -25,8 +25,7 @@ namespace SignTool
         {
             UpdateRegistry updReg = new UpdateRegistry();
             Dictionary<string, object> aboutValues = updReg.GetAboutRegistryValues();
-            // The version is appended with no separator.
-            lblProductName.Text = "ixsaLia Forms Designer" + (string)aboutValues["Version"];
+            lblProductName.Text = "ixsaLia Forms Designer " + (string)aboutValues["Version"];
             lblCopyRight.Text = (string)aboutValues["CopyRight"];
             string userName = (string)aboutValues["UserName"];
             // With no user name the licensee labels are emptied and hidden, so the designer

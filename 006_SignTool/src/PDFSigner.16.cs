@@ -864,11 +864,6 @@ namespace SignTool
                 _upRegistry.GetAboutRegistryValues();
                 string keyValue = string.Empty;
                 keyValue = _upRegistry.GetLicensekeyInfo();
-                if (keyValue == string.Empty || keyValue == null)
-                {
-                    mnuAboutRegister.Visible = false;
-                    return true;
-                }
 
                 INTERSIGNLib.KSMain _ks = new INTERSIGNLib.KSMain();
                 INTERSIGNLib.Application _app = null;

@@ -382,15 +382,16 @@ namespace SignTool
         /// <summary>
         /// Opens a document shipped in the Docs folder read-only in a second instance of the
         /// program, as ShowSignedVersion does. The third argument is false, so that instance does
-        /// not delete the document when it closes.
+        /// not delete the document when it closes. The program's folder is the application base
+        /// (Application.StartupPath is the host's folder when another program runs this form).
         /// </summary>
         private void ShowDocument(string docFileName, string caption)
         {
             try
             {
                 Process objProcess = new Process();
-                objProcess.StartInfo.FileName = Application.StartupPath + "\\ixsaLia Forms Designer.exe";
-                objProcess.StartInfo.Arguments = '"' + Application.StartupPath + "\\Docs\\" + docFileName + '"' + " true false " + '"' + caption + '"';
+                objProcess.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ixsaLia Forms Designer.exe");
+                objProcess.StartInfo.Arguments = '"' + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Docs", docFileName) + '"' + " true false " + '"' + caption + '"';
                 objProcess.Start();
             }
             catch (Exception ex)
