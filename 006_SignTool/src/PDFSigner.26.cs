@@ -181,6 +181,7 @@ namespace SignTool
                 using (MemoryStream ms = new MemoryStream())
                 {
                     PdfStamper stamper = new PdfStamper(reader, ms);
+                    stamper.KeepEncryption();
                     stamper.Close();
                     reader.Close();
                     ReloadChangedDocument(ms.ToArray(), keepPages.Count);
@@ -227,6 +228,7 @@ namespace SignTool
                 using (MemoryStream ms = new MemoryStream())
                 {
                     PdfStamper stamper = new PdfStamper(reader, ms);
+                    stamper.KeepEncryption();
                     for (int page = 1; page <= insertReader.NumberOfPages; page++)
                     {
                         // A blank page of the same size is inserted, then given the content.
@@ -283,6 +285,7 @@ namespace SignTool
                 using (MemoryStream ms = new MemoryStream())
                 {
                     PdfStamper stamper = new PdfStamper(reader, ms);
+                    stamper.KeepEncryption();
                     for (int i = 0; i < pagesForm.PageNumbers.Count; i++)
                     {
                         stamper.ReplacePage(replaceReader, i + 1, pagesForm.PageNumbers[i]);

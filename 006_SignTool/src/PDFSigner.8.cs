@@ -20,7 +20,16 @@ namespace SignTool
         private bool _dirty;
         private bool _securedDoc;
         private PdfReader _reader;
-        private PdfStamper _stamper;
+        private PdfStamper _fileStamper;
+        /// <summary>
+        /// The stamper that rewrites the working file. It writes with the encryption the file was
+        /// read with, so that a secured document stays secured after a change.
+        /// </summary>
+        private PdfStamper _stamper
+        {
+            get { return _fileStamper; }
+            set { _fileStamper = value; if (value != null) value.KeepEncryption(); }
+        }
         /// <summary>
         /// Shows the property dialog for the check-box widget that matches the tag data. If the
         /// user changes its position or size, the widget is given a new appearance and rectangle.

@@ -153,6 +153,7 @@ namespace SignTool
                                 // because the reader is still reading that file; the bytes are
                                 // written back only after both are closed.
                                 stamper = new iTextSharp.text.pdf.PdfStamper(_reader, outputStream);
+                                stamper.KeepEncryption();
                             }
                             catch (iTextSharp.text.DocumentException)
                             {
