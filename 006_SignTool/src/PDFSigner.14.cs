@@ -407,8 +407,10 @@ namespace SignTool
             try
             {
                 
-                // The dialog opens with the current page preselected.
-                _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
+                // The dialog opens with the current page preselected. Mono's dialog has no
+                // current page choice and refuses the value, so there it opens with all pages.
+                if (Type.GetType("Mono.Runtime") == null)
+                    _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
               
                 _printDialog.ShowNetwork = true;
                 _printDialog.Document = _printDocument;

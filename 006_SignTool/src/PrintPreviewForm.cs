@@ -478,8 +478,10 @@ namespace SignTool
             try
             {
                 // The dialog opens with Current Page preselected, so a plain OK prints only the
-                // page on screen.
-                _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
+                // page on screen. Mono's dialog has no Current Page choice and refuses the value,
+                // so there it opens with all pages.
+                if (Type.GetType("Mono.Runtime") == null)
+                    _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
                 _printDialog.ShowNetwork = true;
                 _printDialog.Document = _printDocument;
                 _printDialog.AllowSomePages = true;
