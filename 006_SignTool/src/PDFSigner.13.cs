@@ -551,8 +551,8 @@ namespace SignTool
         {
             iTextSharp.text.Rectangle dro = null;
             float pdfLeftX = 0.0f;
-            // The iBottomDiff, iTopDiff, iLeftDiff and iRightDiff arguments are not read anywhere
-            // in this method.
+            // iBottomDiff, iTopDiff, iLeftDiff and iRightDiff are how far the control reaches past
+            // the field on each side; they are taken off before the conversion.
             float pdfLeftY = 0.0f;
             float pdfRightX = 0.0f;
             float pdfRightY = 0.0f;
@@ -568,10 +568,10 @@ namespace SignTool
                 // ("tops") and the pixel Top becomes the upper edge ("bottoms"). For example, at
                 // 144 DPI a control with Top=200, Bottom=240, Left=100 and Right=300 gives
                 // tops=120, bottoms=100, lefts=50 and rights=150.
-                var tops = ri.Bottom * 72 / _imageDPI;
-                var bottoms = ri.Top * 72 / _imageDPI;
-                var lefts = ri.Left * 72 / _imageDPI;
-                var rights = ri.Right * 72 / _imageDPI;
+                var tops = (ri.Bottom - iBottomDiff) * 72 / _imageDPI;
+                var bottoms = (ri.Top + iTopDiff) * 72 / _imageDPI;
+                var lefts = (ri.Left + iLeftDiff) * 72 / _imageDPI;
+                var rights = (ri.Right - iRightDiff) * 72 / _imageDPI;
 
                 // Page height comes from the rotation-aware page size, so a 90 or 270 degree page
                 // uses its displayed height. The Y flip below is measured against this height. For

@@ -292,9 +292,7 @@ namespace SignTool
             float width = positions[0].position.Right - positions[0].position.Left;
             float height = positions[0].position.Top - positions[0].position.Bottom;
             _x2Pos = _x1Pos + width;
-            // _y2Pos has the height added to its existing value rather than to _y1Pos, unlike the
-            // line above for x.
-            _y2Pos += height;
+            _y2Pos = _y1Pos + height;
 
             if (fld != null)
             {

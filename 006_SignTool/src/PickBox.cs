@@ -83,6 +83,9 @@ namespace SignTool
         /// </summary>
         public void WireControl(Control ctl)
         {
+            // Each mouse press on a field wires it again; the handlers are attached once.
+            ctl.Click -= new System.EventHandler(this.SelectControl);
+            ctl.KeyDown -= new System.Windows.Forms.KeyEventHandler(this.ctl_KeyDown);
             ctl.Click += new System.EventHandler(this.SelectControl);
             ctl.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ctl_KeyDown);
             _wiredControls.Add(ctl);

@@ -1,0 +1,477 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using iTextSharp.text.pdf;
+using SignTool;
+using Xunit;
+
+// The form-field jobs: a tool from the toolbar, a drag on the page, the field's dialog, then the
+// fields the saved PDF holds.
+[Collection("SignTool")]
+public class FieldTests
+{
+    static PDFSigner Open(string path)
+    {
+        TestPdf.Preferences();
+        var form = new PDFSigner();
+        form.Show();
+        Ui.Pump();
+        Ui.Call(form, "OpenPDFFile", path);
+        return form;
+    }
+
+    // TestPdf.Make's PDF with one field of each further type on page 1: check box "Tick", radio
+    // group "Pick", list "Fruit" and combo "City" (display texts with export values), and the
+    // blank signature field "Approve".
+    static string AllTypes(string name)
+    {
+        string path = TestPdf.Make(name);
+        var reader = new PdfReader(path);
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(reader, output);
+        var w = stamper.Writer;
+        stamper.AddAnnotation(new RadioCheckField(w, new iTextSharp.text.Rectangle(100, 650, 115, 665), "Tick", "Yes").CheckField, 1);
+        var radio = new RadioCheckField(w, new iTextSharp.text.Rectangle(100, 600, 115, 615), "Pick", "One");
+        var group = radio.GetRadioGroup(true, false);
+        group.AddKid(radio.RadioField);
+        stamper.AddAnnotation(group, 1);
+        var list = new TextField(w, new iTextSharp.text.Rectangle(100, 500, 200, 560), "Fruit") { Choices = new[] { "Apple", "Pear" }, ChoiceExports = new[] { "A", "P" } };
+        stamper.AddAnnotation(list.GetListField(), 1);
+        var combo = new TextField(w, new iTextSharp.text.Rectangle(300, 500, 400, 520), "City") { Choices = new[] { "Oslo", "Rome" }, ChoiceExports = new[] { "O", "R" } };
+        stamper.AddAnnotation(combo.GetComboField(), 1);
+        var sign = PdfFormField.CreateSignature(w);
+        sign.SetWidget(new iTextSharp.text.Rectangle(300, 600, 450, 640), PdfAnnotation.HIGHLIGHT_INVERT);
+        sign.FieldName = "Approve";
+        stamper.AddAnnotation(sign, 1);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        return path;
+    }
+
+    // Signs the blank signature field `field` with tests/data/CertFile.pfx.
+    static void Sign(string path, string field)
+    {
+        var store = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+        using (var pfx = File.OpenRead(TestData.File("CertFile.pfx"))) store.Load(pfx, "sigutil".ToCharArray());
+        string alias = store.Aliases.First(a => store.IsKeyEntry(a));
+        var reader = new PdfReader(path);
+        var output = new MemoryStream();
+        var stamper = PdfStamper.CreateSignature(reader, output, '\0');
+        stamper.SignatureAppearance.SetCrypto(store.GetKey(alias).Key, store.GetCertificateChain(alias).Select(c => c.Certificate).ToArray(), null, PdfSignatureAppearance.WincerSigned);
+        stamper.SignatureAppearance.SetVisibleSignature(field);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+    }
+
+    static PictureBox Page(PDFSigner form) => Ui.Get<PictureBox>(form, "_innerpic");
+
+    // The overlay of a field on the page shown.
+    static Control Overlay(PDFSigner form, string field) => Page(form).Controls.Cast<Control>().First(c => c.Tag != null && c.Tag.ToString().EndsWith(";" + field));
+
+    // Right-clicks a control and picks an item of the context menu it shows.
+    static void Menu(PDFSigner form, Control c, string item, string menu = "_contextProperties", int x = 5, int y = 5)
+    {
+        Ui.Call(c, "OnMouseDown", At(x, y, MouseButtons.Right));
+        var strip = Ui.Get<ContextMenuStrip>(form, menu);
+        // As a click on the item does (Mono's PerformClick raises only the item's own Click).
+        Ui.Call(strip, "OnItemClicked", new ToolStripItemClickedEventArgs(strip.Items.Cast<ToolStripItem>().First(i => i.Text == item && i.Visible)));
+        strip.Close();
+    }
+
+    static MouseEventArgs At(int x, int y, MouseButtons button = MouseButtons.Left) => new MouseEventArgs(button, 1, x, y, 0);
+
+    // Picks a tool and drags a rectangle on the page (pixels at 100 %).
+    static void Drag(PDFSigner form, string tool, int x1, int y1, int x2, int y2)
+    {
+        Ui.Handler(form, tool);
+        Ui.Call(form, "innerpic_MouseDown", Page(form), At(x1, y1));
+        Ui.Call(form, "innerpic_MouseMove", Page(form), At(x2, y2));
+        Ui.Call(form, "innerpic_MouseUp", Page(form), At(x2, y2));
+    }
+
+    // Answers the next dialog of type T: `fill` sets its controls, then `button` is pressed.
+    static void Dialog<T>(Action<T> fill, string button = "OK") where T : Form => Ui.Answer(f =>
+    {
+        if (!(f is T)) return false;
+        fill((T)f);
+        Press(f, button);
+        return true;
+    });
+
+    // Presses a button once the answer has returned, so that a dialog it opens is answered too.
+    static void Press(Form f, string button) => f.BeginInvoke((Action)(() =>
+    {
+        var b = Ui.Find<Button>(f, button);
+        if (b.Parent is TabPage tab) ((TabControl)tab.Parent).SelectedTab = tab;
+        b.PerformClick();
+    }));
+
+    static void Type(Form f, string control, string text) => Ui.Get<Control>(f, control).Text = text;
+
+    // Types each item into the list or combo dialog, Add after each, then selects one.
+    static void Items(Form f, int selected, params string[] items)
+    {
+        var item = Ui.Get<TextBox>(f, "txtItem");
+        var add = Ui.Get<Button>(f, "btnItemAdd");
+        ((TabControl)add.Parent.Parent).SelectedTab = (TabPage)add.Parent;
+        foreach (string text in items)
+        {
+            item.Text = text;
+            Ui.Call(f, "txtItem_KeyUp", item, new KeyEventArgs(Keys.End));
+            add.PerformClick();
+        }
+        Ui.Get<ListBox>(f, "lstItems").SelectedIndex = selected;
+    }
+
+    static AcroFields Fields(string path) => new PdfReader(path).AcroFields;
+
+    // Page, left, bottom, right, top of the field's first widget.
+    static float[] Rect(AcroFields fields, string name) => fields.GetFieldPositions(name).Take(5).ToArray();
+
+    [Fact]
+    public void TextFieldIsDrawnNamedAndWritten()
+    {
+        string path = TestPdf.Make("text.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            Dialog<frmTextFieldProp>(f => { Type(f, "txtName", "City"); Type(f, "txtTooltip", "Your city"); });
+            Drag(form, "hToolTextBox_Click", 100, 200, 300, 232);
+            Assert.Contains(Page(form).Controls.OfType<TextBox>(), t => t.Tag.ToString().EndsWith(";City"));
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(AcroFields.FIELD_TYPE_TEXT, fields.GetFieldType("City"));
+        Assert.Equal(new float[] { 1, 75, 842 - 174, 225, 842 - 150 }, Rect(fields, "City"));
+    }
+
+    [Fact]
+    public void RadioButtonAloneAndAGroupPlacedWithRadioButtonGroup()
+    {
+        string path = TestPdf.Make("radio.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            Dialog<frmRadioButtonProp>(f => Type(f, "txtName", "Single"));
+            Drag(form, "hToolRadioButton_Click", 100, 200, 120, 224);
+
+            Dialog<frmRadioButtonProp>(f =>
+            {
+                Type(f, "txtName", "Size");
+                Type(f, "txtExportValue", "Small");
+            }, "Add...");
+            Dialog<RadioButtonGroup>(g =>
+            {
+                Ui.Get<ComboBox>(g, "cmbDirection").SelectedItem = "Right";
+                Type(g, "txtDistance", "10");
+                Type(g, "txtExportValue", "Large");
+                Ui.Get<CheckBox>(g, "chkDefault").Checked = true;
+            });
+            Dialog<frmRadioButtonProp>(f => { });
+            Drag(form, "hToolRadioButton_Click", 100, 300, 120, 320);
+            Assert.Equal(3, Page(form).Controls.OfType<RadioButton>().Count());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(AcroFields.FIELD_TYPE_RADIOBUTTON, fields.GetFieldType("Single"));
+        Assert.Equal(new float[] { 1, 75, 842 - 240, 90, 842 - 225, 1, 100, 842 - 240, 115, 842 - 225 }, fields.GetFieldPositions("Size"));
+        Assert.Equal(new[] { "Large", "Off", "Small" }, fields.GetAppearanceStates("Size").OrderBy(s => s).ToArray());
+        Assert.Equal("Large", fields.GetField("Size"));
+    }
+
+    // frmCheckBoxProp makes one box; a group is a further box drawn under the same name (the
+    // dialog asks whether it is to be a clone of the existing field).
+    [Fact]
+    public void CheckBoxAloneAndAGroupOfTwo()
+    {
+        string path = TestPdf.Make("check.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            Dialog<frmCheckBoxProp>(f => { Type(f, "txtName", "Agree"); Type(f, "txtExportValue", "Sure"); Ui.Get<CheckBox>(f, "chkDefault").Checked = true; });
+            Drag(form, "hToolCheckBox_Click", 100, 200, 120, 220);
+            Dialog<frmCheckBoxProp>(f => { Type(f, "txtName", "Agree"); Type(f, "txtExportValue", "Sure"); });
+            Ui.Click("Continue");
+            Drag(form, "hToolCheckBox_Click", 100, 240, 120, 260);
+            Dialog<frmCheckBoxProp>(f => Type(f, "txtName", "Other"));
+            Drag(form, "hToolCheckBox_Click", 200, 200, 220, 220);
+            Assert.Equal(3, Page(form).Controls.OfType<CheckBox>().Count());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(new float[] { 1, 75, 842 - 165, 90, 842 - 150, 1, 75, 842 - 195, 90, 842 - 180 }, fields.GetFieldPositions("Agree"));
+        Assert.Equal("Sure", fields.GetField("Agree"));
+        Assert.Equal(AcroFields.FIELD_TYPE_CHECKBOX, fields.GetFieldType("Other"));
+    }
+
+    [Fact]
+    public void ListBoxAndComboBoxWithItemsAndSelection()
+    {
+        string path = TestPdf.Make("choice.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            Dialog<frmListBoxProp>(f => { Type(f, "txtName", "Colours"); Items(f, 1, "Red", "Green", "Blue"); });
+            Drag(form, "hToolListBox_Click", 100, 200, 200, 260);
+            Dialog<frmComboBoxProp>(f => { Type(f, "txtName", "Town"); Items(f, 2, "Oslo", "Rome", "Bern"); Ui.Get<CheckBox>(f, "chkEnterText").Checked = true; });
+            Drag(form, "hToolComboBox_Click", 300, 200, 400, 220);
+            Assert.Single(Page(form).Controls.OfType<ListBox>());
+            Assert.Single(Page(form).Controls.OfType<ixsaLiaCombo>());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(AcroFields.FIELD_TYPE_LIST, fields.GetFieldType("Colours"));
+        Assert.Equal(new[] { "Red", "Green", "Blue" }, fields.GetListOptionDisplay("Colours"));
+        Assert.Equal("Green", fields.GetField("Colours"));
+        Assert.Equal(AcroFields.FIELD_TYPE_COMBO, fields.GetFieldType("Town"));
+        Assert.Equal(new[] { "Oslo", "Rome", "Bern" }, fields.GetListOptionExport("Town"));
+        Assert.Equal("Bern", fields.GetField("Town"));
+        Assert.Equal(new float[] { 1, 225, 842 - 165, 300, 842 - 150 }, fields.GetFieldPositions("Town"));
+    }
+
+    [Fact]
+    public void SignatureFieldsWithTheirLockAndPageOptions()
+    {
+        string path = TestPdf.Make("sign.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            // Name, tooltip, lock option, checked fields, page button, page list.
+            void Sign(int y, string name, string lockOption, string pages, string pageList = "")
+            {
+                Dialog<frmElecSignatureProp>(f =>
+                {
+                    Type(f, "txtName", name);
+                    Type(f, "txtTooltip", "Sign here");
+                    Ui.Get<ComboBox>(f, "cmbLock").SelectedItem = lockOption;
+                    var list = Ui.Get<CheckedListBox>(f, "lstFields");
+                    if (list.Enabled) list.SetItemChecked(list.Items.IndexOf("Name"), true);
+                    Ui.Get<RadioButton>(f, pages).Checked = true;
+                    Type(f, "txtPages", pageList);
+                });
+                Drag(form, "hToolElectronicSignature_Click", 100, y, 300, y + 40);
+            }
+            Sign(200, "Boss", "All fields", "rbCurrentPage");
+            Sign(260, "Clerk", "All fields except these", "rbAllPages");
+            Sign(320, "Client", "Just these fields", "rbPages", "1,3");
+            Sign(380, "Witness", "No fields", "rbLastPage");
+            Assert.Equal(4, Page(form).Controls.OfType<PictureBox>().Count());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(new[] { "Boss", "Clerk", "Client", "Witness" }, fields.GetBlankSignatureNames().ToArray());
+        PdfDictionary Widget(string name) => fields.GetFieldItem(name).GetMerged(0);
+        string Lock(string name) => Widget(name).GetAsDict(PdfName.LOCK) is PdfDictionary d ? d.Get(PdfName.ACTION) + " " + d.GetAsArray(PdfName.FIELDS)?.GetAsString(0) : "";
+        string Pages(string name) => Widget(name).GetAsDict(PdfName.PAGES).Get(PdfName.Pagemode).ToString();
+        Assert.Equal("/All ", Lock("Boss"));
+        Assert.Equal("/Exclude Name", Lock("Clerk"));
+        Assert.Equal("/Include Name", Lock("Client"));
+        Assert.Equal("", Lock("Witness"));
+        Assert.Equal(new[] { "/Default", "/AllPages", "/PageLayout", "/LastPage" }, new[] { Pages("Boss"), Pages("Clerk"), Pages("Client"), Pages("Witness") });
+        Assert.Equal("Sign here", Widget("Boss").GetAsString(PdfName.TU).ToUnicodeString());
+        Assert.Equal(new float[] { 1, 75, 842 - 180, 225, 842 - 150 }, fields.GetFieldPositions("Boss"));
+    }
+
+    // The mouse as WinForms raises it on a control: press, optional move, release.
+    static void Mouse(Control c, int x1, int y1, int x2, int y2)
+    {
+        Ui.Call(c, "OnMouseDown", At(x1, y1));
+        if (x2 != x1 || y2 != y1) Ui.Call(c, "OnMouseMove", At(x2, y2));
+        Ui.Call(c, "OnMouseUp", At(x2, y2));
+    }
+
+    [Fact]
+    public void MoveResizeAndNudgeAFieldWithTheMouseAndKeys()
+    {
+        string path = TestPdf.Make("move.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            var field = Page(form).Controls.OfType<TextBox>().Single();
+            Mouse(field, 5, 5, 5, 5);
+            Ui.Call(field, "OnClick", EventArgs.Empty);
+            Mouse(field, 5, 5, 45, 25);
+            var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
+            Assert.True(handles[4].Visible);
+            Mouse(handles[4], 0, 0, 40, 0);
+            Ui.Call(field, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        // Moved 40 + 10 px right and 20 px down, 40 px wider; a pixel is 0.75 pt and the field
+        // (100,700)-(300,730) starts on whole pixels.
+        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 700 - 15.5f, 299.25f + 67.5f, 730 - 15.5f }, Fields(path).GetFieldPositions("Name"));
+    }
+
+    [Fact]
+    public void PropertiesOfEachTypeShowTheFieldAndWriteBackItsPlace()
+    {
+        string path = AllTypes("properties.pdf");
+        var names = new[] { "Name", "Tick", "Pick", "Fruit", "City" };
+        var tops = new[] { "112", "177", "227", "282", "322" };
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            for (int i = 0; i < names.Length; i++)
+            {
+                string name = names[i], top = tops[i];
+                Ui.Answer(f =>
+                {
+                    Assert.Equal(name, Ui.Get<TextBox>(f, "txtName").Text);
+                    Assert.Equal(top, Ui.Get<TextBox>(f, "txtYPosition").Text);
+                    if (f is frmListBoxProp || f is frmComboBoxProp) Assert.Equal(2, Ui.Get<ListBox>(f, "lstItems").Items.Count);
+                    Assert.False(Ui.Get<TextBox>(f, "txtName").Enabled);
+                    Type(f, "txtXPosition", "350");
+                    Press(f, "OK");
+                    return true;
+                });
+                Menu(form, Overlay(form, name), "Properties");
+            }
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.All(names, name => Assert.Equal(350, fields.GetFieldPositions(name)[1]));
+    }
+
+    [Fact]
+    public void CopyAndPasteEachTypeKeepsItsKindSizeAndValues()
+    {
+        string path = AllTypes("paste.pdf");
+        var copies = new[] { "Name", "Tick", "Pick", "Fruit", "City" };
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            for (int i = 0; i < copies.Length; i++)
+            {
+                Menu(form, Overlay(form, copies[i]), "Copy");
+                Ui.Answer(f => { Press(f, "OK"); return true; });
+                Menu(form, Page(form), "Paste", x: 150, y: 600 + 60 * i);
+            }
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(AcroFields.FIELD_TYPE_TEXT, fields.GetFieldType("Text Field 1"));
+        Assert.Contains("Yes", fields.GetAppearanceStates("Check Box 1"));
+        Assert.Contains("One", fields.GetAppearanceStates("Radio Button 1"));
+        Assert.Equal(new[] { "A", "P" }, fields.GetListOptionExport("List Box 1"));
+        Assert.Equal(new[] { "Oslo", "Rome" }, fields.GetListOptionDisplay("Combo Box 1"));
+        Assert.Equal(new[] { "O", "R" }, fields.GetListOptionExport("Combo Box 1"));
+        var list = fields.GetFieldPositions("List Box 1");
+        Assert.Equal(new float[] { 100, 60 }, new[] { list[3] - list[1], list[4] - list[2] });
+    }
+
+    [Fact]
+    public void SignatureFieldMenuCopiesShowsPropertiesAndDeletes()
+    {
+        string path = AllTypes("signmenu.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            Menu(form, Overlay(form, "Approve"), "Copy", "_contextMnuStrip");
+            Dialog<frmElecSignatureProp>(f => Assert.NotEqual("Approve", Ui.Get<TextBox>(f, "txtName").Text));
+            Menu(form, Page(form), "Paste", x: 100, y: 700);
+            string copy = TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Single(n => n != "Approve" && Overlay(form, n) is PictureBox);
+
+            Dialog<frmElecSignatureProp>(f => { Assert.Equal(copy, Ui.Get<TextBox>(f, "txtName").Text); Type(f, "txtXPosition", "200"); });
+            Menu(form, Overlay(form, copy), "Properties", "_contextMnuStrip");
+            Menu(form, Overlay(form, "Approve"), "Delete", "_contextMnuStrip");
+            Assert.Single(Page(form).Controls.OfType<PictureBox>());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        string pasted = fields.GetBlankSignatureNames().Single();
+        Assert.Equal(new float[] { 1, 200, 842 - 525 - 40, 350, 842 - 525 }, fields.GetFieldPositions(pasted));
+    }
+
+    [Fact]
+    public void DeleteFieldToolRemovesTheCheckedFieldsAndWantsOne()
+    {
+        string path = AllTypes("delete.pdf");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            // Mono ends a dialog whose OK button has a DialogResult even when the button's
+            // check sets it back to None, so the refused dialog closes.
+            Dialog<frmDeleteField>(f => { }, "Delete");
+            Ui.Click("OK");
+            Ui.Handler(form, "hToolDeleteField_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("Please select the field to proceed."));
+            Dialog<frmDeleteField>(f =>
+            {
+                var list = Ui.Get<CheckedListBox>(f, "lstFields");
+                foreach (string name in new[] { "Tick", "Fruit", "Approve" }) list.SetItemChecked(list.Items.IndexOf(name), true);
+            }, "Delete");
+            Ui.Click("OK");
+            Ui.Handler(form, "hToolDeleteField_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("The selected fields will be deleted."));
+            Assert.Empty(Page(form).Controls.OfType<ListBox>());
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        Assert.Equal(new[] { "Name", "Pick", "City" }, TestPdf.FieldNames(path));
+    }
+
+    [Fact]
+    public void SignedDocumentKeepsItsFieldsWhereTheyAre()
+    {
+        string path = AllTypes("signed.pdf");
+        Sign(path, "Approve");
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            foreach (var tool in new[] { "hToolTextBox", "hToolCheckBox", "hToolRadioButton", "hToolListBox", "hToolComboBox", "hToolDeleteField", "mnuToolsInsertPages", "mnuFileSecureDoc" })
+                Assert.False(Ui.Get<ToolStripItem>(form, tool).Enabled, tool);
+            var field = Overlay(form, "Name");
+            Mouse(field, 5, 5, 5, 5);
+            Ui.Call(field, "OnClick", EventArgs.Empty);
+            Assert.DoesNotContain(Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl"), l => l.Visible);
+            Ui.Answer(f =>
+            {
+                Assert.False(Ui.Get<TextBox>(f, "txtXPosition").Enabled);
+                Press(f, "OK");
+                return true;
+            });
+            Menu(form, Overlay(form, "Name"), "Properties");
+            Assert.False(Ui.Get<ToolStripItem>(form, "_rightClickCopyMnu").Available);
+        });
+    }
+
+    // Each field dialog refuses its field with a message; Mono then ends the dialog (see the
+    // Delete Field test), and nothing is written.
+    [Fact]
+    public void FieldDialogsRefuseEmptyOrUsedNamesPlacesOffThePageAndTooSmallSizes()
+    {
+        string path = AllTypes("rules.pdf");
+        var refusals = new (string tool, Action<Form> fill, string message)[]
+        {
+            ("hToolTextBox_Click", f => Type(f, "txtName", " "), "Text Field name should not be empty."),
+            ("hToolCheckBox_Click", f => Type(f, "txtName", "Name"), "An existing field of different type has same name."),
+            ("hToolElectronicSignature_Click", f => Type(f, "txtName", "Approve"), "A field with the same name already exists."),
+            ("hToolComboBox_Click", f => { Type(f, "txtName", "Town"); Type(f, "txtXPosition", "590"); }, "Combo Box coordinates should be within the page limits."),
+            ("hToolListBox_Click", f => { Type(f, "txtName", "Box"); Type(f, "txtHeight", "8"); }, "ListBox width and height should not be less than 10."),
+            ("hToolRadioButton_Click", f => Type(f, "txtExportValue", "Off"), "Not a valid export value."),
+        };
+        Ui.Run(() =>
+        {
+            var form = Open(path);
+            foreach (var refusal in refusals)
+            {
+                Ui.Answer(f => { refusal.fill(f); Press(f, "OK"); return true; });
+                Ui.Click("OK");
+                Drag(form, refusal.tool, 100, 800, 140, 840);
+                Assert.Contains(Ui.Seen, seen => seen.Contains(refusal.message));
+            }
+            // A group's next button placed left of the page.
+            Dialog<frmRadioButtonProp>(f => { }, "Add...");
+            Dialog<RadioButtonGroup>(g => { Ui.Get<ComboBox>(g, "cmbDirection").SelectedItem = "Left"; Type(g, "txtExportValue", "B"); });
+            Ui.Click("OK");
+            Dialog<frmRadioButtonProp>(f => { }, "Cancel");
+            Drag(form, "hToolRadioButton_Click", 10, 800, 30, 820);
+            Assert.Contains(Ui.Seen, seen => seen.Contains("Radio Button coordinates should be within the page limits."));
+            // A drag under the minimum size opens no dialog.
+            Ui.Click("OK");
+            Drag(form, "hToolTextBox_Click", 100, 800, 108, 840);
+            Assert.Contains(Ui.Seen, seen => seen.Contains("You are trying to create a text box that is too small."));
+            Assert.Equal(6, TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Count);
+        });
+    }
+}
