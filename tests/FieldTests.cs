@@ -126,9 +126,6 @@ public class FieldTests
 
     static AcroFields Fields(string path) => new PdfReader(path).AcroFields;
 
-    // Page, left, bottom, right, top of the field's first widget.
-    static float[] Rect(AcroFields fields, string name) => fields.GetFieldPositions(name).Take(5).ToArray();
-
     [Fact]
     public void TextFieldIsDrawnNamedAndWritten()
     {
@@ -143,7 +140,8 @@ public class FieldTests
         });
         var fields = Fields(path);
         Assert.Equal(AcroFields.FIELD_TYPE_TEXT, fields.GetFieldType("City"));
-        Assert.Equal(new float[] { 1, 75, 842 - 174, 225, 842 - 150 }, Rect(fields, "City"));
+        Assert.Equal(new float[] { 1, 75, 842 - 174, 225, 842 - 150 }, fields.GetFieldPositions("City"));
+        Assert.Equal("Your city", fields.GetFieldItem("City").GetMerged(0).GetAsString(PdfName.TU).ToUnicodeString());
     }
 
     [Fact]
@@ -282,25 +280,35 @@ public class FieldTests
     }
 
     [Fact]
-    public void MoveResizeAndNudgeAFieldWithTheMouseAndKeys()
+    public void MoveResizeAndNudgeFieldsWithTheMouseAndKeys()
     {
-        string path = TestPdf.Make("move.pdf");
+        string path = AllTypes("move.pdf");
         Ui.Run(() =>
         {
             var form = Open(path);
-            var field = Page(form).Controls.OfType<TextBox>().Single();
-            Mouse(field, 5, 5, 5, 5);
-            Ui.Call(field, "OnClick", EventArgs.Empty);
-            Mouse(field, 5, 5, 45, 25);
             var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
-            Assert.True(handles[4].Visible);
-            Mouse(handles[4], 0, 0, 40, 0);
-            Ui.Call(field, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
-            Ui.Handler(form, "hToolSave_Click");
+            foreach (string name in new[] { "Name", "Tick", "Pick" })
+            {
+                var field = Overlay(form, name);
+                Mouse(field, 5, 5, 5, 5);
+                Ui.Call(field, "OnClick", EventArgs.Empty);
+                Mouse(field, 5, 5, 45, 25);
+                if (name == "Name")
+                {
+                    Assert.True(handles[4].Visible);
+                    Mouse(handles[4], 0, 0, 40, 0);
+                    Ui.Call(field, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
+                }
+                // Each save also reads back the places written before.
+                Ui.Handler(form, "hToolSave_Click");
+            }
         });
-        // Moved 40 + 10 px right and 20 px down, 40 px wider; a pixel is 0.75 pt and the field
-        // (100,700)-(300,730) starts on whole pixels.
-        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 700 - 15.5f, 299.25f + 67.5f, 730 - 15.5f }, Fields(path).GetFieldPositions("Name"));
+        // Moved 40 (+ 10 by the key) px right and 20 px down, the text field 40 px wider; a pixel
+        // is 0.75 pt and the fields start on whole pixels or less than one off.
+        var fields = Fields(path);
+        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 700 - 15.5f, 299.25f + 67.5f, 730 - 15.5f }, fields.GetFieldPositions("Name"));
+        Assert.Equal(new float[] { 1, 99.75f + 30, 650 - 15.75f, 114.75f + 30, 665 - 15.75f }, fields.GetFieldPositions("Tick"));
+        Assert.Equal(new float[] { 1, 99.75f + 30, 600 - 15.25f, 114.75f + 30, 615 - 15.25f }, fields.GetFieldPositions("Pick"));
     }
 
     [Fact]
@@ -356,8 +364,8 @@ public class FieldTests
         Assert.Equal(new[] { "A", "P" }, fields.GetListOptionExport("List Box 1"));
         Assert.Equal(new[] { "Oslo", "Rome" }, fields.GetListOptionDisplay("Combo Box 1"));
         Assert.Equal(new[] { "O", "R" }, fields.GetListOptionExport("Combo Box 1"));
-        var list = fields.GetFieldPositions("List Box 1");
-        Assert.Equal(new float[] { 100, 60 }, new[] { list[3] - list[1], list[4] - list[2] });
+        // Pasted at (150, 780) px = (112.5, 585) pt from the top left, as large as "Fruit".
+        Assert.Equal(new float[] { 1, 112, 842 - 585 - 60, 212, 842 - 585 }, fields.GetFieldPositions("List Box 1"));
     }
 
     [Fact]

@@ -929,16 +929,16 @@ namespace SignTool
             else if (control is RadioButton)
             {
                 string[] tNameList2 = control.Tag.ToString().Split(';');
-                control.Tag = tNameList2[0] + ";" + tNameList2[1] + ";" + tNameList2[2] + ";" + tNameList2[3] + ";" +
+                control.Tag = tNameList2[0] + ";" + tNameList2[1] + ";" + tNameList2[2] + ";" + tNameList2[3] + ";" + tNameList2[4] + ";" +
                     ctrlRect.Left + ";" + ctrlRect.Bottom + ";" + ctrlRect.Right + ";" + ctrlRect.Top + ";" +
-                    tNameList2[8] + ";" + control.Bounds + ";" + tNameList2[10] + ";" + tNameList2[11] + ";" + tNameList2[12] + ";" + tNameList2[13];
+                    tNameList2[9] + ";" + control.Bounds + ";" + tNameList2[11] + ";" + tNameList2[12] + ";" + tNameList2[13];
             }
             else if (control is CheckBox)
             {
                 string[] tNameList3 = control.Tag.ToString().Split(';');
-                control.Tag = tNameList3[0] + ";" + tNameList3[1] + ";" + tNameList3[2] + ";" +
+                control.Tag = tNameList3[0] + ";" + tNameList3[1] + ";" + tNameList3[2] + ";" + tNameList3[3] + ";" +
                               ctrlRect.Left + ";" + ctrlRect.Bottom + ";" + ctrlRect.Right + ";" +
-							ctrlRect.Top + ";" + tNameList3[7] + ";" + control.Bounds + ";" + tNameList3[9] + ";" + tNameList3[10] + ";" + tNameList3[11];
+							ctrlRect.Top + ";" + tNameList3[8] + ";" + control.Bounds + ";" + tNameList3[10] + ";" + tNameList3[11];
             }
             else if (control is ListBox)
             {
