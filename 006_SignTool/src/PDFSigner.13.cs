@@ -551,8 +551,8 @@ namespace SignTool
         {
             iTextSharp.text.Rectangle dro = null;
             float pdfLeftX = 0.0f;
-            // The iBottomDiff, iTopDiff, iLeftDiff and iRightDiff arguments are not read anywhere
-            // in this method.
+            // iBottomDiff, iTopDiff, iLeftDiff and iRightDiff are how far the control reaches past
+            // the field on each side; they are taken off before the conversion.
             float pdfLeftY = 0.0f;
             float pdfRightX = 0.0f;
             float pdfRightY = 0.0f;
@@ -568,10 +568,10 @@ namespace SignTool
                 // ("tops") and the pixel Top becomes the upper edge ("bottoms"). For example, at
                 // 144 DPI a control with Top=200, Bottom=240, Left=100 and Right=300 gives
                 // tops=120, bottoms=100, lefts=50 and rights=150.
-                var tops = ri.Bottom * 72 / _imageDPI;
-                var bottoms = ri.Top * 72 / _imageDPI;
-                var lefts = ri.Left * 72 / _imageDPI;
-                var rights = ri.Right * 72 / _imageDPI;
+                var tops = (ri.Bottom - iBottomDiff) * 72 / _imageDPI;
+                var bottoms = (ri.Top + iTopDiff) * 72 / _imageDPI;
+                var lefts = (ri.Left + iLeftDiff) * 72 / _imageDPI;
+                var rights = (ri.Right - iRightDiff) * 72 / _imageDPI;
 
                 // Page height comes from the rotation-aware page size, so a 90 or 270 degree page
                 // uses its displayed height. The Y flip below is measured against this height. For
@@ -929,16 +929,16 @@ namespace SignTool
             else if (control is RadioButton)
             {
                 string[] tNameList2 = control.Tag.ToString().Split(';');
-                control.Tag = tNameList2[0] + ";" + tNameList2[1] + ";" + tNameList2[2] + ";" + tNameList2[3] + ";" +
+                control.Tag = tNameList2[0] + ";" + tNameList2[1] + ";" + tNameList2[2] + ";" + tNameList2[3] + ";" + tNameList2[4] + ";" +
                     ctrlRect.Left + ";" + ctrlRect.Bottom + ";" + ctrlRect.Right + ";" + ctrlRect.Top + ";" +
-                    tNameList2[8] + ";" + control.Bounds + ";" + tNameList2[10] + ";" + tNameList2[11] + ";" + tNameList2[12] + ";" + tNameList2[13];
+                    tNameList2[9] + ";" + control.Bounds + ";" + tNameList2[11] + ";" + tNameList2[12] + ";" + tNameList2[13];
             }
             else if (control is CheckBox)
             {
                 string[] tNameList3 = control.Tag.ToString().Split(';');
-                control.Tag = tNameList3[0] + ";" + tNameList3[1] + ";" + tNameList3[2] + ";" +
+                control.Tag = tNameList3[0] + ";" + tNameList3[1] + ";" + tNameList3[2] + ";" + tNameList3[3] + ";" +
                               ctrlRect.Left + ";" + ctrlRect.Bottom + ";" + ctrlRect.Right + ";" +
-							ctrlRect.Top + ";" + tNameList3[7] + ";" + control.Bounds + ";" + tNameList3[9] + ";" + tNameList3[10] + ";" + tNameList3[11];
+							ctrlRect.Top + ";" + tNameList3[8] + ";" + control.Bounds + ";" + tNameList3[10] + ";" + tNameList3[11];
             }
             else if (control is ListBox)
             {
