@@ -366,7 +366,7 @@ namespace SignTool
                 // command-line argument.
                 string safeCaption = (signVerCaption ?? string.Empty).Replace("\"", "\\\"");
                 Process objProcess = new Process();
-                objProcess.StartInfo.FileName = Application.StartupPath + "\\ixsaLia Forms Designer.exe";
+                objProcess.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ixsaLia Forms Designer.exe");
                 // Arguments are the temp file path, two "true" flags, and then the caption. The
                 // file path is quoted because it may contain spaces.
                 objProcess.StartInfo.Arguments = '"' + randomTempPath + '"' + " true true " + '"' + safeCaption + '"';

@@ -47,7 +47,16 @@ namespace SignTool
                 Directory.CreateDirectory(folder);
                 string fileName = Path.Combine(folder, attachName);
                 File.WriteAllBytes(fileName, fileData);
-                Process.Start(fileName);
+                // Mono's shell execute never hands a document to the desktop's opener, so there
+                // the file goes to xdg-open itself.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    Process.Start("xdg-open", "\"" + fileName + "\"");
+                }
+                else
+                {
+                    Process.Start(fileName);
+                }
             }
             catch (Exception ex)
             {
