@@ -26,7 +26,7 @@ public class SignToolSignatureTests
 
     static T C<T>(PDFSigner form, string name) => Ui.Get<T>(form, name);
 
-    // TestPdf.Make's document with a blank signature field Blank1 on page 2 and the field Sig1 on
+    // TestPdf.Make's document with a blank signature field Blank1 on page 2 and the field Consent1 on
     // page 1, signed with tests/data/CertFile.pfx; "changed" adds a revision after signing and
     // "corrupt" alters a signed byte (the signing time).
     static string Signed(string kind)
@@ -35,7 +35,7 @@ public class SignToolSignatureTests
         var output = new MemoryStream();
         var stamper = new PdfStamper(new PdfReader(plain), output);
         stamper.AddSignature("Blank1", 2, 100, 500, 300, 560);
-        stamper.AddSignature("Sig1", 1, 100, 600, 300, 660);
+        stamper.AddSignature("Consent1", 1, 100, 600, 300, 660);
         stamper.Close();
         var store = new Pkcs12StoreBuilder().Build();
         using (var pfx = File.OpenRead(TestData.File("CertFile.pfx"))) store.Load(pfx, "sigutil".ToCharArray());
@@ -43,7 +43,7 @@ public class SignToolSignatureTests
         stamper = PdfStamper.CreateSignature(new PdfReader(output.ToArray()), output = new MemoryStream(), '\0');
         stamper.SignatureAppearance.SetCrypto(store.GetKey(alias).Key,
             store.GetCertificateChain(alias).Select(c => c.Certificate).ToArray(), null, PdfSignatureAppearance.WincerSigned);
-        stamper.SignatureAppearance.SetVisibleSignature("Sig1");
+        stamper.SignatureAppearance.SetVisibleSignature("Consent1");
         stamper.Close();
         byte[] bytes = output.ToArray();
         if (kind == "changed")
@@ -86,7 +86,7 @@ public class SignToolSignatureTests
             Assert.Equal(new[] { "Unsigned Signature Fields", "Signatures" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
             TreeNode blank = tree.Nodes[0].Nodes[0], signed = tree.Nodes[1].Nodes[0];
             Assert.Equal("Blank1 on Page 2", blank.Text);
-            Assert.Equal("Sig1 on Page 1", signed.Text);
+            Assert.Equal("Consent1 on Page 1", signed.Text);
             Assert.Equal("View signed version", signed.Nodes[2].Text);
 
             tree.SelectedNode = blank;
@@ -121,7 +121,7 @@ public class SignToolSignatureTests
             var form = Start(path);
             Ui.Handler(form, "vToolSignatureFields_Click");
             Assert.StartsWith(result, C<TreeView>(form, "_signatureTreeView").Nodes[1].Nodes[0].Nodes[3].Text);
-            Assert.Equal(icon, Ui.Call(form, "VerifySignatureStatus", "Sig1"));
+            Assert.Equal(icon, Ui.Call(form, "VerifySignatureStatus", "Consent1"));
         });
     }
 
@@ -161,9 +161,9 @@ public class SignToolSignatureTests
             string[] args = SecondInstance();
             Assert.Equal(new[] { "true", "true" }, args.Skip(1).Take(2));
             string caption = args[3];
-            Assert.StartsWith("changed.pdf - ixsaLia Forms Designer, Version: Sig1, Signed by", caption);
+            Assert.StartsWith("changed.pdf - ixsaLia Forms Designer, Version: Consent1, Signed by", caption);
             var revision = new PdfReader(args[0]);
-            Assert.True(revision.AcroFields.SignatureCoversWholeDocument("Sig1"));
+            Assert.True(revision.AcroFields.SignatureCoversWholeDocument("Consent1"));
             revision.Close();
             Ui.Answer(f =>
             {

@@ -52,7 +52,15 @@ static class Ui
     static void AnswerModal()
     {
         var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-        if (modal == null || answering.Contains(modal) || answers.Count == 0) return;
+        if (modal == null || answering.Contains(modal)) return;
+        if (answers.Count == 0)
+        {
+            // A message nobody expected fails the test at once instead of hanging it.
+            if (modal.GetType().GetField("msgbox_text", Any) == null) return;
+            failure = failure ?? new Exception("Unexpected message: " + Text(modal));
+            modal.Close();
+            return;
+        }
         // An answer may open a further modal form, which the next tick answers.
         var answer = answers[0];
         answers.RemoveAt(0);

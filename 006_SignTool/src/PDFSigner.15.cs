@@ -243,13 +243,13 @@ namespace SignTool
                     else if (strSelectedNode == "View signed version")
                     {
                         string strCaption = string.Empty;
-                        // The caption is built from the parent version node's text up to the first
-                        // "on". The child nodes are read by position: Nodes[0] must hold "Title:"
+                        // The caption is built from the parent version node's text up to the
+                        // " on Page " marker. The child nodes are read by position: Nodes[0] must hold "Title:"
                         // and Nodes[1] must hold "Time:". Each offset of 6 skips that label plus
                         // one more character. Any other tree layout throws, and the catch below
                         // reports it.
-                        strCaption = _fileName + " - " + _caption + ", Version: " + tn.Parent.Text.Substring(0, tn.Parent.Text.IndexOf("on")).Trim() + ", Signed by" + tn.Parent.Nodes[0].Text.Substring(tn.Parent.Nodes[0].Text.IndexOf("Title:") + 6) + "," + tn.Parent.Nodes[1].Text.Substring(tn.Parent.Nodes[1].Text.IndexOf("Time:") + 6) + " - " + _caption;
-                        ShowSignedVersion(tn.Parent.Text.Substring(0, (tn.Parent.Text.IndexOf("on"))).Trim(), strCaption);
+                        strCaption = _fileName + " - " + _caption + ", Version: " + tn.Parent.Text.Substring(0, tn.Parent.Text.IndexOf(" on Page ")).Trim() + ", Signed by" + tn.Parent.Nodes[0].Text.Substring(tn.Parent.Nodes[0].Text.IndexOf("Title:") + 6) + "," + tn.Parent.Nodes[1].Text.Substring(tn.Parent.Nodes[1].Text.IndexOf("Time:") + 6) + " - " + _caption;
+                        ShowSignedVersion(tn.Parent.Text.Substring(0, (tn.Parent.Text.IndexOf(" on Page "))).Trim(), strCaption);
                     }
                 }
                 return;
