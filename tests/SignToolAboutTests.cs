@@ -61,30 +61,6 @@ public class SignToolAboutTests
         Assert.Equal(2, Ui.Seen.Count);
     }
 
-    // The second instance the handler started (a child of this process): its arguments after the
-    // exe. It is closed at once; the test shows the same arguments through Program.Main.
-    static string[] SecondInstance()
-    {
-        int self = Process.GetCurrentProcess().Id;
-        for (int i = 0; i < 100; i++, Thread.Sleep(100))
-            foreach (string dir in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
-            {
-                try
-                {
-                    string stat = File.ReadAllText(dir + "/stat");
-                    string[] argv = File.ReadAllText(dir + "/cmdline").TrimEnd('\0').Split('\0');
-                    if (stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] != self.ToString()) continue;
-                    int exe = Array.FindIndex(argv, a => a.EndsWith("ixsaLia Forms Designer.exe"));
-                    if (exe < 0) continue;
-                    Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
-                    Assert.True(File.Exists(argv[exe]));
-                    return argv.Skip(exe + 1).ToArray();
-                }
-                catch (IOException) { }
-            }
-        throw new TimeoutException("no second instance started");
-    }
-
     [Fact]
     public void WhatsNewAndIntroducingShowTheShippedDocumentsReadOnly()
     {
@@ -95,7 +71,7 @@ public class SignToolAboutTests
             {
                 string caption = job.Split(':')[1];
                 Ui.Handler(form, job.Split(':')[0]);
-                string[] args = SecondInstance();
+                string[] args = Ui.SecondInstance();
                 Assert.Equal(new[] { "true", "false", caption }, args.Skip(1));
                 Assert.Equal(caption + ".pdf", Path.GetFileName(args[0]));
                 Ui.Answer(f =>

@@ -125,29 +125,6 @@ public class SignToolSignatureTests
         });
     }
 
-    // The second instance the handler started (a child of this process, the program's own exe):
-    // its arguments after the exe. It is closed at once; the test shows them through Program.Main.
-    static string[] SecondInstance()
-    {
-        string self = Process.GetCurrentProcess().Id.ToString();
-        for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 20; Thread.Sleep(100))
-            foreach (string dir in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
-            {
-                try
-                {
-                    string stat = File.ReadAllText(dir + "/stat");
-                    string[] argv = File.ReadAllText(dir + "/cmdline").TrimEnd('\0').Split('\0');
-                    int exe = Array.FindIndex(argv, a => a.EndsWith("ixsaLia Forms Designer.exe"));
-                    if (stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] != self || exe < 0) continue;
-                    Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
-                    Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ixsaLia Forms Designer.exe"), argv[exe]);
-                    return argv.Skip(exe + 1).ToArray();
-                }
-                catch (IOException) { }
-            }
-        throw new TimeoutException("no second instance started");
-    }
-
     [Fact]
     public void ViewSignedVersionOpensThatRevisionReadOnlyAndDeletesItOnClose()
     {
@@ -158,7 +135,7 @@ public class SignToolSignatureTests
             Ui.Handler(form, "vToolSignatureFields_Click");
             var tree = C<TreeView>(form, "_signatureTreeView");
             tree.SelectedNode = tree.Nodes[1].Nodes[0].Nodes[2];
-            string[] args = SecondInstance();
+            string[] args = Ui.SecondInstance();
             Assert.Equal(new[] { "true", "true" }, args.Skip(1).Take(2));
             string caption = args[3];
             Assert.StartsWith("changed.pdf - ixsaLia Forms Designer, Version: Consent1, Signed by", caption);

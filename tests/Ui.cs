@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -94,6 +96,29 @@ static class Ui
     public static void Pump()
     {
         for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(5); }
+    }
+
+    // The second instance a handler started (a child of this process, the program's own exe): its
+    // arguments after the exe. It is closed at once; a test shows them through Program.Main.
+    public static string[] SecondInstance()
+    {
+        string self = Process.GetCurrentProcess().Id.ToString();
+        for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 20; Thread.Sleep(100))
+            foreach (string dir in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+            {
+                try
+                {
+                    string stat = File.ReadAllText(dir + "/stat");
+                    string[] argv = File.ReadAllText(dir + "/cmdline").TrimEnd('\0').Split('\0');
+                    int exe = Array.FindIndex(argv, a => a.EndsWith("ixsaLia Forms Designer.exe"));
+                    if (stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] != self || exe < 0) continue;
+                    Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+                    Xunit.Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ixsaLia Forms Designer.exe"), argv[exe]);
+                    return argv.Skip(exe + 1).ToArray();
+                }
+                catch (IOException) { }
+            }
+        throw new TimeoutException("no second instance started");
     }
 
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
