@@ -15,16 +15,6 @@ using Xunit;
 [Collection("SignTool")]
 public class DocumentJobsTests
 {
-    static PDFSigner Open(string path)
-    {
-        TestPdf.Preferences();
-        var form = new PDFSigner();
-        form.Show();
-        Ui.Pump();
-        Ui.Call(form, "OpenPDFFile", path);
-        return form;
-    }
-
     static bool On(PDFSigner form, string item) => Ui.Get<ToolStripItem>(form, item).Enabled;
 
     static void ChooseFile(string path, string button) => Ui.Answer(f =>
@@ -141,7 +131,7 @@ public class DocumentJobsTests
         string copy = Path.Combine(Path.GetDirectoryName(path), "copy.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             ChoosePages("3");
             Ui.Handler(form, "mnuToolsDeletePages_Click");
             Assert.True(On(form, "hToolSave") && On(form, "mnuFileSave"));
@@ -163,7 +153,7 @@ public class DocumentJobsTests
         string path = TestPdf.Make("secure.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Ui.Answer(f =>
             {
                 if (!(f is SecureDocForm)) return false;
@@ -215,7 +205,7 @@ public class DocumentJobsTests
         string path = TestPdf.Make("print.pdf", pages: 4);
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             var printer = new PagePrinter();
             Print(() => Ui.Get<PrintDocument>(form, "_printDocument"), printer, "2", "3");
             Ui.Handler(form, "vToolPrint_Click");
@@ -230,7 +220,7 @@ public class DocumentJobsTests
         string path = TestPdf.Make("preview.pdf", pages: 3);
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             var printer = new PagePrinter();
             Form preview = null;
             Ui.Answer(f =>
@@ -267,7 +257,7 @@ public class DocumentJobsTests
         {
             Ui.Run(() =>
             {
-                var form = Open(a);
+                var form = TestPdf.Start(a);
                 Ui.Call(form, "OpenPDFFile", b);
                 Ui.Call(form, "OpenPDFFile", c);
                 var recent = Ui.Get<ToolStripMenuItem>(form, "mnuFileRecentFile").DropDownItems;
@@ -301,7 +291,7 @@ public class DocumentJobsTests
         {
             Ui.Run(() =>
             {
-                var form = Open(path);
+                var form = TestPdf.Start(path);
                 var page = Ui.Get<PictureBox>(form, "_innerpic");
                 Func<int> dots = () =>
                 {
@@ -347,7 +337,7 @@ public class DocumentJobsTests
         float a4 = PageSize.A4.Height, letter = PageSize.Letter.Height;
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             var pages = Ui.Get<ToolStripComboBox>(form, "hToolcmbNavigation");
             pages.SelectedIndex = 3;
             ChoosePages("2-3");
@@ -382,7 +372,7 @@ public class DocumentJobsTests
         string folder = TestPdf.Folder();
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Assert.True(On(form, "mnuToolsExportMetaData"));
             Ui.Answer(f =>
             {

@@ -11,16 +11,6 @@ using Xunit;
 [Collection("SignTool")]
 public class FieldTests
 {
-    static PDFSigner Open(string path)
-    {
-        TestPdf.Preferences();
-        var form = new PDFSigner();
-        form.Show();
-        Ui.Pump();
-        Ui.Call(form, "OpenPDFFile", path);
-        return form;
-    }
-
     // TestPdf.Make's PDF with one field of each further type on page 1: check box "Tick", radio
     // group "Pick", list "Fruit" and combo "City" (display texts with export values), and the
     // blank signature field "Approve".
@@ -132,7 +122,7 @@ public class FieldTests
         string path = TestPdf.Make("text.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Dialog<frmTextFieldProp>(f => { Type(f, "txtName", "City"); Type(f, "txtTooltip", "Your city"); });
             Drag(form, "hToolTextBox_Click", 100, 200, 300, 232);
             Assert.Contains(Page(form).Controls.OfType<TextBox>(), t => t.Tag.ToString().EndsWith(";City"));
@@ -150,7 +140,7 @@ public class FieldTests
         string path = TestPdf.Make("radio.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Dialog<frmRadioButtonProp>(f => Type(f, "txtName", "Single"));
             Drag(form, "hToolRadioButton_Click", 100, 200, 120, 224);
 
@@ -186,7 +176,7 @@ public class FieldTests
         string path = TestPdf.Make("check.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Dialog<frmCheckBoxProp>(f => { Type(f, "txtName", "Agree"); Type(f, "txtExportValue", "Sure"); Ui.Get<CheckBox>(f, "chkDefault").Checked = true; });
             Drag(form, "hToolCheckBox_Click", 100, 200, 120, 220);
             Dialog<frmCheckBoxProp>(f => { Type(f, "txtName", "Agree"); Type(f, "txtExportValue", "Sure"); });
@@ -209,7 +199,7 @@ public class FieldTests
         string path = TestPdf.Make("choice.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Dialog<frmListBoxProp>(f => { Type(f, "txtName", "Colours"); Items(f, 1, "Red", "Green", "Blue"); });
             Drag(form, "hToolListBox_Click", 100, 200, 200, 260);
             Dialog<frmComboBoxProp>(f => { Type(f, "txtName", "Town"); Items(f, 2, "Oslo", "Rome", "Bern"); Ui.Get<CheckBox>(f, "chkEnterText").Checked = true; });
@@ -234,7 +224,7 @@ public class FieldTests
         string path = TestPdf.Make("sign.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             // Name, tooltip, lock option, checked fields, page button, page list.
             void Sign(int y, string name, string lockOption, string pages, string pageList = "")
             {
@@ -285,7 +275,7 @@ public class FieldTests
         string path = AllTypes("move.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
             foreach (string name in new[] { "Name", "Tick", "Pick" })
             {
@@ -319,7 +309,7 @@ public class FieldTests
         var tops = new[] { "112", "177", "227", "282", "322" };
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             for (int i = 0; i < names.Length; i++)
             {
                 string name = names[i], top = tops[i];
@@ -348,7 +338,7 @@ public class FieldTests
         var copies = new[] { "Name", "Tick", "Pick", "Fruit", "City" };
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             for (int i = 0; i < copies.Length; i++)
             {
                 Menu(form, Overlay(form, copies[i]), "Copy");
@@ -374,7 +364,7 @@ public class FieldTests
         string path = AllTypes("signmenu.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             Menu(form, Overlay(form, "Approve"), "Copy", "_contextMnuStrip");
             Dialog<frmElecSignatureProp>(f => Assert.NotEqual("Approve", Ui.Get<TextBox>(f, "txtName").Text));
             Menu(form, Page(form), "Paste", x: 100, y: 700);
@@ -397,7 +387,7 @@ public class FieldTests
         string path = AllTypes("delete.pdf");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             // Mono ends a dialog whose OK button has a DialogResult even when the button's
             // check sets it back to None, so the refused dialog closes.
             Dialog<frmDeleteField>(f => { }, "Delete");
@@ -425,7 +415,7 @@ public class FieldTests
         Sign(path, "Approve");
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             foreach (var tool in new[] { "hToolTextBox", "hToolCheckBox", "hToolRadioButton", "hToolListBox", "hToolComboBox", "hToolDeleteField", "mnuToolsInsertPages", "mnuFileSecureDoc" })
                 Assert.False(Ui.Get<ToolStripItem>(form, tool).Enabled, tool);
             var field = Overlay(form, "Name");
@@ -460,7 +450,7 @@ public class FieldTests
         };
         Ui.Run(() =>
         {
-            var form = Open(path);
+            var form = TestPdf.Start(path);
             foreach (var refusal in refusals)
             {
                 Ui.Answer(f => { refusal.fill(f); Press(f, "OK"); return true; });

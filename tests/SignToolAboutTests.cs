@@ -15,15 +15,6 @@ public class SignToolAboutTests
 {
     const string AboutKey = @"Software\ixsaLia Signer";
 
-    static PDFSigner Start()
-    {
-        TestPdf.Preferences();
-        var form = new PDFSigner();
-        form.Show();
-        Ui.Pump();
-        return form;
-    }
-
     static void ExpectAbout(params string[] texts) => Ui.Answer(f =>
     {
         foreach (string text in texts) Assert.Contains(text, Ui.Text(f));
@@ -39,7 +30,7 @@ public class SignToolAboutTests
         Registry.LocalMachine.DeleteSubKeyTree(AboutKey, false);
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             Assert.Equal("Copyright 2012, Example Vendor, Inc.", Ui.Get<StatusBarPanel>(form, "copyrightpanel").Text.Trim());
             ExpectAbout("ixsaLia Forms Designer 2.2", "Copyright 2012, Example Vendor, Inc.");
             Ui.Handler(form, "mnuAboutAbout_Click");
@@ -66,7 +57,7 @@ public class SignToolAboutTests
     {
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             foreach (var job in new[] { "mnuAboutWhatsNew_Click:What's New in ixsaLia Forms Designer", "mnuAboutIntro_Click:Introducing ixsaLia Forms Designer" })
             {
                 string caption = job.Split(':')[1];
@@ -94,7 +85,7 @@ public class SignToolAboutTests
         File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/ixsaLia Signer/CommonData.xml");
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             // A message box opened inside an answer would not be answered: the click is posted.
             foreach (string key in new[] { "ABCDE-FGHIJ", "ABCDE-FGHIJ-KLMNO-PQRST-UVW*Y", "abcde-fghij-klmno-pqrst-uvwxy" })
             {

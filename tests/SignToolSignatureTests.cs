@@ -14,16 +14,6 @@ using Xunit;
 [Collection("SignTool")]
 public class SignToolSignatureTests
 {
-    static PDFSigner Start(string path)
-    {
-        TestPdf.Preferences();
-        var form = new PDFSigner();
-        form.Show();
-        Ui.Pump();
-        Ui.Call(form, "OpenPDFFile", path);
-        return form;
-    }
-
     static T C<T>(PDFSigner form, string name) => Ui.Get<T>(form, name);
 
     // TestPdf.Make's document with a blank signature field Blank1 on page 2 and the field Consent1 on
@@ -79,7 +69,7 @@ public class SignToolSignatureTests
         string path = Signed("valid");
         Ui.Run(() =>
         {
-            var form = Start(path);
+            var form = TestPdf.Start(path);
             Ui.Handler(form, "vToolSignatureFields_Click");
             var tree = C<TreeView>(form, "_signatureTreeView");
             var pages = C<ToolStripComboBox>(form, "hToolcmbNavigation");
@@ -118,7 +108,7 @@ public class SignToolSignatureTests
         string path = Signed(kind);
         Ui.Run(() =>
         {
-            var form = Start(path);
+            var form = TestPdf.Start(path);
             Ui.Handler(form, "vToolSignatureFields_Click");
             Assert.StartsWith(result, C<TreeView>(form, "_signatureTreeView").Nodes[1].Nodes[0].Nodes[3].Text);
             Assert.Equal(icon, Ui.Call(form, "VerifySignatureStatus", "Consent1"));
@@ -131,7 +121,7 @@ public class SignToolSignatureTests
         string path = Signed("changed");
         Ui.Run(() =>
         {
-            var form = Start(path);
+            var form = TestPdf.Start(path);
             Ui.Handler(form, "vToolSignatureFields_Click");
             var tree = C<TreeView>(form, "_signatureTreeView");
             tree.SelectedNode = tree.Nodes[1].Nodes[0].Nodes[2];
@@ -170,7 +160,7 @@ public class SignToolSignatureTests
         {
             Ui.Run(() =>
             {
-                var form = Start(path);
+                var form = TestPdf.Start(path);
                 Ui.Handler(form, "vToolAttachments_Click");
                 var panel = C<SplitContainer>(form, "_splitter1").Panel1;
                 var tree = C<TreeView>(form, "_attachTreeView");

@@ -8,15 +8,6 @@ using Xunit;
 [Collection("SignTool")]
 public class SignToolStartTests
 {
-    static PDFSigner Start()
-    {
-        TestPdf.Preferences();
-        var form = new PDFSigner();
-        form.Show();
-        Ui.Pump();
-        return form;
-    }
-
     static T C<T>(PDFSigner form, string name) => Ui.Get<T>(form, name);
 
     // Types a path into the file dialog and presses its button.
@@ -42,7 +33,7 @@ public class SignToolStartTests
     {
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             Assert.True(C<MenuStrip>(form, "menuStrip1").Visible);
             Assert.True(C<ToolStrip>(form, "hTool").Visible && C<ToolStrip>(form, "vTool").Visible);
             Assert.True(C<StatusBar>(form, "StatusBar").Visible);
@@ -62,7 +53,7 @@ public class SignToolStartTests
         string second = TestPdf.Make("two.pdf", pages: 2);
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             ChooseFile(first);
             Ui.Handler(form, "mnuFileOpen_Click");
             var pages = C<ToolStripComboBox>(form, "hToolcmbNavigation");
@@ -86,7 +77,7 @@ public class SignToolStartTests
         string path = TestPdf.Make("secret.pdf", userPassword: "user", ownerPassword: "owner");
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             ChooseFile(path);
             TypePassword("wrong");
             Ui.Click("OK");
@@ -108,7 +99,7 @@ public class SignToolStartTests
         string path = TestPdf.Make("nav.pdf", pages: 4);
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             Ui.Call(form, "OpenPDFFile", path);
             var pages = C<ToolStripComboBox>(form, "hToolcmbNavigation");
             Ui.Handler(form, "hToolNextPage_Click");
@@ -145,7 +136,7 @@ public class SignToolStartTests
         string path = TestPdf.Make("dirty.pdf");
         Ui.Run(() =>
         {
-            var form = Start();
+            var form = TestPdf.Start();
             Ui.Call(form, "OpenPDFFile", path);
             Ui.Call(form, "SetDirtyFlag");
             Ui.Click("Cancel");

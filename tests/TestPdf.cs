@@ -47,6 +47,17 @@ static class TestPdf
         return names;
     }
 
+    // The main window as the program shows it, with the document at path open.
+    public static PDFSigner Start(string path = null)
+    {
+        Preferences();
+        var form = new PDFSigner();
+        form.Show();
+        Ui.Pump();
+        if (path != null) Ui.Call(form, "OpenPDFFile", path);
+        return form;
+    }
+
     // The start popup stays away unless a test asks for it.
     public static void Preferences(string showPopup = "0")
     {
