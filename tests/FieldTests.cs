@@ -269,6 +269,16 @@ public class FieldTests
         Ui.Call(c, "OnMouseUp", At(x2, y2));
     }
 
+    // A drag of a resize handle by dx px: the program follows the pointer on the screen.
+    static void DragHandle(Label handle, int dx)
+    {
+        Cursor.Position = new System.Drawing.Point(400, 400);
+        Ui.Call(handle, "OnMouseDown", At(0, 0));
+        Cursor.Position = new System.Drawing.Point(400 + dx, 400);
+        Ui.Call(handle, "OnMouseMove", At(0, 0));
+        Ui.Call(handle, "OnMouseUp", At(0, 0));
+    }
+
     [Fact]
     public void MoveResizeAndNudgeFieldsWithTheMouseAndKeys()
     {
@@ -286,19 +296,25 @@ public class FieldTests
                 if (name == "Name")
                 {
                     Assert.True(handles[4].Visible);
-                    Mouse(handles[4], 0, 0, 40, 0);
-                    Ui.Call(field, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
+                    DragHandle(handles[4], 60);
+                    DragHandle(handles[7], 20);
                 }
+                // An arrow key goes to the field's KeyDown instead of moving the focus; there
+                // Ctrl+Right moves the field.
+                var right = Message.Create(field.Handle, 0x100, (IntPtr)Keys.Right, IntPtr.Zero);
+                Assert.Equal(PreProcessControlState.MessageNeeded, field.PreProcessControlMessage(ref right));
+                Ui.Call(field, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
                 // Each save also reads back the places written before.
                 Ui.Handler(form, "hToolSave_Click");
             }
         });
-        // Moved 40 (+ 10 by the key) px right and 20 px down, the text field 40 px wider; a pixel
-        // is 0.75 pt and the fields start on whole pixels or less than one off.
+        // Moved 40 + 10 (by the key) px right and 20 px down, the text field's right edge 60 px
+        // out and its left edge 20 px in; a pixel is 0.75 pt and the fields start on whole
+        // pixels or less than one off.
         var fields = Fields(path);
-        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 700 - 15.5f, 299.25f + 67.5f, 730 - 15.5f }, fields.GetFieldPositions("Name"));
-        Assert.Equal(new float[] { 1, 99.75f + 30, 650 - 15.75f, 114.75f + 30, 665 - 15.75f }, fields.GetFieldPositions("Tick"));
-        Assert.Equal(new float[] { 1, 99.75f + 30, 600 - 15.25f, 114.75f + 30, 615 - 15.25f }, fields.GetFieldPositions("Pick"));
+        Assert.Equal(new float[] { 1, 99.75f + 37.5f + 15, 700 - 15.5f, 299.25f + 37.5f + 45, 730 - 15.5f }, fields.GetFieldPositions("Name"));
+        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 650 - 15.75f, 114.75f + 37.5f, 665 - 15.75f }, fields.GetFieldPositions("Tick"));
+        Assert.Equal(new float[] { 1, 99.75f + 37.5f, 600 - 15.25f, 114.75f + 37.5f, 615 - 15.25f }, fields.GetFieldPositions("Pick"));
     }
 
     [Fact]

@@ -53,6 +53,14 @@ namespace SignTool
                 g.DrawEllipse(new Pen(Color.LightYellow, this.Width / 7), rect);
             }
         }
+        /// <summary>
+        /// The arrow keys reach KeyDown, where PickBox moves the field, instead of moving the focus.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            return key == Keys.Left || key == Keys.Right || key == Keys.Up || key == Keys.Down || base.IsInputKey(keyData);
+        }
         protected override void OnMouseHover(EventArgs e)
         {
             base.OnMouseHover(e);

@@ -33,6 +33,7 @@ namespace SignTool
         private int _starth;
         private int _startx;
         private int _starty;
+        private Point _startMouse;
         private System.Windows.Forms.Control _myControl = null;
         private System.Windows.Forms.Control.ControlCollection c = null;
         private Color _boxColor = Color.White;
@@ -303,8 +304,8 @@ namespace SignTool
             }
         }
         /// <summary>
-        /// Records the starting bounds that every handle move is measured from. The handles are
-        /// hidden while dragging.
+        /// Records the starting bounds and pointer position that every handle move is measured
+        /// from. The handles stay shown while dragging: Mono loses the release of a hidden handle.
         /// </summary>
         private void lbl_MouseDown(object sender, MouseEventArgs e)
         {
@@ -313,10 +314,12 @@ namespace SignTool
             _startt = _mControl.Top;
             _startw = _mControl.Width;
             _starth = _mControl.Height;
-            HideHandles();
+            _startMouse = Control.MousePosition;
         }
         private void lbl_MouseMove(object sender, MouseEventArgs e)
         {
+            // e carries the pointer's movement since the press, not the place on the handle.
+            e = new MouseEventArgs(e.Button, e.Clicks, Control.MousePosition.X - _startMouse.X, Control.MousePosition.Y - _startMouse.Y, e.Delta);
             int xLeft = _mControl.Left;
             int w = _mControl.Width;
             int yTop = _mControl.Top;
@@ -324,16 +327,17 @@ namespace SignTool
 
             if (dragging == true)
             {
-                // e.X and e.Y are relative to the handle label being dragged. Left and top edges
+                // e.X and e.Y are the pointer's movement since the press. Left and top edges
                 // stop _minSize short of the opposite start edge, and widths and heights never go
-                // below _minSize. The opposite edge stays at its starting position.
+                // below _minSize. The opposite edge stays at its starting position, also where
+                // the moved edge is stopped at the page's top left corner below.
                 switch (((Label)sender).TabIndex)
                 {
                     case 0:
                         xLeft = (_startl + e.X) < (_startl + _startw - _minSize) ? _startl + e.X : _startl + _startw - _minSize;
                         yTop = (_startt + e.Y) < (_startt + _starth - _minSize) ? _startt + e.Y : _startt + _starth - _minSize;
-                        w = _startl + _startw - _mControl.Left;
-                        h = _startt + _starth - _mControl.Top;
+                        w = _startl + _startw - Math.Max(xLeft, 0);
+                        h = _startt + _starth - Math.Max(yTop, 0);
                         break;
                     case 1:
                         // Check boxes and option buttons resize only from the corners. On mouse
@@ -341,12 +345,12 @@ namespace SignTool
                         if (_mControl is MyCheckBox || _mControl is MyRadioButton)
                             return;
                         yTop = (_startt + e.Y) < (_startt + _starth - _minSize) ? _startt + e.Y : _startt + _starth - _minSize;
-                        h = _startt + _starth - _mControl.Top;
+                        h = _startt + _starth - Math.Max(yTop, 0);
                         break;
                     case 2:
                         w = (_startw + e.X) > _minSize ? _startw + e.X : _minSize;
                         yTop = (_startt + e.Y) < (_startt + _starth - _minSize) ? _startt + e.Y : _startt + _starth - _minSize;
-                        h = _startt + _starth - _mControl.Top;
+                        h = _startt + _starth - Math.Max(yTop, 0);
                         break;
                     case 3:
                         if (_mControl is MyCheckBox || _mControl is MyRadioButton)
@@ -364,14 +368,14 @@ namespace SignTool
                         break;
                     case 6:
                         xLeft = (_startl + e.X) < (_startl + _startw - _minSize) ? _startl + e.X : _startl + _startw - _minSize;
-                        w = _startl + _startw - _mControl.Left;
+                        w = _startl + _startw - Math.Max(xLeft, 0);
                         h = (_starth + e.Y) > _minSize ? _starth + e.Y : _minSize;
                         break;
                     case 7:
                         if (_mControl is MyCheckBox || _mControl is MyRadioButton)
                             return;
                         xLeft = (_startl + e.X) < (_startl + _startw - _minSize) ? _startl + e.X : _startl + _startw - _minSize;
-                        w = _startl + _startw - _mControl.Left;
+                        w = _startl + _startw - Math.Max(xLeft, 0);
                         break;
                 }
                 this._isControlMoved = true;
