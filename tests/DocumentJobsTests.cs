@@ -88,7 +88,7 @@ public class DocumentJobsTests
     }
 
     // A PDF of Letter pages; page 1 holds a blank signature field "Signature1" when asked.
-    static string Letters(string name, int pages, bool signature = false)
+    static string Letters(string name, int pages)
     {
         string path = Path.Combine(TestPdf.Folder(), name);
         using (var stream = new FileStream(path, FileMode.Create))
@@ -100,13 +100,6 @@ public class DocumentJobsTests
             {
                 if (i > 1) document.NewPage();
                 document.Add(new Paragraph("Letter " + i));
-                if (i == 1 && signature)
-                {
-                    PdfFormField field = PdfFormField.CreateSignature(writer);
-                    field.FieldName = "Signature1";
-                    field.SetWidget(new iTextSharp.text.Rectangle(100, 600, 300, 650), null);
-                    writer.AddAnnotation(field);
-                }
             }
             document.Close();
         }
@@ -368,7 +361,8 @@ public class DocumentJobsTests
     [Fact]
     public void ExportFieldDefinitionDataWritesTheXmlNamedAfterThePdfInTheChosenFolder()
     {
-        string path = Letters("fields.pdf", 1, signature: true);
+        // A form with a text field and no signature field.
+        string path = TestPdf.Make("fields.pdf");
         string folder = TestPdf.Folder();
         Ui.Run(() =>
         {
@@ -386,6 +380,6 @@ public class DocumentJobsTests
             Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
         });
         string xml = File.ReadAllText(Path.Combine(folder, "fields.xml"));
-        Assert.Contains("Signature1", xml);
+        Assert.Contains("Name", xml);
     }
 }

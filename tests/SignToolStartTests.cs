@@ -145,6 +145,7 @@ public class SignToolStartTests
             Ui.Click("No");
             Ui.Handler(form, "mnuFileClose_Click");
             Assert.Null(C<string>(form, "_pdfFile"));
+            Assert.Equal("PageNo", C<ToolStripLabel>(form, "hToollblPageNo").Text);
             Assert.False(C<ToolStripItem>(form, "mnuFileClose").Enabled);
             Ui.Handler(form, "mnuFileExit_Click");
             Assert.True(form.IsDisposed || !form.Visible);

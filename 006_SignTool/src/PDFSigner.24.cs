@@ -152,6 +152,8 @@ namespace SignTool
             this._innerpic.MouseUp += new MouseEventHandler(this.innerpic_MouseUp);
             this._innerpic.MouseMove += new MouseEventHandler(this.innerpic_MouseMove);
             this._innerpic.MouseDoubleClick += new MouseEventHandler(this.innerpic_MouseDoubleClick);
+            // The stored grid setting is in effect from the start, as after ChangeGrid.
+            this._innerpic.Paint += new PaintEventHandler(this.innerpic_Paint);
             this._splitter1 = new SplitContainer();
             this._splitter1.Dock = DockStyle.Fill;
             this._splitter1.Panel1Collapsed = true;
@@ -406,6 +408,7 @@ namespace SignTool
                 // permission bits (SetPermissions).
                 bool openWithPermissions = reader.IsOpenedWithFullPermissions;
                 bool signed = reader.AcroFields.GetSignatureNames().Count > 0;
+                this._exportMetaDataToXml = reader.AcroFields.Fields.Count > 0;
                 reader.Close();
                 reader = null;
 
@@ -617,6 +620,7 @@ namespace SignTool
             this._dirty = false;
             this._copyMnutag = string.Empty;
             this.hToolcmbNavigation.Items.Clear();
+            this.hToollblPageNo.Text = "PageNo";
             this.Text = this._caption;
             this.SetPermissions();
             return true;

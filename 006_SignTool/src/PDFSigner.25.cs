@@ -204,8 +204,8 @@ namespace SignTool
         }
 
         /// <summary>
-        /// Offers the Delete Field tool only while the document has form fields, then applies the
-        /// permissions again.
+        /// Offers the Delete Field tool and the field data export only while the document has form
+        /// fields, then applies the permissions again.
         /// </summary>
         private void ViewDeleteField()
         {
@@ -221,6 +221,7 @@ namespace SignTool
                     this._reader = new PdfReader(this._pdfFile);
                 }
                 this._hideDeleteFields = (this._reader.AcroFields.Fields.Count == 0);
+                this._exportMetaDataToXml = !this._hideDeleteFields;
                 this._reader.Close();
                 this.SetPermissions();
             }
