@@ -36,7 +36,7 @@ public class DocumentJobsTests
         if (!(f is frmPages)) return false;
         Ui.Get<TextBox>(f, "txtPages").Text = pages;
         Ui.Get<TextBox>(f, "txtPdfFile").Text = pdf ?? "";
-        Ui.Find<Button>(f, "OK").PerformClick();
+        Later(f, "OK");
         return true;
     });
 
@@ -147,9 +147,16 @@ public class DocumentJobsTests
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
+            // No password at all is refused; the dialog stays open for them.
             Ui.Answer(f =>
             {
                 if (!(f is SecureDocForm)) return false;
+                Later(f, "OK");
+                return true;
+            });
+            Ui.Click("OK");
+            Ui.Answer(f =>
+            {
                 Ui.Get<TextBox>(f, "txtOpenPassword").Text = "open";
                 Ui.Get<TextBox>(f, "txtPermissionsPassword").Text = "owner";
                 Ui.Get<ComboBox>(f, "cmbPrintingAllowed").SelectedIndex = 0;
@@ -159,6 +166,7 @@ public class DocumentJobsTests
             });
             Ui.Click("Yes");
             Ui.Handler(form, "mnuFileSecureDoc_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("To apply security, provide only permissions password"));
             // Insertion and deletion of pages, no printing, as SetPermissions reads the bits back: after
             // securing, after an edit, and after opening the saved file with its open password.
             Action check = () =>
@@ -279,7 +287,7 @@ public class DocumentJobsTests
         string path = TestPdf.Make("grid.pdf");
         var registry = new UpdateRegistry();
         var saved = registry.GetRegistryValues();
-        registry.SetRegistryValues(new Dictionary<string, object>(saved) { ["GridDisplay"] = "0" });
+        registry.SetRegistryValues(new Dictionary<string, object>(saved) { ["GridDisplay"] = "1", ["GridSize"] = "18" });
         try
         {
             Ui.Run(() =>
@@ -299,20 +307,29 @@ public class DocumentJobsTests
                 {
                     if (!(f is PreferencesForm)) return false;
                     Ui.Get<CheckBox>(f, "chkGridDisplay").Checked = true;
-                    Ui.Get<TextBox>(f, "txtGridSize").Text = "9";
+                    Ui.Get<TextBox>(f, "txtGridSize").Text = "0";
                     Ui.Get<TextBox>(f, "txtPrefix").Text = "Sig";
                     Ui.Get<CheckBox>(f, "chkShowPopup").Checked = false;
                     Ui.Get<TextBox>(f, "txtFileMax").Text = "3";
-                    Ui.Find<Button>(f, "OK").PerformClick();
+                    Later(f, "OK");
+                    return true;
+                });
+                Ui.Click("OK");
+                Ui.Answer(f =>
+                {
+                    Ui.Get<TextBox>(f, "txtGridSize").Text = "9";
+                    Later(f, "OK");
                     return true;
                 });
                 Ui.Handler(form, "mnuToolsPreferences_Click");
+                Assert.Contains(Ui.Seen, s => s.Contains("Grid size should be a whole number greater than 0."));
                 var values = new UpdateRegistry().GetRegistryValues();
                 Assert.Equal("1 9 Sig 0 3", string.Join(" ", new[] { "GridDisplay", "GridSize", "SignatureFieldNamePrefix", "ShowPopup", "FileMax" }.Select(k => values[k])));
-                // A dot every GridSize points, at the page's DPI, along the top edge.
-                int cell = (int)(9 * Ui.Get<float>(form, "_imageDPI") / 72);
-                Assert.Equal(0, before);
-                Assert.Equal((200 + cell - 1) / cell, dots());
+                // A dot every GridSize points, at the page's DPI, along the top edge: the stored
+                // grid from the start, the new one after OK.
+                Func<int, int> expected = size => { int cell = (int)(size * Ui.Get<float>(form, "_imageDPI") / 72); return (200 + cell - 1) / cell; };
+                Assert.Equal(expected(18), before);
+                Assert.Equal(expected(9), dots());
             });
         }
         finally
@@ -333,8 +350,11 @@ public class DocumentJobsTests
             var form = TestPdf.Start(path);
             var pages = Ui.Get<ToolStripComboBox>(form, "hToolcmbNavigation");
             pages.SelectedIndex = 3;
+            ChoosePages("2-5");
+            Ui.Click("OK");
             ChoosePages("2-3");
             Ui.Handler(form, "mnuToolsDeletePages_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("Please enter pages from 1 to 4"));
             Assert.Equal("of 2", Ui.Get<ToolStripLabel>(form, "hToollblPageNo").Text);
             Assert.Equal(1, pages.SelectedIndex);
 

@@ -59,14 +59,16 @@ public class FieldTests
     // The overlay of a field on the page shown.
     static Control Overlay(PDFSigner form, string field) => Page(form).Controls.Cast<Control>().First(c => c.Tag != null && c.Tag.ToString().EndsWith(";" + field));
 
-    // Right-clicks a control and picks an item of the context menu it shows.
+    // Right-clicks a control and picks an item of the context menu it shows; the menu is closed
+    // by then (Mono leaves it open, catching the next right-click, unless the program closes it).
     static void Menu(PDFSigner form, Control c, string item, string menu = "_contextProperties", int x = 5, int y = 5)
     {
         Ui.Call(c, "OnMouseDown", At(x, y, MouseButtons.Right));
         var strip = Ui.Get<ContextMenuStrip>(form, menu);
+        Assert.True(strip.Visible);
         // As a click on the item does (Mono's PerformClick raises only the item's own Click).
         Ui.Call(strip, "OnItemClicked", new ToolStripItemClickedEventArgs(strip.Items.Cast<ToolStripItem>().First(i => i.Text == item && i.Visible)));
-        strip.Close();
+        Assert.False(strip.Visible);
     }
 
     static MouseEventArgs At(int x, int y, MouseButtons button = MouseButtons.Left) => new MouseEventArgs(button, 1, x, y, 0);
@@ -123,8 +125,12 @@ public class FieldTests
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
-            Dialog<frmTextFieldProp>(f => { Type(f, "txtName", "City"); Type(f, "txtTooltip", "Your city"); });
+            // An empty name is refused; the dialog stays open with the rest of the entry.
+            Dialog<frmTextFieldProp>(f => { Type(f, "txtName", " "); Type(f, "txtTooltip", "Your city"); });
+            Ui.Click("OK");
+            Dialog<frmTextFieldProp>(f => Type(f, "txtName", "City"));
             Drag(form, "hToolTextBox_Click", 100, 200, 300, 232);
+            Assert.Contains(Ui.Seen, s => s.Contains("Text Field name should not be empty."));
             Assert.Contains(Page(form).Controls.OfType<TextBox>(), t => t.Tag.ToString().EndsWith(";City"));
             Ui.Handler(form, "hToolSave_Click");
         });
@@ -404,12 +410,9 @@ public class FieldTests
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
-            // Mono ends a dialog whose OK button has a DialogResult even when the button's
-            // check sets it back to None, so the refused dialog closes.
+            // Nothing ticked is refused; the dialog stays open for the ticks.
             Dialog<frmDeleteField>(f => { }, "Delete");
             Ui.Click("OK");
-            Ui.Handler(form, "hToolDeleteField_Click");
-            Assert.Contains(Ui.Seen, s => s.Contains("Please select the field to proceed."));
             Dialog<frmDeleteField>(f =>
             {
                 var list = Ui.Get<CheckedListBox>(f, "lstFields");
@@ -417,6 +420,7 @@ public class FieldTests
             }, "Delete");
             Ui.Click("OK");
             Ui.Handler(form, "hToolDeleteField_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("Please select the field to proceed."));
             Assert.Contains(Ui.Seen, s => s.Contains("The selected fields will be deleted."));
             Assert.Empty(Page(form).Controls.OfType<ListBox>());
             Ui.Handler(form, "hToolSave_Click");
@@ -449,15 +453,14 @@ public class FieldTests
         });
     }
 
-    // Each field dialog refuses its field with a message; Mono then ends the dialog (see the
-    // Delete Field test), and nothing is written.
+    // Each field dialog refuses its field with a message and stays open; cancelled, nothing is
+    // written.
     [Fact]
     public void FieldDialogsRefuseEmptyOrUsedNamesPlacesOffThePageAndTooSmallSizes()
     {
         string path = AllTypes("rules.pdf");
         var refusals = new (string tool, Action<Form> fill, string message)[]
         {
-            ("hToolTextBox_Click", f => Type(f, "txtName", " "), "Text Field name should not be empty."),
             ("hToolCheckBox_Click", f => Type(f, "txtName", "Name"), "An existing field of different type has same name."),
             ("hToolElectronicSignature_Click", f => Type(f, "txtName", "Approve"), "A field with the same name already exists."),
             ("hToolComboBox_Click", f => { Type(f, "txtName", "Town"); Type(f, "txtXPosition", "590"); }, "Combo Box coordinates should be within the page limits."),
@@ -471,6 +474,7 @@ public class FieldTests
             {
                 Ui.Answer(f => { refusal.fill(f); Press(f, "OK"); return true; });
                 Ui.Click("OK");
+                Dialog<Form>(f => { }, "Cancel");
                 Drag(form, refusal.tool, 100, 800, 140, 840);
                 Assert.Contains(Ui.Seen, seen => seen.Contains(refusal.message));
             }
@@ -478,6 +482,7 @@ public class FieldTests
             Dialog<frmRadioButtonProp>(f => { }, "Add...");
             Dialog<RadioButtonGroup>(g => { Ui.Get<ComboBox>(g, "cmbDirection").SelectedItem = "Left"; Type(g, "txtExportValue", "B"); });
             Ui.Click("OK");
+            Dialog<RadioButtonGroup>(g => { }, "Cancel");
             Dialog<frmRadioButtonProp>(f => { }, "Cancel");
             Drag(form, "hToolRadioButton_Click", 10, 800, 30, 820);
             Assert.Contains(Ui.Seen, seen => seen.Contains("Radio Button coordinates should be within the page limits."));

@@ -24,7 +24,8 @@ public class SignToolStartTests
     {
         if (!(f is SecureForm)) return false;
         Ui.All<TextBox>(f).First().Text = password;
-        Ui.Find<Button>(f, "OK").PerformClick();
+        // Pressed once the answer has returned, so that a message it shows is answered too.
+        f.BeginInvoke((MethodInvoker)(() => Ui.Find<Button>(f, "OK").PerformClick()));
         return true;
     });
 
@@ -85,9 +86,13 @@ public class SignToolStartTests
             Assert.Contains(Ui.Seen, s => s.Contains("password is incorrect"));
             Assert.Null(C<string>(form, "_pdfFile"));
 
+            // An empty password is refused; the dialog stays open for the right one.
             ChooseFile(path);
+            TypePassword(" ");
+            Ui.Click("OK");
             TypePassword("user");
             Ui.Handler(form, "mnuFileOpen_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("Password should not be empty."));
             Assert.Equal("of 3", C<ToolStripLabel>(form, "hToollblPageNo").Text);
             Assert.Equal("user", C<string>(form, "_openPwd"));
         });

@@ -949,6 +949,8 @@ namespace SignTool
         {
             try
             {
+                // Closed before any dialog opens, as in contextMnuProperties_clicked.
+                _contextMnuStrip.Close();
                 if (e.ClickedItem == _rightClickSigProperties)
                 {
                     _copyMnutag = string.Empty;

@@ -28,6 +28,8 @@ namespace SignTool
         {
             try
             {
+                // Closed before any dialog opens: Mono keeps it shown and live otherwise.
+                _contextProperties.Close();
                 // test edit properties text box clicked menu item
                 if (e.ClickedItem == _rightClickProperties)
                 {

@@ -698,6 +698,8 @@ namespace SignTool
                 }
                 txtBox.Tag = rbosTag;
                 txtBox.ShortcutsEnabled = false;
+                // Mono ignores ShortcutsEnabled: an empty menu keeps its own edit menu away.
+                txtBox.ContextMenu = new ContextMenu();
                 txtBox.ReadOnly = true;
                 txtBox.BackColor = Color.White;
                 // Alignment 0 is left and 1 is centre. Any other value is treated as right.

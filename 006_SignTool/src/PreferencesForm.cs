@@ -75,6 +75,7 @@ namespace SignTool
             {
                 _mParent.ChangeGrid();
             }
+            DialogResult = DialogResult.OK;
         }
 
         /// <summary>

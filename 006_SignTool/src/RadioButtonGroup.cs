@@ -203,9 +203,9 @@ namespace SignTool
                     MessageBox.Show("The distance from the previous radio button value should not be empty.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.txtDistance.Clear();
                     this.txtDistance.Focus();
-                    // btnOK has DialogResult.OK set in the designer, so the form would close on
-                    // its own after this handler. Setting None keeps the dialog open so the user
-                    // can correct the input. Every rejecting path does the same.
+                    // Only DialogResult.OK, set at the end of this handler, closes the form.
+                    // Setting None keeps the dialog open so the user can correct the input.
+                    // Every rejecting path does the same and returns.
                     this.DialogResult = DialogResult.None;
                     return;
                 }
@@ -434,6 +434,7 @@ namespace SignTool
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            this.DialogResult = DialogResult.OK;
         }        
 
         private void txtExportValue_KeyPress(object sender, KeyPressEventArgs e)

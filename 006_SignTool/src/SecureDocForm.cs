@@ -137,7 +137,6 @@ namespace SignTool
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(156, 207);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(98, 28);
@@ -335,8 +334,7 @@ namespace SignTool
                 txtOpenPassword.Clear();
                 txtOpenPassword.Select(txtOpenPassword.Text.Length, 0);
                 txtOpenPassword.Focus();
-                // btnOK carries DialogResult.OK, set before this handler runs; None keeps the
-                // dialog open.
+                // None keeps the dialog open.
                 this.DialogResult = DialogResult.None;
                 return;
             }

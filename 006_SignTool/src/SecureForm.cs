@@ -76,15 +76,14 @@ namespace SignTool
                 txtSecurePassword.Clear();
                 txtSecurePassword.Select(txtSecurePassword.Text.Length, 0);
                 txtSecurePassword.Focus();
-                // btnOK carries DialogResult.OK, which is set before this handler runs; resetting
-                // it to None keeps the dialog open for another try.
+                // Without DialogResult.OK the dialog stays open for another try.
                 this.DialogResult = DialogResult.None;
                 return;                
             }
             // Set only after a non-empty entry; Cancel leaves the previous value, which is null on
             // a new form.
             this.SecurePwd = txtSecurePassword.Text;
-            this.Close();
+            this.DialogResult = DialogResult.OK;
         }
 
 
@@ -134,7 +133,6 @@ namespace SignTool
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(61, 99);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(98, 28);

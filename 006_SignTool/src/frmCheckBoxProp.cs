@@ -318,6 +318,7 @@ namespace SignTool
                     // In view-properties mode only the location values are kept.
                     if (_showProperties)
                     {
+                        DialogResult = DialogResult.OK;
                         return;
                     }
                     txtName.Text = txtName.Text.Trim();
@@ -366,6 +367,7 @@ namespace SignTool
                     _checkBoxList.Clear();
                     _checkBoxList.Add(string.Join(_endSeperator, new string[] { txtName.Text, _toolTip, txtExportValue.Text.Trim(), _checkedState.ToString(),
                         _xPos, _yPos, _width, _height, _checkedState.ToString() }));
+                    DialogResult = DialogResult.OK;
                 }
                 catch (Exception ex)
                 {

@@ -650,6 +650,7 @@ namespace SignTool
                     // check is skipped.
                     if (_showProperties)
                     {
+                        DialogResult = DialogResult.OK;
                         return;
                     }
                     // if save button is clicked, create new field or modify existing
@@ -744,7 +745,7 @@ namespace SignTool
                     MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-
+            DialogResult = DialogResult.OK;
         }
         /// <summary>
         /// To close the dialog box

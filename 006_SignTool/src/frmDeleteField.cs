@@ -114,9 +114,7 @@ namespace SignTool
                 if (lstFields.CheckedItems.Count == 0)
                 {
                     MessageBox.Show("Please select the field to proceed.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Question);
-                    // btnOK carries DialogResult.OK, so the form's result is already OK when this
-                    // handler runs; resetting it to None keeps the dialog open until a field is
-                    // ticked.
+                    // The result stays None, which keeps the dialog open until a field is ticked.
                     this.DialogResult = DialogResult.None;
                 }
                 else
@@ -192,7 +190,7 @@ namespace SignTool
                             System.Threading.Thread.Sleep(300);
                         }
                         System.Threading.Thread.Sleep(500);
-                        Close();
+                        this.DialogResult = DialogResult.OK;
                     }
                     else
                     {

@@ -376,6 +376,7 @@ namespace SignTool
                     // In view-properties mode only the location values are kept.
                     if (_showProperties)
                     {
+                        DialogResult = DialogResult.OK;
                         return;
                     }
                     txtName.Text = txtName.Text.Trim();
@@ -441,6 +442,7 @@ namespace SignTool
                         _sigFieldPage = "CURRENT";
                     }
                     _pagesText = txtPages.Text.Trim();
+                    DialogResult = DialogResult.OK;
                 }
                 catch (Exception ex)
                 {

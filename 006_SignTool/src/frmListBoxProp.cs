@@ -546,7 +546,6 @@ namespace SignTool
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(164, 230);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(101, 28);
@@ -1074,8 +1073,8 @@ namespace SignTool
 
         private void btnOK_Click(object sender, EventArgs e)
         { 
-            // btnOK carries DialogResult.OK. Each failed check resets it to None so the dialog
-            // stays open. Outside designer mode nothing is checked and the dialog closes with OK.
+            // Each failed check resets the result to None and returns, so the dialog stays open.
+            // Outside designer mode nothing is checked and the dialog closes with OK.
             if (_designerMode)
             {
                 try
@@ -1171,6 +1170,7 @@ namespace SignTool
                     // items and font are neither checked nor copied back.
                     if (_showProperties)
                     {
+                        this.DialogResult = DialogResult.OK;
                         return;
                     }
 
@@ -1257,6 +1257,7 @@ namespace SignTool
                     MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

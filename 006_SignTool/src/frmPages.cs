@@ -130,7 +130,7 @@ namespace SignTool
                     MessageBox.Show("Please enter one page number from " + _firstPage + " to " + _lastPage + ".", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 else
                     MessageBox.Show("Please enter pages from " + _firstPage + " to " + _lastPage + ", for example 1-3,5.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // btnOK carries DialogResult.OK; None keeps the dialog open for another try.
+                // None keeps the dialog open for another try.
                 this.DialogResult = DialogResult.None;
                 return;
             }
@@ -138,7 +138,9 @@ namespace SignTool
             {
                 MessageBox.Show("Please select the PDF file to proceed.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.DialogResult = DialogResult.None;
+                return;
             }
+            this.DialogResult = DialogResult.OK;
         }
     }
 }

@@ -320,6 +320,7 @@ namespace SignTool
                     // In view-properties mode only the location values are kept.
                     if (_showProperties)
                     {
+                        DialogResult = DialogResult.OK;
                         return;
                     }
                     txtName.Text = txtName.Text.Trim();
@@ -378,6 +379,7 @@ namespace SignTool
                     {
                         _radioBtnList.Add(string.Join(_endSeperator, new string[] { txtName.Text, _toolTip, button[0], button[1], button[2], button[3], button[4], button[5] }));
                     }
+                    DialogResult = DialogResult.OK;
                 }
                 catch (Exception ex)
                 {

@@ -432,6 +432,7 @@ namespace SignTool
                     // In view-properties mode only the location values are kept.
                     if (_showProperties)
                     {
+                        DialogResult = DialogResult.OK;
                         return;
                     }
                     txtName.Text = txtName.Text.Trim();
@@ -476,6 +477,7 @@ namespace SignTool
                     _fontsyle = cmbFontStyle.SelectedItem.ToString();
                     // The color goes out as decimal "R;G;B", as frmComboBoxProp gives it.
                     _fontColor = txtColor.BackColor.R + ";" + txtColor.BackColor.G + ";" + txtColor.BackColor.B;
+                    DialogResult = DialogResult.OK;
                 }
                 catch (Exception ex)
                 {
