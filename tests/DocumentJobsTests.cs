@@ -87,7 +87,7 @@ public class DocumentJobsTests
             return Enumerable.Range(0, small.Width * small.Height).Any(i => small.GetPixel(i % small.Width, i / small.Width).R < 200);
     }
 
-    // A PDF of Letter pages; page 1 holds a blank signature field "Signature1" when asked.
+    // A PDF of Letter pages.
     static string Letters(string name, int pages)
     {
         string path = Path.Combine(TestPdf.Folder(), name);
