@@ -745,6 +745,7 @@ namespace SignTool
                     MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
+
             DialogResult = DialogResult.OK;
         }
         /// <summary>
