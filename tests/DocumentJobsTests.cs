@@ -88,7 +88,7 @@ public class DocumentJobsTests
     }
 
     // A PDF of Letter pages.
-    static string Letters(string name, int pages)
+    internal static string Letters(string name, int pages)
     {
         string path = Path.Combine(TestPdf.Folder(), name);
         using (var stream = new FileStream(path, FileMode.Create))

@@ -424,6 +424,11 @@ public class FieldTests
             Assert.Contains(Ui.Seen, s => s.Contains("The selected fields will be deleted."));
             Assert.Empty(Page(form).Controls.OfType<ListBox>());
             Ui.Handler(form, "hToolSave_Click");
+            // Offered by the fields of the document opened next, not those of the last one.
+            Ui.Call(form, "OpenPDFFile", DocumentJobsTests.Letters("nofields.pdf", 1));
+            Assert.False(Ui.Get<ToolStripItem>(form, "hToolDeleteField").Enabled);
+            Ui.Call(form, "OpenPDFFile", path);
+            Assert.True(Ui.Get<ToolStripItem>(form, "hToolDeleteField").Enabled);
         });
         Assert.Equal(new[] { "Name", "Pick", "City" }, TestPdf.FieldNames(path));
     }

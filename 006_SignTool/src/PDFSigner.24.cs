@@ -408,7 +408,8 @@ namespace SignTool
                 // permission bits (SetPermissions).
                 bool openWithPermissions = reader.IsOpenedWithFullPermissions;
                 bool signed = reader.AcroFields.GetSignatureNames().Count > 0;
-                this._exportMetaDataToXml = reader.AcroFields.Fields.Count > 0;
+                this._hideDeleteFields = (reader.AcroFields.Fields.Count == 0);
+                this._exportMetaDataToXml = !this._hideDeleteFields;
                 reader.Close();
                 reader = null;
 
