@@ -26,17 +26,13 @@ public class DocumentJobsTests
         return true;
     });
 
-    // Presses a button once the answer has returned, so that the message box it shows is answered too.
-    static void Later(Form form, string button) =>
-        form.BeginInvoke((MethodInvoker)(() => Ui.Find<Button>(form, button).PerformClick()));
-
     // Answers frmPages with the pages and, for Insert and Replace, the other PDF.
     static void ChoosePages(string pages, string pdf = null) => Ui.Answer(f =>
     {
         if (!(f is frmPages)) return false;
         Ui.Get<TextBox>(f, "txtPages").Text = pages;
         Ui.Get<TextBox>(f, "txtPdfFile").Text = pdf ?? "";
-        Later(f, "OK");
+        Ui.Press(f, "OK");
         return true;
     });
 
@@ -151,7 +147,7 @@ public class DocumentJobsTests
             Ui.Answer(f =>
             {
                 if (!(f is SecureDocForm)) return false;
-                Later(f, "OK");
+                Ui.Press(f, "OK");
                 return true;
             });
             Ui.Click("OK");
@@ -161,7 +157,7 @@ public class DocumentJobsTests
                 Ui.Get<TextBox>(f, "txtPermissionsPassword").Text = "owner";
                 Ui.Get<ComboBox>(f, "cmbPrintingAllowed").SelectedIndex = 0;
                 Ui.Get<ComboBox>(f, "cmbChangesAllowed").SelectedIndex = 3;
-                Later(f, "OK");
+                Ui.Press(f, "OK");
                 return true;
             });
             Ui.Click("Yes");
@@ -311,14 +307,14 @@ public class DocumentJobsTests
                     Ui.Get<TextBox>(f, "txtPrefix").Text = "Sig";
                     Ui.Get<CheckBox>(f, "chkShowPopup").Checked = false;
                     Ui.Get<TextBox>(f, "txtFileMax").Text = "3";
-                    Later(f, "OK");
+                    Ui.Press(f, "OK");
                     return true;
                 });
                 Ui.Click("OK");
                 Ui.Answer(f =>
                 {
                     Ui.Get<TextBox>(f, "txtGridSize").Text = "9";
-                    Later(f, "OK");
+                    Ui.Press(f, "OK");
                     return true;
                 });
                 Ui.Handler(form, "mnuToolsPreferences_Click");

@@ -87,17 +87,9 @@ public class FieldTests
     {
         if (!(f is T)) return false;
         fill((T)f);
-        Press(f, button);
+        Ui.Press(f, button);
         return true;
     });
-
-    // Presses a button once the answer has returned, so that a dialog it opens is answered too.
-    static void Press(Form f, string button) => f.BeginInvoke((Action)(() =>
-    {
-        var b = Ui.Find<Button>(f, button);
-        if (b.Parent is TabPage tab) ((TabControl)tab.Parent).SelectedTab = tab;
-        b.PerformClick();
-    }));
 
     static void Type(Form f, string control, string text) => Ui.Get<Control>(f, control).Text = text;
 
@@ -342,7 +334,7 @@ public class FieldTests
                     if (f is frmListBoxProp || f is frmComboBoxProp) Assert.Equal(2, Ui.Get<ListBox>(f, "lstItems").Items.Count);
                     Assert.False(Ui.Get<TextBox>(f, "txtName").Enabled);
                     Type(f, "txtXPosition", "350");
-                    Press(f, "OK");
+                    Ui.Press(f, "OK");
                     return true;
                 });
                 Menu(form, Overlay(form, name), "Properties");
@@ -364,7 +356,7 @@ public class FieldTests
             for (int i = 0; i < copies.Length; i++)
             {
                 Menu(form, Overlay(form, copies[i]), "Copy");
-                Ui.Answer(f => { Press(f, "OK"); return true; });
+                Ui.Answer(f => { Ui.Press(f, "OK"); return true; });
                 Menu(form, Page(form), "Paste", x: 150, y: 600 + 60 * i);
             }
             Ui.Handler(form, "hToolSave_Click");
@@ -450,7 +442,7 @@ public class FieldTests
             Ui.Answer(f =>
             {
                 Assert.False(Ui.Get<TextBox>(f, "txtXPosition").Enabled);
-                Press(f, "OK");
+                Ui.Press(f, "OK");
                 return true;
             });
             Menu(form, Overlay(form, "Name"), "Properties");
@@ -477,7 +469,7 @@ public class FieldTests
             var form = TestPdf.Start(path);
             foreach (var refusal in refusals)
             {
-                Ui.Answer(f => { refusal.fill(f); Press(f, "OK"); return true; });
+                Ui.Answer(f => { refusal.fill(f); Ui.Press(f, "OK"); return true; });
                 Ui.Click("OK");
                 Dialog<Form>(f => { }, "Cancel");
                 Drag(form, refusal.tool, 100, 800, 140, 840);

@@ -24,8 +24,7 @@ public class SignToolStartTests
     {
         if (!(f is SecureForm)) return false;
         Ui.All<TextBox>(f).First().Text = password;
-        // Pressed once the answer has returned, so that a message it shows is answered too.
-        f.BeginInvoke((MethodInvoker)(() => Ui.Find<Button>(f, "OK").PerformClick()));
+        Ui.Press(f, "OK");
         return true;
     });
 

@@ -51,6 +51,14 @@ static class Ui
     public static void Click(string buttonText) =>
         Answer(f => { var b = Find<Button>(f, buttonText); if (b == null) return false; b.PerformClick(); return true; });
 
+    // Presses a button once the answer has returned, so that a dialog it opens is answered too.
+    public static void Press(Form f, string button) => f.BeginInvoke((Action)(() =>
+    {
+        var b = Find<Button>(f, button);
+        if (b.Parent is TabPage tab) ((TabControl)tab.Parent).SelectedTab = tab;
+        b.PerformClick();
+    }));
+
     static void AnswerModal()
     {
         var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);

@@ -330,7 +330,7 @@ namespace SignTool
                 // e.X and e.Y are the pointer's movement since the press. Left and top edges
                 // stop _minSize short of the opposite start edge, and widths and heights never go
                 // below _minSize. The opposite edge stays at its starting position.
-                // It stays also where the moved edge is stopped at the page's top left corner below.
+                // Math.Max takes the moved edge where it is stopped at the page's top left corner below.
                 switch (((Label)sender).TabIndex)
                 {
                     case 0:
