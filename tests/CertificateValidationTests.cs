@@ -28,12 +28,12 @@ public class CertificateValidationTests
     }
 
     [Fact]
-    public void CheckPFXValidity_DaysLeftEqualToWindow_IsError()
+    public void CheckPFXValidity_DaysLeftEqualToWindow_IsCertificateValid()
     {
         Validation v = ForPfx("CertFile.pfx", "sigutil");
         v.CheckExpiryDays = DaysLeft("CertFile.pfx", "sigutil");
 
-        Assert.Equal(Result.Error, v.CheckPFXValidity());
+        Assert.Equal(Result.CertificateValid, v.CheckPFXValidity());
     }
 
     [Fact]
@@ -46,18 +46,21 @@ public class CertificateValidationTests
         Assert.True(v.CheckForpDocCert);
     }
 
-    // Mono says "Unable to decode certificate.", not the English Windows text the code compares.
+    // Mono says "Unable to decode certificate." without the Windows wrong-password error code.
     [Fact]
     public void CheckPFXValidity_WrongPassword_IsErrorUnderMono_NotIncorrectPassword()
     {
         Assert.Equal(Result.Error, ForPfx("CertFile.pfx", "wrong").CheckPFXValidity());
     }
 
-    // Mono throws FileNotFoundException ("Could not find file ..."), not the English Windows text.
+    // Mono words it "Could not find file ...", not as the English Windows text; the error code is the same.
     [Fact]
-    public void CheckPFXValidity_MissingFile_IsErrorUnderMono_NotCertificateMissing()
+    public void CheckPFXValidity_MissingFile_IsCertificateMissing()
     {
-        Assert.Equal(Result.Error, ForPfx("missing.pfx", "sigutil").CheckPFXValidity());
+        Validation v = ForPfx("missing.pfx", "sigutil");
+
+        Assert.Equal(Result.CertificateMissing, v.CheckPFXValidity());
+        Assert.Equal("Cannot find the PFX certificate in the specified path.", v.ErrorMessage);
     }
 
     [Fact]
@@ -66,7 +69,7 @@ public class CertificateValidationTests
         Assert.Equal(2, ForPfx("CertFile.pfx", "sigutil").CheckIfCertificateIsRevoced());
     }
 
-    // Windows gives 3 for a wrong password; Mono's message differs, so it is "any other error".
+    // Windows gives 3 for a wrong password; Mono's error has another code, so it is "any other error".
     [Fact]
     public void CheckIfCertificateIsRevoced_WrongPassword_Is4UnderMono_Not3()
     {

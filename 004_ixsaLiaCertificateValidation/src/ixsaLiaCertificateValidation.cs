@@ -82,6 +82,11 @@ namespace ixsaLiaCertificateValidation
             /// Incorrect password for the specified signing certificate.
             /// </summary>
             IncorrectPassword,
+
+            /// <summary>
+            /// Signing certificate is valid for at least the warning window's number of days.
+            /// </summary>
+            CertificateValid,
         }
         #endregion
 
@@ -230,9 +235,8 @@ namespace ixsaLiaCertificateValidation
                     if (x509.SubjectName.Name.Contains(TOPAZCERTSUBJECT))
                     {
                         // Both bounds are strict. With CheckExpiryDays at 30, a certificate with
-                        // exactly 30 or more days left matches neither branch, and the method
-                        // falls through to return Error. A valid certificate therefore also yields
-                        // Error, never a distinct "valid" value.
+                        // exactly 30 or more days left matches neither branch and is reported as
+                        // CertificateValid below.
                         if (DaysRemaining > 0 && DaysRemaining < CheckExpiryDays)  // Default certificate will expire soon so an update is available for download.
                         {                          
                             _isCertExpired = false;
@@ -265,13 +269,14 @@ namespace ixsaLiaCertificateValidation
                     {
                         log.Debug("ixsaLiaCertificateValidation :: CheckPFXValidity :: End!");
                     }
+                    return CertificateValidations.CertificateValid;
                 }
                 catch (Exception e)
                 {
-                    // Errors are told apart by comparing the exception message text exactly,
-                    // trailing CRLF included. This only matches under an English system locale;
-                    // any other wording falls through to the generic branch and Error.
-                    if (e.Message.Equals("The specified network password is not correct.\r\n"))
+                    // Errors are told apart by their HRESULT, ERROR_INVALID_PASSWORD and
+                    // ERROR_FILE_NOT_FOUND, whatever the system language; any other error falls
+                    // through to the generic branch and Error.
+                    if (e.HResult == unchecked((int)0x80070056))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -280,7 +285,7 @@ namespace ixsaLiaCertificateValidation
                         ErrorMessage = MSG_INCORRECTPASSWORD;
                         return CertificateValidations.IncorrectPassword;
                     }
-                    else if (e.Message.Equals("The system cannot find the file specified.\r\n"))
+                    else if (e.HResult == unchecked((int)0x80070002))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -297,8 +302,7 @@ namespace ixsaLiaCertificateValidation
                         }
                     }
                 }
-                // Reached both when the certificate is outside the warning window and when an
-                // unrecognised exception was logged above.
+                // Reached when an unrecognised exception was logged above.
                 return CertificateValidations.Error;
             }
             catch (Exception ex)
@@ -397,10 +401,8 @@ namespace ixsaLiaCertificateValidation
                 //pull up the policy
                 chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                 chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
-                // The TimeSpan(long) constructor takes ticks, so 1000 ticks is 0.1 milliseconds,
-                // not one second. Online revocation fetches get almost no time to complete before
-                // the chain is built.
-                chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(1000L);
+                // Online revocation fetches get one second to complete before the chain is built.
+                chain.ChainPolicy.UrlRetrievalTimeout = TimeSpan.FromMilliseconds(1000L);
                 chain.ChainPolicy.VerificationTime = DateTime.Now;
 
                 // Build returns false for any chain failure, such as an untrusted root, an expired
@@ -413,9 +415,9 @@ namespace ixsaLiaCertificateValidation
                 {
                     log.Debug("ixsaLiaCertificateValidation :: CheckIfCertificateIsRevoced ="+ex.Message);
                 }
-                // Matches the same English message text as CheckPFXValidity. Under other locales a
-                // wrong password is reported as 4.
-                if (ex.Message == "The specified network password is not correct.\r\n")
+                // Matches the same ERROR_INVALID_PASSWORD HRESULT as CheckPFXValidity, whatever the
+                // system language.
+                if (ex.HResult == unchecked((int)0x80070056))
                 {
                     return 3;
                 }
@@ -471,6 +473,7 @@ namespace ixsaLiaCertificateValidation
                             {
                                 log.Debug("ixsaLiaCertificateValidation :: CertificateValidationsByThumbprint :: End!");
                             }
+                            return CertificateValidations.CertificateValid;
                         }
                     }
                 }          
@@ -482,8 +485,7 @@ namespace ixsaLiaCertificateValidation
 
                 return CertificateValidations.CertificateMissing;
             }
-            // Reached when no matching certificate with a private key is found, and also when a
-            // match is still outside the warning window. Both cases return Error.
+            // Reached when no matching certificate with a private key is found.
             return CertificateValidations.Error;
         }
     }
