@@ -61,6 +61,7 @@ public class SigUtilTests
         Assert.Equal(sig.UTCTimeStamp.AddHours(1), sig.LocalTimeStamp);
         Assert.False(sig.IsEncrypted);
         Assert.Equal(StrokeBytes(), sig.RawDataBytes);
+        Assert.Equal(0, sig.NoOfStrokes);
 
         Bitmap bmp = sig.GetSignatureImage(sig.RawDataBytes, Color.Black, Color.White, 200, 100, false, false, false, 0);
         Assert.Equal(new Size(200, 100), bmp.Size);

@@ -244,10 +244,10 @@ namespace SigUtil
         /// <summary>
         /// No of strokes.
         /// </summary>
-        /// <value>The number of strokes.</value>
+        /// <value>The number of strokes, 0 until GetSignatureImage has read them.</value>
         public int NoOfStrokes
         {
-            get { return _lines.Count; }
+            get { return _lines == null ? 0 : _lines.Count; }
         }
 
         /// <summary>
