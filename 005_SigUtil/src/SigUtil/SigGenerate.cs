@@ -88,6 +88,7 @@ namespace SigUtil
                 {
                     MemoryStream imageStream = new MemoryStream();
                     bmp.Save(imageStream, ImageFormat.Png);
+                    bmp.Dispose();
                     Byte[] imageBytes = imageStream.ToArray();
                     imageStream.Close();
                     String final = Convert.ToBase64String(imageBytes);

@@ -624,6 +624,7 @@ namespace SigUtil
 
                         BoxGraphics.DrawImage(im, nafterglowCenterX, nafterglowCenterY, nWidth, nHeight);
                     }
+                    im.Dispose();
                 }
 
 
@@ -738,6 +739,11 @@ namespace SigUtil
                 }
 
                 BoxGraphics.Dispose();
+                lnpen.Dispose();
+                if (displayFont != null)
+                {
+                    displayFont.Dispose();
+                }
                 return pictureBox;
             }
             catch (Exception ex)
@@ -1022,6 +1028,7 @@ namespace SigUtil
                         break;
                     }
                 }
+                f2.Dispose();
             } while ((fontSize >= m_fSizeOfBlank) && (m_bDone != false));
 
             strLine1 = m_strLineOne;
