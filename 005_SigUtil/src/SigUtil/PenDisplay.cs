@@ -174,12 +174,12 @@ namespace SigUtil
                             }
                             else
                             {
-                                return false;
+                                continue;
                             }
 
                             if (strCurrentPenDisplayPID == String.Empty)
                             {
-                                return false;
+                                continue;
                             }
 
                             if (arrProductIDs.Contains(strCurrentPenDisplayPID))
@@ -194,7 +194,7 @@ namespace SigUtil
                     }
                     else
                     {
-                        return false;
+                        continue;
                     }
                 }
                 return false;
