@@ -132,6 +132,29 @@ public class FieldTests
         Assert.Equal("Your city", fields.GetFieldItem("City").GetMerged(0).GetAsString(PdfName.TU).ToUnicodeString());
     }
 
+    // A clone of "Name" while the field has a default and no value: the field gets both widgets.
+    [Fact]
+    public void TextFieldCloneOfAFieldWithADefaultAndNoValue()
+    {
+        string path = TestPdf.Make("clone.pdf");
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(new PdfReader(path), output);
+        var name = stamper.AcroFields.GetFieldItem("Name").GetValue(0);
+        name.Put(PdfName.DV, new PdfString("Ann"));
+        name.Remove(PdfName.V);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            Dialog<frmTextFieldProp>(f => Type(f, "txtName", "Name"));
+            Ui.Click("Continue");
+            Drag(form, "hToolTextBox_Click", 100, 300, 300, 332);
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        Assert.Equal(2, Fields(path).GetFieldItem("Name").Size);
+    }
+
     [Fact]
     public void RadioButtonAloneAndAGroupPlacedWithRadioButtonGroup()
     {
@@ -214,6 +237,34 @@ public class FieldTests
         Assert.Equal(new[] { "Oslo", "Rome", "Bern" }, fields.GetListOptionExport("Town"));
         Assert.Equal("Bern", fields.GetField("Town"));
         Assert.Equal(new float[] { 1, 225, 842 - 165, 300, 842 - 150 }, fields.GetFieldPositions("Town"));
+    }
+
+    // A list or combo box pasted under the name of the field it was copied from joins that field
+    // and keeps its export values.
+    [Fact]
+    public void ListAndComboPastedAsClonesKeepTheirExportValues()
+    {
+        string path = AllTypes("choiceclones.pdf");
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            Menu(form, Overlay(form, "Fruit"), "Copy");
+            Dialog<frmListBoxProp>(f => Type(f, "txtName", "Fruit"));
+            Ui.Click("Continue");
+            Menu(form, Page(form), "Paste", x: 150, y: 600);
+            Menu(form, Overlay(form, "City"), "Copy");
+            Dialog<frmComboBoxProp>(f => Type(f, "txtName", "City"));
+            Ui.Click("Continue");
+            Menu(form, Page(form), "Paste", x: 150, y: 700);
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var fields = Fields(path);
+        Assert.Equal(2, fields.GetFieldItem("Fruit").Size);
+        Assert.Equal(new[] { "A", "P" }, fields.GetListOptionExport("Fruit"));
+        Assert.Contains(fields.GetField("Fruit"), new[] { "A", "P" });
+        Assert.Equal(2, fields.GetFieldItem("City").Size);
+        Assert.Equal(new[] { "O", "R" }, fields.GetListOptionExport("City"));
+        Assert.Contains(fields.GetField("City"), new[] { "O", "R" });
     }
 
     [Fact]

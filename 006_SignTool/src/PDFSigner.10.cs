@@ -287,8 +287,9 @@ namespace SignTool
                 PdfString da = (PdfString)merged.GetAsString(PdfName.DA);
                 PdfArray i = merged.GetAsArray(PdfName.I);
 
-                string newSelectedValue = _ListBoxitems[CurrentSelectedIndex];
-                string defaultValue = _ListBoxitems[_selectedIndex];
+                // With export values, V and DV hold export values, as on a new field.
+                string newSelectedValue = exportValues != null ? exportValues[CurrentSelectedIndex] : _ListBoxitems[CurrentSelectedIndex];
+                string defaultValue = exportValues != null ? exportValues[_selectedIndex] : _ListBoxitems[_selectedIndex];
 
                 PdfDictionary kidsProperty = merged.GetAsDict(PdfName.PARENT);
 
@@ -321,10 +322,9 @@ namespace SignTool
                         iArrayList.Add(new PdfString(itmKid, PdfObject.UNICODE));
                     }
 
-                    // On this path Opt holds only the display strings, with no export pairs.
-                    // Export pairs are written only on the new parent when the field is first
-                    // created.
-                    kidsProperty.Put(PdfName.OPT, new PdfArray(iArrayList));
+                    // Opt holds the display strings, or with export values the export/display
+                    // pairs built on listbox above.
+                    kidsProperty.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
                     kidsProperty.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
                     kidsProperty.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
                     kidsProperty.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));
@@ -431,7 +431,7 @@ namespace SignTool
                         iArrayList.Add(new PdfString(itmKid, PdfObject.UNICODE));
                     }
 
-                    listbox.Put(PdfName.OPT, new PdfArray(iArrayList));
+                    listbox.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
                     listbox.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
                     listbox.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
                     listbox.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));

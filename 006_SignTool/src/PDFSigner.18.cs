@@ -654,7 +654,7 @@ namespace SignTool
                 {
                     if (v.GetAsDict(PdfName.PARENT) != null && v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV) != null)
                     {
-                        if ((v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV)).ToString() == (v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.V)).ToString())
+                        if ((v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.V)))
                         {
                             return Convert.ToBoolean(false);
                         }
@@ -664,7 +664,7 @@ namespace SignTool
                         }
                     }
                 }
-                else if ((v.GetAsString(PdfName.DV)).ToString() == (v.GetAsString(PdfName.V)).ToString())
+                else if ((v.GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsString(PdfName.V)))
                 {
                     return Convert.ToBoolean(false);
                 }

@@ -198,7 +198,8 @@ namespace SignTool
                 PdfNumber ff = item.GetAsNumber(PdfName.FF);
                 PdfString da = item.GetAsString(PdfName.DA);
                 PdfArray indices = item.GetAsArray(PdfName.I);
-                string val = _Comboitems[_selectedIndex];
+                // With export values, V and DV hold the export value, as on a new field.
+                string val = exportValues != null ? exportValues[_selectedIndex] : _Comboitems[_selectedIndex];
                 // A non-null PARENT means the first widget already hangs under a separate field
                 // dictionary with KIDS. A null PARENT means the field and widget are one merged
                 // dictionary that must be split in two below.
@@ -218,7 +219,7 @@ namespace SignTool
                     {
                         opt.Add(new PdfString(s, PdfObject.UNICODE));
                     }
-                    dict.Put(PdfName.OPT, new PdfArray(opt));
+                    dict.Put(PdfName.OPT, exportValues != null ? form1.GetAsArray(PdfName.OPT) : new PdfArray(opt));
                     dict.Put(PdfName.DV, new PdfString(val, PdfObject.UNICODE));
                     if (_enterText)
                         dict.Put(PdfName.FF, new PdfNumber(PdfFormField.FF_EDIT | PdfFormField.FF_COMBO));
@@ -303,7 +304,7 @@ namespace SignTool
                         opt.Add(new PdfString(s, PdfObject.UNICODE));
                     }
 
-                    form1.Put(PdfName.OPT, new PdfArray(opt));
+                    form1.Put(PdfName.OPT, exportValues != null ? form1.GetAsArray(PdfName.OPT) : new PdfArray(opt));
                     form1.Put(PdfName.DV, new PdfString(val, PdfObject.UNICODE));
                     form1.Put(PdfName.V, new PdfString(val, PdfObject.UNICODE));
                     form1.Put(PdfName.I, new PdfArray(new PdfNumber(_selectedIndex))); 
