@@ -284,6 +284,9 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.DA, new PdfString(HelvBold.ToString(), "UnicodeBig"));
                 _fieldWidget.Put(PdfName.Q, new PdfNumber(aligment));
                 PdfDictionary mergedDict1 = _inFieldNames.GetMerged(0);
+                // In append mode only objects marked as used are written again, so the existing
+                // field and widget dictionaries changed below are marked.
+                _inFieldNames.MarkUsed(_acrFlds, AcroFields.Item.WRITE_VALUE | AcroFields.Item.WRITE_WIDGET);
                 PdfNumber maxLength = mergedDict1.GetAsNumber(PdfName.MAXLEN);
                 PdfNumber flags = mergedDict1.GetAsNumber(PdfName.FF);
                 PdfDictionary parentDict = mergedDict1.GetAsDict(PdfName.PARENT);
