@@ -239,11 +239,11 @@ namespace SignTool
 
 
 
-                // A locked widget gets only the locked flag. An unlocked one gets only the print
-                // flag.
+                // A locked widget gets the locked and the print flag. An unlocked one gets only the
+                // print flag.
                 if (locked)
                 {
-                    btn.Flags = PdfAnnotation.FLAGS_LOCKED; // Sets locked to true
+                    btn.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT; // Sets locked to true
                 }
                 else
                 {
@@ -274,7 +274,7 @@ namespace SignTool
                 btn.Put(PdfName.AP, mergedAppearance);
                 if (locked)
                 {
-                    btn.Flags = PdfAnnotation.FLAGS_LOCKED; // Sets locked to true
+                    btn.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT; // Sets locked to true
                 }
                 else
                 {

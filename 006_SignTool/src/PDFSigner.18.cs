@@ -245,7 +245,7 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.PARENT, _formField.IndirectReference);
                 if (Locked)
                 {
-                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 }
                 else
                 {
@@ -272,7 +272,7 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.SUBTYPE, PdfName.WIDGET);
                 if (Locked)
                 {
-                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 }
                 else
                 {

@@ -167,7 +167,7 @@ namespace SignTool
 
                 //Lock the field if requested
                 if (locked)
-                    widget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    widget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 else
                     widget.Flags = PdfAnnotation.FLAGS_PRINT;
                 widget.Put(PdfName.AP, obj);
@@ -191,7 +191,7 @@ namespace SignTool
                 widget.Put(PdfName.AP, obj);
                 //Lock the field if requested
                 if (locked)
-                    widget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    widget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 else
                     widget.Flags = PdfAnnotation.FLAGS_PRINT;
                 PdfDictionary item = BF.GetMerged(0);
