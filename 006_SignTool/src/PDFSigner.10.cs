@@ -107,10 +107,12 @@ namespace SignTool
             if (!Directory.Exists(_tempPath))
             {
                 System.Windows.Forms.MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                _reader.Close();
                 return false;
             }
 
             _stamper = null;
+            FileStream _tempStream = null;
             try
             {
                 string _infilename = Path.GetFileName(_pdfFile);
@@ -122,16 +124,22 @@ namespace SignTool
 
                 // The stamper writes to the temporary file, never to the source, so the source
                 // stays readable by _reader until the stamper is closed.
-                _stamper = new PdfStamper(_reader, new FileStream(_tempPath, FileMode.Create));
+                _stamper = new PdfStamper(_reader, _tempStream = new FileStream(_tempPath, FileMode.Create));
             }
             catch (DocumentException)
             {
                 System.Windows.Forms.MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             catch (System.Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
                 iTextSharp.text.Font fontToUse = iTextSharp.text.FontFactory.GetFont(appearancefont, _fontSize, _fontstyleValue);
@@ -641,13 +649,13 @@ namespace SignTool
 
             // The copy is placed at the class-level _x1Pos/_y1Pos with the source size, then
             // pulled back inside the page. For example, page width 612, x1 600 and width 20 give
-            // x2 620, an overflow of 8, so x1 becomes 592 and x2 becomes 607.
+            // x2 620, an overflow of 8, so x1 becomes 587 and x2 becomes 607.
             _x2Pos = _field_twidth + _x1Pos;
             _y2Pos = _field_theight + _y1Pos;
             if (_x2Pos > maxWidth)
             {
                 float len = _x2Pos - maxWidth;
-                _x1Pos = _x1Pos - len;
+                _x1Pos = _x1Pos - len - 5;
                 _x2Pos = maxWidth - 5;
             }
             // Same clamp vertically against the page height, leaving a 5 point margin at the far
@@ -655,7 +663,7 @@ namespace SignTool
             if (_y2Pos > height)
             {
                 float len = _y2Pos - height;
-                _y1Pos = _y1Pos - len;
+                _y1Pos = _y1Pos - len - 5;
                 _y2Pos = height - 5;
             }
 

@@ -72,9 +72,11 @@ namespace SignTool
             if (!Directory.Exists(_tempPdfFileNameWithPath))
             {
                 MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _reader.Close();
                 return false;
             }
             _stamper = null;
+            FileStream _tempStream = null;
             try
             {
                 string pdfFileNameWithExtention = Path.GetFileName(_pdfFile);
@@ -85,16 +87,22 @@ namespace SignTool
                 // The fourth argument turns on append mode, which keeps signatures valid. '\0'
                 // keeps the document's PDF version. The stamper owns the temp FileStream and
                 // closes it when the stamper closes.
-                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', _getactaulvalue);
+                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, _tempStream = new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', _getactaulvalue);
             }
             catch (iTextSharp.text.DocumentException)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             catch (Exception exp)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + exp.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             #region"Calculation for the X and Y Axis"

@@ -57,12 +57,14 @@ namespace SignTool
             if (!Directory.Exists(TEMP_PATH))
             {
                 MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _reader.Close();
 
                 return false;
             }
 
             //Add the combo box
             _stamper = null;
+            FileStream tempStream = null;
 
             try
             {
@@ -72,18 +74,24 @@ namespace SignTool
                 TEMP_PATH = TEMP_PATH + fileName.Remove(fileName.LastIndexOf(".")) + Environment.TickCount + ".tmp";
                 // The stamper writes to the temp file because the reader may still be reading
                 // _pdfFile. The source is overwritten only after both are closed.
-                _stamper = new PdfStamper(_reader, new FileStream(TEMP_PATH, FileMode.Create), '\0', false);
+                _stamper = new PdfStamper(_reader, tempStream = new FileStream(TEMP_PATH, FileMode.Create), '\0', false);
 
             }
             catch (DocumentException)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (tempStream != null)
+                    tempStream.Close();
+                _reader.Close();
 
                 return false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (tempStream != null)
+                    tempStream.Close();
+                _reader.Close();
 
                 return false;
             }
