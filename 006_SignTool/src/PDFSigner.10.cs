@@ -107,10 +107,12 @@ namespace SignTool
             if (!Directory.Exists(_tempPath))
             {
                 System.Windows.Forms.MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                _reader.Close();
                 return false;
             }
 
             _stamper = null;
+            FileStream _tempStream = null;
             try
             {
                 string _infilename = Path.GetFileName(_pdfFile);
@@ -122,16 +124,22 @@ namespace SignTool
 
                 // The stamper writes to the temporary file, never to the source, so the source
                 // stays readable by _reader until the stamper is closed.
-                _stamper = new PdfStamper(_reader, new FileStream(_tempPath, FileMode.Create));
+                _stamper = new PdfStamper(_reader, _tempStream = new FileStream(_tempPath, FileMode.Create));
             }
             catch (DocumentException)
             {
                 System.Windows.Forms.MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             catch (System.Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
                 iTextSharp.text.Font fontToUse = iTextSharp.text.FontFactory.GetFont(appearancefont, _fontSize, _fontstyleValue);
@@ -239,11 +247,11 @@ namespace SignTool
 
 
 
-                // A locked widget gets only the locked flag. An unlocked one gets only the print
-                // flag.
+                // A locked widget gets the locked and the print flag. An unlocked one gets only the
+                // print flag.
                 if (locked)
                 {
-                    btn.Flags = PdfAnnotation.FLAGS_LOCKED; // Sets locked to true
+                    btn.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT; // Sets locked to true
                 }
                 else
                 {
@@ -274,7 +282,7 @@ namespace SignTool
                 btn.Put(PdfName.AP, mergedAppearance);
                 if (locked)
                 {
-                    btn.Flags = PdfAnnotation.FLAGS_LOCKED; // Sets locked to true
+                    btn.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT; // Sets locked to true
                 }
                 else
                 {
@@ -287,8 +295,9 @@ namespace SignTool
                 PdfString da = (PdfString)merged.GetAsString(PdfName.DA);
                 PdfArray i = merged.GetAsArray(PdfName.I);
 
-                string newSelectedValue = _ListBoxitems[CurrentSelectedIndex];
-                string defaultValue = _ListBoxitems[_selectedIndex];
+                // With export values, V and DV hold export values, as on a new field.
+                string newSelectedValue = exportValues != null ? exportValues[CurrentSelectedIndex] : _ListBoxitems[CurrentSelectedIndex];
+                string defaultValue = exportValues != null ? exportValues[_selectedIndex] : _ListBoxitems[_selectedIndex];
 
                 PdfDictionary kidsProperty = merged.GetAsDict(PdfName.PARENT);
 
@@ -321,10 +330,9 @@ namespace SignTool
                         iArrayList.Add(new PdfString(itmKid, PdfObject.UNICODE));
                     }
 
-                    // On this path Opt holds only the display strings, with no export pairs.
-                    // Export pairs are written only on the new parent when the field is first
-                    // created.
-                    kidsProperty.Put(PdfName.OPT, new PdfArray(iArrayList));
+                    // Opt holds the display strings, or with export values the export/display
+                    // pairs built on listbox above.
+                    kidsProperty.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
                     kidsProperty.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
                     kidsProperty.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
                     kidsProperty.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));
@@ -431,7 +439,7 @@ namespace SignTool
                         iArrayList.Add(new PdfString(itmKid, PdfObject.UNICODE));
                     }
 
-                    listbox.Put(PdfName.OPT, new PdfArray(iArrayList));
+                    listbox.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
                     listbox.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
                     listbox.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
                     listbox.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));
@@ -641,13 +649,13 @@ namespace SignTool
 
             // The copy is placed at the class-level _x1Pos/_y1Pos with the source size, then
             // pulled back inside the page. For example, page width 612, x1 600 and width 20 give
-            // x2 620, an overflow of 8, so x1 becomes 592 and x2 becomes 607.
+            // x2 620, an overflow of 8, so x1 becomes 587 and x2 becomes 607.
             _x2Pos = _field_twidth + _x1Pos;
             _y2Pos = _field_theight + _y1Pos;
             if (_x2Pos > maxWidth)
             {
                 float len = _x2Pos - maxWidth;
-                _x1Pos = _x1Pos - len;
+                _x1Pos = _x1Pos - len - 5;
                 _x2Pos = maxWidth - 5;
             }
             // Same clamp vertically against the page height, leaving a 5 point margin at the far
@@ -655,7 +663,7 @@ namespace SignTool
             if (_y2Pos > height)
             {
                 float len = _y2Pos - height;
-                _y1Pos = _y1Pos - len;
+                _y1Pos = _y1Pos - len - 5;
                 _y2Pos = height - 5;
             }
 

@@ -72,9 +72,11 @@ namespace SignTool
             if (!Directory.Exists(_tempPdfFileNameWithPath))
             {
                 MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _reader.Close();
                 return false;
             }
             _stamper = null;
+            FileStream _tempStream = null;
             try
             {
                 string pdfFileNameWithExtention = Path.GetFileName(_pdfFile);
@@ -85,16 +87,22 @@ namespace SignTool
                 // The fourth argument turns on append mode, which keeps signatures valid. '\0'
                 // keeps the document's PDF version. The stamper owns the temp FileStream and
                 // closes it when the stamper closes.
-                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', _getactaulvalue);
+                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, _tempStream = new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', _getactaulvalue);
             }
             catch (iTextSharp.text.DocumentException)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             catch (Exception exp)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + exp.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (_tempStream != null)
+                    _tempStream.Close();
+                _reader.Close();
                 return false;
             }
             #region"Calculation for the X and Y Axis"
@@ -245,7 +253,7 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.PARENT, _formField.IndirectReference);
                 if (Locked)
                 {
-                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 }
                 else
                 {
@@ -272,7 +280,7 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.SUBTYPE, PdfName.WIDGET);
                 if (Locked)
                 {
-                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    _fieldWidget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 }
                 else
                 {
@@ -284,6 +292,9 @@ namespace SignTool
                 _fieldWidget.Put(PdfName.DA, new PdfString(HelvBold.ToString(), "UnicodeBig"));
                 _fieldWidget.Put(PdfName.Q, new PdfNumber(aligment));
                 PdfDictionary mergedDict1 = _inFieldNames.GetMerged(0);
+                // In append mode only objects marked as used are written again, so the existing
+                // field and widget dictionaries changed below are marked.
+                _inFieldNames.MarkUsed(_acrFlds, AcroFields.Item.WRITE_VALUE | AcroFields.Item.WRITE_WIDGET);
                 PdfNumber maxLength = mergedDict1.GetAsNumber(PdfName.MAXLEN);
                 PdfNumber flags = mergedDict1.GetAsNumber(PdfName.FF);
                 PdfDictionary parentDict = mergedDict1.GetAsDict(PdfName.PARENT);
@@ -654,7 +665,7 @@ namespace SignTool
                 {
                     if (v.GetAsDict(PdfName.PARENT) != null && v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV) != null)
                     {
-                        if ((v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV)).ToString() == (v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.V)).ToString())
+                        if ((v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.V)))
                         {
                             return Convert.ToBoolean(false);
                         }
@@ -664,7 +675,7 @@ namespace SignTool
                         }
                     }
                 }
-                else if ((v.GetAsString(PdfName.DV)).ToString() == (v.GetAsString(PdfName.V)).ToString())
+                else if ((v.GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsString(PdfName.V)))
                 {
                     return Convert.ToBoolean(false);
                 }

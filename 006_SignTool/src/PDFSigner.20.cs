@@ -57,12 +57,14 @@ namespace SignTool
             if (!Directory.Exists(TEMP_PATH))
             {
                 MessageBox.Show("Unable to locate temporary directory path.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _reader.Close();
 
                 return false;
             }
 
             //Add the combo box
             _stamper = null;
+            FileStream tempStream = null;
 
             try
             {
@@ -72,18 +74,24 @@ namespace SignTool
                 TEMP_PATH = TEMP_PATH + fileName.Remove(fileName.LastIndexOf(".")) + Environment.TickCount + ".tmp";
                 // The stamper writes to the temp file because the reader may still be reading
                 // _pdfFile. The source is overwritten only after both are closed.
-                _stamper = new PdfStamper(_reader, new FileStream(TEMP_PATH, FileMode.Create), '\0', false);
+                _stamper = new PdfStamper(_reader, tempStream = new FileStream(TEMP_PATH, FileMode.Create), '\0', false);
 
             }
             catch (DocumentException)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (tempStream != null)
+                    tempStream.Close();
+                _reader.Close();
 
                 return false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (tempStream != null)
+                    tempStream.Close();
+                _reader.Close();
 
                 return false;
             }
@@ -167,7 +175,7 @@ namespace SignTool
 
                 //Lock the field if requested
                 if (locked)
-                    widget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    widget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 else
                     widget.Flags = PdfAnnotation.FLAGS_PRINT;
                 widget.Put(PdfName.AP, obj);
@@ -191,14 +199,15 @@ namespace SignTool
                 widget.Put(PdfName.AP, obj);
                 //Lock the field if requested
                 if (locked)
-                    widget.Flags = PdfAnnotation.FLAGS_LOCKED;
+                    widget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 else
                     widget.Flags = PdfAnnotation.FLAGS_PRINT;
                 PdfDictionary item = BF.GetMerged(0);
                 PdfNumber ff = item.GetAsNumber(PdfName.FF);
                 PdfString da = item.GetAsString(PdfName.DA);
                 PdfArray indices = item.GetAsArray(PdfName.I);
-                string val = _Comboitems[_selectedIndex];
+                // With export values, V and DV hold the export value, as on a new field.
+                string val = exportValues != null ? exportValues[_selectedIndex] : _Comboitems[_selectedIndex];
                 // A non-null PARENT means the first widget already hangs under a separate field
                 // dictionary with KIDS. A null PARENT means the field and widget are one merged
                 // dictionary that must be split in two below.
@@ -218,7 +227,7 @@ namespace SignTool
                     {
                         opt.Add(new PdfString(s, PdfObject.UNICODE));
                     }
-                    dict.Put(PdfName.OPT, new PdfArray(opt));
+                    dict.Put(PdfName.OPT, exportValues != null ? form1.GetAsArray(PdfName.OPT) : new PdfArray(opt));
                     dict.Put(PdfName.DV, new PdfString(val, PdfObject.UNICODE));
                     if (_enterText)
                         dict.Put(PdfName.FF, new PdfNumber(PdfFormField.FF_EDIT | PdfFormField.FF_COMBO));
@@ -303,7 +312,7 @@ namespace SignTool
                         opt.Add(new PdfString(s, PdfObject.UNICODE));
                     }
 
-                    form1.Put(PdfName.OPT, new PdfArray(opt));
+                    form1.Put(PdfName.OPT, exportValues != null ? form1.GetAsArray(PdfName.OPT) : new PdfArray(opt));
                     form1.Put(PdfName.DV, new PdfString(val, PdfObject.UNICODE));
                     form1.Put(PdfName.V, new PdfString(val, PdfObject.UNICODE));
                     form1.Put(PdfName.I, new PdfArray(new PdfNumber(_selectedIndex))); 
