@@ -343,6 +343,29 @@ public class FieldTests
         });
         var fields = Fields(path);
         Assert.All(names, name => Assert.Equal(350, fields.GetFieldPositions(name)[1]));
+        // The radio button's new states are normal appearances, not an /AP inside /AP.
+        Assert.Null(fields.GetFieldItem("Pick").GetWidget(0).GetAsDict(PdfName.AP).Get(PdfName.AP));
+
+        // On a page cropped 50 pt below its top, a check box or radio button given 14 x 30 is
+        // squared to its smaller side.
+        string cropped = AllTypes("cropped.pdf");
+        var reader = new PdfReader(cropped);
+        reader.GetPageN(1).Put(PdfName.Cropbox, new PdfRectangle(0, 0, 595, 792));
+        var output = new MemoryStream();
+        new PdfStamper(reader, output).Close();
+        File.WriteAllBytes(cropped, output.ToArray());
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(cropped);
+            foreach (string name in new[] { "Tick", "Pick" })
+            {
+                Dialog<Form>(f => { Type(f, "txtWidth", "14"); Type(f, "txtHeight", "30"); });
+                Menu(form, Overlay(form, name), "Properties");
+            }
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        fields = Fields(cropped);
+        Assert.All(new[] { "Tick", "Pick" }, name => { var p = fields.GetFieldPositions(name); Assert.Equal(new[] { 14f, 14f }, new[] { p[3] - p[1], p[4] - p[2] }); });
     }
 
     [Fact]

@@ -683,7 +683,7 @@ namespace SignTool
 
                                     // The new box is made square too, using the shorter of the
                                     // dialog's width and height.
-                                    if ((upperRightY - lowerleftY) > (upperRightX - lowerLeftX))
+                                    if (float.Parse(ddRdBtnProp.FieldHeight, _ixsaLiaCulture) > float.Parse(ddRdBtnProp.FieldWidth, _ixsaLiaCulture))
                                         upperRightY = float.Parse(ddRdBtnProp.FieldYPosition, _ixsaLiaCulture) + float.Parse(ddRdBtnProp.FieldWidth, _ixsaLiaCulture);
                                     else
                                         upperRightX = float.Parse(ddRdBtnProp.FieldXPosition, _ixsaLiaCulture) + float.Parse(ddRdBtnProp.FieldHeight, _ixsaLiaCulture);
@@ -709,13 +709,13 @@ namespace SignTool
                                     bg.Visibility = 4;
 
                                     PdfFormField field = bg.RadioField;
-                                    PdfAppearance n3 = bg.GetAppearance(true, false);
-                                    PdfAppearance n4 = bg.GetAppearance(true, true);
+                                    PdfAppearance n3 = bg.GetAppearance(true, true);
+                                    PdfAppearance n4 = bg.GetAppearance(true, false);
 
                                     // n3 is drawn for the export-value (on) state and n4 for
                                     // "Off", so the widget keeps both appearance states.
-                                    field.SetAppearance(PdfName.AP, exportValue, n3);
-                                    field.SetAppearance(PdfName.AP, "Off", n4);
+                                    field.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, exportValue, n3);
+                                    field.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", n4);
 
                                     PdfObject pdfObjTxt = field.Get(PdfName.AP);
                                     // Find the widget of the field and update the new value

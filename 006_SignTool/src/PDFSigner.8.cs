@@ -292,9 +292,9 @@ namespace SignTool
                                         float ury = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture);
                                         // The new box is squared using the smaller of the entered
                                         // width and height. The crop offsets are added to urx and
-                                        // ury only after this step, so both edges are measured
-                                        // from the same origin while they are compared.
-                                        if ((ury - lly) > (urx - llx))
+                                        // ury only after this step; the comparison takes the
+                                        // entered sizes alone.
+                                        if (float.Parse(frmObj.FieldHeight, _ixsaLiaCulture) > float.Parse(frmObj.FieldWidth, _ixsaLiaCulture))
                                             ury = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldWidth, _ixsaLiaCulture);
                                         else
                                             urx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture);
