@@ -13,8 +13,8 @@ public class FieldTests
 {
     // TestPdf.Make's PDF with one field of each further type on page 1: check box "Tick", radio
     // group "Pick", list "Fruit" and combo "City" (display texts with export values), and the
-    // blank signature field "Approve".
-    static string AllTypes(string name)
+    // blank signature field "Approve"; with `seal`, also the locked blank signature field "Seal".
+    static string AllTypes(string name, bool seal = false)
     {
         string path = TestPdf.Make(name);
         var reader = new PdfReader(path);
@@ -34,6 +34,14 @@ public class FieldTests
         sign.SetWidget(new iTextSharp.text.Rectangle(300, 600, 450, 640), PdfAnnotation.HIGHLIGHT_INVERT);
         sign.FieldName = "Approve";
         stamper.AddAnnotation(sign, 1);
+        if (seal)
+        {
+            var locked = PdfFormField.CreateSignature(w);
+            locked.SetWidget(new iTextSharp.text.Rectangle(300, 400, 450, 440), PdfAnnotation.HIGHLIGHT_INVERT);
+            locked.FieldName = "Seal";
+            locked.Flags = PdfAnnotation.FLAGS_LOCKED;
+            stamper.AddAnnotation(locked, 1);
+        }
         stamper.Close();
         File.WriteAllBytes(path, output.ToArray());
         return path;
@@ -398,23 +406,27 @@ public class FieldTests
     [Fact]
     public void SignatureFieldMenuCopiesShowsPropertiesAndDeletes()
     {
-        string path = AllTypes("signmenu.pdf");
+        string path = AllTypes("signmenu.pdf", seal: true);
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
             Menu(form, Overlay(form, "Approve"), "Copy", "_contextMnuStrip");
             Dialog<frmElecSignatureProp>(f => Assert.NotEqual("Approve", Ui.Get<TextBox>(f, "txtName").Text));
             Menu(form, Page(form), "Paste", x: 100, y: 700);
-            string copy = TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Single(n => n != "Approve" && Overlay(form, n) is PictureBox);
+            string copy = TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Single(n => n != "Approve" && n != "Seal" && Overlay(form, n) is PictureBox);
 
             Dialog<frmElecSignatureProp>(f => { Assert.Equal(copy, Ui.Get<TextBox>(f, "txtName").Text); Type(f, "txtXPosition", "200"); });
             Menu(form, Overlay(form, copy), "Properties", "_contextMnuStrip");
+            // The properties of a locked field leave the earlier edits unsaved, as they are.
+            Dialog<frmElecSignatureProp>(f => Assert.False(Ui.Get<TextBox>(f, "txtXPosition").Enabled));
+            Menu(form, Overlay(form, "Seal"), "Properties", "_contextMnuStrip");
+            Assert.True(Ui.Get<bool>(form, "_dirty"));
             Menu(form, Overlay(form, "Approve"), "Delete", "_contextMnuStrip");
-            Assert.Single(Page(form).Controls.OfType<PictureBox>());
+            Assert.Equal(2, Page(form).Controls.OfType<PictureBox>().Count());
             Ui.Handler(form, "hToolSave_Click");
         });
         var fields = Fields(path);
-        string pasted = fields.GetBlankSignatureNames().Single();
+        string pasted = fields.GetBlankSignatureNames().Single(n => n != "Seal");
         Assert.Equal(new float[] { 1, 200, 842 - 525 - 40, 350, 842 - 525 }, fields.GetFieldPositions(pasted));
     }
 

@@ -176,9 +176,9 @@ namespace SignTool
 								{
 									// The values are compared after rounding with the current
 									// culture's ToString. Small fractional differences therefore
-									// count as unchanged and leave the document clean. X is read
-									// from the raw Left, without subtracting _cropLeft.
-									if (Math.Round(pos[0].position.Left).ToString() != frmSigProp.FieldXPosition || Math.Round(float.Parse(fieldYPos)).ToString() != frmSigProp.FieldYPosition ||
+									// count as unchanged and leave the document clean. X and Y
+									// are taken in crop-box coordinates, as the dialog shows them.
+									if (Math.Round(pos[0].position.Left - _cropLeft).ToString() != frmSigProp.FieldXPosition || Math.Round(float.Parse(fieldYPos) - (_ActualPageHeight - _CropTop)).ToString() != frmSigProp.FieldYPosition ||
 									  Math.Round(pos[0].position.Right - pos[0].position.Left).ToString() != frmSigProp.FieldWidth || Math.Round(pos[0].position.Top - pos[0].position.Bottom).ToString() != frmSigProp.FieldHeight)
 									{
 										PdfArray rect = new PdfArray();
@@ -229,9 +229,9 @@ namespace SignTool
 						}
 					}
 				}
-				// A locked field or a signed document must never be reported as modified, so the
+				// A signed document must never be reported as modified, so the
 				// dirty state is cleared even after a dialog that was cancelled.
-				if (lockflag || _signeddoc)
+				if (_signeddoc)
 				{
 					_dirty = false;
 				}
@@ -567,7 +567,7 @@ namespace SignTool
                         }
                     }
                 }
-                // Unlike the signature method, a locked field alone does not clear the dirty state
+                // As in the signature method, a locked field alone does not clear the dirty state
                 // here.
                 if (_signeddoc)
                     _dirty = false;
