@@ -251,6 +251,9 @@ public class FieldTests
             Sign(320, "Client", "Just these fields", "rbPages", "1,3");
             Sign(380, "Witness", "No fields", "rbLastPage");
             Assert.Equal(4, Page(form).Controls.OfType<PictureBox>().Count());
+            // The drags leave one page Paint handler, not one more per mouse move.
+            var paint = Ui.Get<System.ComponentModel.EventHandlerList>(Page(form), "Events")[Ui.Get(typeof(Control), "PaintEvent")];
+            Assert.Single(paint.GetInvocationList(), d => d.Method.Name == "innerpic_Paint");
             Ui.Handler(form, "hToolSave_Click");
         });
         var fields = Fields(path);
@@ -293,6 +296,9 @@ public class FieldTests
         {
             var form = TestPdf.Start(path);
             var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
+            // Pressed and released off it, no field is selected yet: Ctrl+Right leaves "Name".
+            Mouse(Overlay(form, "Name"), 5, 5, 5, 5);
+            Ui.Call(Overlay(form, "Name"), "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
             foreach (string name in new[] { "Name", "Tick", "Pick" })
             {
                 var field = Overlay(form, name);

@@ -979,7 +979,8 @@ namespace SignTool
             _mouseRect = new System.Drawing.Rectangle(_mouseRect.Left, _mouseRect.Top,
                     x - _mouseRect.Left, y - _mouseRect.Top);
 
-            // A new Paint handler is attached on every call, so handlers build up while dragging.
+            // The Paint handler is taken off before it is attached, so dragging adds no handlers.
+            _innerpic.Paint -= new PaintEventHandler(innerpic_Paint);
             _innerpic.Paint += new PaintEventHandler(innerpic_Paint);
             _innerpic.Refresh();
             Invalidate();

@@ -446,7 +446,10 @@ namespace SignTool
         private void ctl_KeyDown(object sender, KeyEventArgs e)
         {
             // Arrows move the field 10 px only when exactly one of Ctrl, Alt or Shift is held.
-            // Other keys still set the moved flag and refresh the handles.
+            // Other keys still set the moved flag and refresh the handles. A field pressed but
+            // not yet clicked is not selected, and keys leave it alone.
+            if (_mControl == null)
+                return;
             if (e.Modifiers == Keys.Control || e.Modifiers == Keys.Alt || e.Modifiers == Keys.Shift)
             {
                 switch (e.KeyCode)
