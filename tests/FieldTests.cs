@@ -13,8 +13,8 @@ public class FieldTests
 {
     // TestPdf.Make's PDF with one field of each further type on page 1: check box "Tick", radio
     // group "Pick", list "Fruit" and combo "City" (display texts with export values), and the
-    // blank signature field "Approve".
-    static string AllTypes(string name)
+    // blank signature field "Approve"; with `seal`, also the locked blank signature field "Seal".
+    static string AllTypes(string name, bool seal = false)
     {
         string path = TestPdf.Make(name);
         var reader = new PdfReader(path);
@@ -34,6 +34,14 @@ public class FieldTests
         sign.SetWidget(new iTextSharp.text.Rectangle(300, 600, 450, 640), PdfAnnotation.HIGHLIGHT_INVERT);
         sign.FieldName = "Approve";
         stamper.AddAnnotation(sign, 1);
+        if (seal)
+        {
+            var locked = PdfFormField.CreateSignature(w);
+            locked.SetWidget(new iTextSharp.text.Rectangle(300, 400, 450, 440), PdfAnnotation.HIGHLIGHT_INVERT);
+            locked.FieldName = "Seal";
+            locked.Flags = PdfAnnotation.FLAGS_LOCKED;
+            stamper.AddAnnotation(locked, 1);
+        }
         stamper.Close();
         File.WriteAllBytes(path, output.ToArray());
         return path;
@@ -294,6 +302,9 @@ public class FieldTests
             Sign(320, "Client", "Just these fields", "rbPages", "1,3");
             Sign(380, "Witness", "No fields", "rbLastPage");
             Assert.Equal(4, Page(form).Controls.OfType<PictureBox>().Count());
+            // The drags leave one page Paint handler, not one more per mouse move.
+            var paint = Ui.Get<System.ComponentModel.EventHandlerList>(Page(form), "Events")[Ui.Get(typeof(Control), "PaintEvent")];
+            Assert.Single(paint.GetInvocationList(), d => d.Method.Name == "innerpic_Paint");
             Ui.Handler(form, "hToolSave_Click");
         });
         var fields = Fields(path);
@@ -336,6 +347,9 @@ public class FieldTests
         {
             var form = TestPdf.Start(path);
             var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
+            // Pressed and released off it, no field is selected yet: Ctrl+Right leaves "Name".
+            Mouse(Overlay(form, "Name"), 5, 5, 5, 5);
+            Ui.Call(Overlay(form, "Name"), "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
             foreach (string name in new[] { "Name", "Tick", "Pick" })
             {
                 var field = Overlay(form, name);
@@ -394,6 +408,29 @@ public class FieldTests
         });
         var fields = Fields(path);
         Assert.All(names, name => Assert.Equal(350, fields.GetFieldPositions(name)[1]));
+        // The radio button's new states are normal appearances, not an /AP inside /AP.
+        Assert.Null(fields.GetFieldItem("Pick").GetWidget(0).GetAsDict(PdfName.AP).Get(PdfName.AP));
+
+        // On a page cropped 50 pt below its top, a check box or radio button given 14 x 30 is
+        // squared to its smaller side.
+        string cropped = AllTypes("cropped.pdf");
+        var reader = new PdfReader(cropped);
+        reader.GetPageN(1).Put(PdfName.Cropbox, new PdfRectangle(0, 0, 595, 792));
+        var output = new MemoryStream();
+        new PdfStamper(reader, output).Close();
+        File.WriteAllBytes(cropped, output.ToArray());
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(cropped);
+            foreach (string name in new[] { "Tick", "Pick" })
+            {
+                Dialog<Form>(f => { Type(f, "txtWidth", "14"); Type(f, "txtHeight", "30"); });
+                Menu(form, Overlay(form, name), "Properties");
+            }
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        fields = Fields(cropped);
+        Assert.All(new[] { "Tick", "Pick" }, name => { var p = fields.GetFieldPositions(name); Assert.Equal(new[] { 14f, 14f }, new[] { p[3] - p[1], p[4] - p[2] }); });
     }
 
     [Fact]
@@ -426,23 +463,27 @@ public class FieldTests
     [Fact]
     public void SignatureFieldMenuCopiesShowsPropertiesAndDeletes()
     {
-        string path = AllTypes("signmenu.pdf");
+        string path = AllTypes("signmenu.pdf", seal: true);
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
             Menu(form, Overlay(form, "Approve"), "Copy", "_contextMnuStrip");
             Dialog<frmElecSignatureProp>(f => Assert.NotEqual("Approve", Ui.Get<TextBox>(f, "txtName").Text));
             Menu(form, Page(form), "Paste", x: 100, y: 700);
-            string copy = TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Single(n => n != "Approve" && Overlay(form, n) is PictureBox);
+            string copy = TestPdf.FieldNames(Ui.Get<string>(form, "_pdfFile")).Single(n => n != "Approve" && n != "Seal" && Overlay(form, n) is PictureBox);
 
             Dialog<frmElecSignatureProp>(f => { Assert.Equal(copy, Ui.Get<TextBox>(f, "txtName").Text); Type(f, "txtXPosition", "200"); });
             Menu(form, Overlay(form, copy), "Properties", "_contextMnuStrip");
+            // The properties of a locked field leave the earlier edits unsaved, as they are.
+            Dialog<frmElecSignatureProp>(f => Assert.False(Ui.Get<TextBox>(f, "txtXPosition").Enabled));
+            Menu(form, Overlay(form, "Seal"), "Properties", "_contextMnuStrip");
+            Assert.True(Ui.Get<bool>(form, "_dirty"));
             Menu(form, Overlay(form, "Approve"), "Delete", "_contextMnuStrip");
-            Assert.Single(Page(form).Controls.OfType<PictureBox>());
+            Assert.Equal(2, Page(form).Controls.OfType<PictureBox>().Count());
             Ui.Handler(form, "hToolSave_Click");
         });
         var fields = Fields(path);
-        string pasted = fields.GetBlankSignatureNames().Single();
+        string pasted = fields.GetBlankSignatureNames().Single(n => n != "Seal");
         Assert.Equal(new float[] { 1, 200, 842 - 525 - 40, 350, 842 - 525 }, fields.GetFieldPositions(pasted));
     }
 
