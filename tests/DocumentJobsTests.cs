@@ -211,6 +211,41 @@ public class DocumentJobsTests
         });
     }
 
+    // A 300 dpi page image holds some 34 MB of native memory. The main window's print and the
+    // preview's print let go of each page image once it is printed, so printing eight pages does
+    // not keep eight of them.
+    [Fact]
+    public void PrintLetsGoOfEachPageImageOnceItIsPrinted()
+    {
+        string path = TestPdf.Make("pages.pdf", pages: 8);
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            var printer = new PagePrinter();
+            Func<string, long> grown = handler =>
+            {
+                long before = Process.GetCurrentProcess().WorkingSet64;
+                Ui.Handler(form, handler);
+                return Process.GetCurrentProcess().WorkingSet64 - before;
+            };
+            Print(() => Ui.Get<PrintDocument>(form, "_printDocument"), printer);
+            long printed = grown("vToolPrint_Click");
+            Form preview = null;
+            Ui.Answer(f =>
+            {
+                if (!(f is PrintPreviewForm)) return false;
+                preview = f;
+                f.BeginInvoke((MethodInvoker)(() => { Ui.Handler(f, "hToolPrint_Click"); f.Close(); }));
+                return true;
+            });
+            Print(() => Ui.Get<PrintDocument>(preview, "_printDocument"), printer);
+            long previewed = grown("mnuFilePrintPreview_Click");
+            Assert.Equal(16, printer.Pages.Count);
+            Assert.True(printed < 200000000, "printing 8 pages kept " + printed / 1000000 + " MB");
+            Assert.True(previewed < 200000000, "printing 8 pages from the preview kept " + previewed / 1000000 + " MB");
+        });
+    }
+
     [Fact]
     public void PrintPreviewPagesThroughTheDocumentAndPrintsItWithItsOwnButton()
     {

@@ -850,7 +850,7 @@ namespace SignTool
 
             PdfRasterizerPageList pages = _rasterizer.Pages;
             // Each call rasterises one page at 300 dpi in 32-bit ARGB, then advances the counter.
-            // The bitmap is then scaled into the target rectangle by DrawImage.
+            // The bitmap is then scaled into the target rectangle by DrawImage and disposed.
             Bitmap pageBitmap = pages[_currentPage++].DrawToBitmap(BitmapColorFormat.Format32bppArgb, ImageSize.Dpi300);
 			float lMargin = e.PageSettings.HardMarginX;
 			float tMargin = e.PageSettings.HardMarginY;
@@ -861,6 +861,7 @@ namespace SignTool
 			float pHeight = e.MarginBounds.Height - (2 * tMargin);
 
 			e.Graphics.DrawImage(pageBitmap, lMargin, tMargin, pWidth, pHeight);
+			pageBitmap.Dispose();
 
             // _currentPage is a zero-based index, but start and end are one-based inclusive page
             // numbers. With start 2 and end 4 the indices drawn are 1, 2 and 3. After index 3 the

@@ -190,13 +190,14 @@ namespace SignTool
             // example, start 0 and end 3 prints pages 0, 1 and 2.
             var index = _printStartPage++;
             // Each page is rendered at 300 dpi and then scaled into the printable area. The bitmap
-            // is not disposed here.
+            // is disposed once drawn.
             Bitmap image = pages[index].DrawToBitmap(Rasterizer.BitmapColorFormat.Pbgra32bpp, Rasterizer.ImageSize.Dpi300);
             float left = e.PageSettings.HardMarginX;
             float top = e.PageSettings.HardMarginY;
             // The hard margin is subtracted twice on each axis, so the image is inset equally on
             // both sides of the margin rectangle.
             e.Graphics.DrawImage(image, left, top, e.MarginBounds.Width - (2f * left), e.MarginBounds.Height - (2f * top));
+            image.Dispose();
             // This uses equality, not >=. If start begins at or past the end, printing does not
             // stop at the end value.
             e.HasMorePages = !(_printStartPage == _printEndPage);

@@ -234,7 +234,7 @@ namespace SignTool
             PdfRasterizerPageList pages = _rasterizer.Pages;
 
             // The start index is zero-based and is advanced here, so each PrintPage call renders
-            // the next page of the range at 300 dpi.
+            // the next page of the range at 300 dpi. The bitmap is disposed once drawn.
             Bitmap bitmap = pages[_printStartPage++].DrawToBitmap(BitmapColorFormat.Format32bppArgb, ImageSize.Dpi300);
             float leftMargin = e.PageSettings.HardMarginX;
             float topMargin = e.PageSettings.HardMarginY;
@@ -243,6 +243,7 @@ namespace SignTool
             // page therefore keeps a blank band on every side, inside the zero-margin bounds set
             // in printDocument.
             e.Graphics.DrawImage(bitmap, leftMargin, topMargin, e.MarginBounds.Width - 2 * leftMargin, e.MarginBounds.Height - 2 * topMargin);
+            bitmap.Dispose();
 
             // Printing stops once the post-incremented start index equals the exclusive end index.
             // For example, pages 2 to 4 give start 1 and end 4, so indexes 1, 2 and 3 are printed
