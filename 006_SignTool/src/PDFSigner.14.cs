@@ -606,6 +606,7 @@ namespace SignTool
                 previewform.SecurewithOpenPwd = _secureWithOpenPwd;
 
                 previewform.ShowDialog();
+                previewform.Dispose();
             }
             catch (Exception ex)
             {

@@ -897,13 +897,18 @@ namespace SignTool
                 // The preview dialog can render the document more than once. Activated is used to
                 // rewind the page counter before that happens.
                 previewDialog.Activated += new System.EventHandler(previewDialog_Activated);
+                // BeginPrint rewinds it too, so a print from the dialog's own button starts at
+                // startPageNo.
+                pd.BeginPrint += new PrintEventHandler(previewDialog_Activated);
                 previewDialog.Document = pd;
                 // This is only the initial size of the dialog; the user can resize it.
                 previewDialog.ClientSize = new System.Drawing.Size(600, 700);
                 previewDialog.ShowDialog(); 
+                previewDialog.Dispose();
 			}
 			else                 
 			    pd.Print();
+			pd.Dispose();
 
             // Both objects are disposed once printing or the preview is done, so an instance
             // serves a single Print call. A second call would reuse disposed objects. ShowDialog
