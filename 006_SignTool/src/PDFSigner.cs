@@ -499,7 +499,10 @@ namespace SignTool
                         // The old image is cleared and the box reset to the origin before the new
                         // bitmap is assigned, so the scroll position starts at the top-left.
                         _innerpic.Refresh();
+                        System.Drawing.Image previousImage = _innerpic.Image;
                         _innerpic.Image = null;
+                        // The previous page bitmap is no longer shown or drawn on.
+                        if (previousImage != null) previousImage.Dispose();
                         _innerpic.Top = 0;
                         _innerpic.Left = 0;
                         this._innerpic.Image = (System.Drawing.Image)this._hBMP;

@@ -369,7 +369,10 @@ namespace SignTool
                     Bitmap bmp = rasterizer.Pages[hToolcmbNavigation.SelectedIndex].DrawToBitmap(BitmapColorFormat.Format32bppArgb, size);
 
                     _innerpic.Refresh();
+                    Image previousImage = _innerpic.Image;
                     _innerpic.Image = null;
+                    // The previous page bitmap is no longer shown.
+                    if (previousImage != null) previousImage.Dispose();
                     _innerpic.Top = 0;
                     _innerpic.Left = 0;
                     _innerpic.Image = bmp;
