@@ -410,7 +410,7 @@ namespace SignTool
                 // The dialog opens with the current page preselected. Mono's dialog has no
                 // current page choice and refuses the value, so there it opens with all pages.
                 if (Type.GetType("Mono.Runtime") == null)
-                    _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
+                    _printDocument.PrinterSettings.PrintRange = PrintRange.CurrentPage;
               
                 _printDialog.ShowNetwork = true;
                 _printDialog.Document = _printDocument;

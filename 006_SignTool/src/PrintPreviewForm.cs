@@ -485,7 +485,7 @@ namespace SignTool
                 // page on screen. Mono's dialog has no Current Page choice and refuses the value,
                 // so there it opens with all pages.
                 if (Type.GetType("Mono.Runtime") == null)
-                    _printDialog.PrinterSettings.PrintRange = PrintRange.CurrentPage;
+                    _printDocument.PrinterSettings.PrintRange = PrintRange.CurrentPage;
                 _printDialog.ShowNetwork = true;
                 _printDialog.Document = _printDocument;
                 _printDialog.AllowSomePages = true;
