@@ -122,7 +122,7 @@ namespace SignTool
                 #region ShowingFieldProperties
 
                 int Value = 500;
-                ToolTip tip = new ToolTip();
+                ToolTip tip = this.toolTip1;
 
                 string[] props = radioBtn.Tag.ToString().Split(new char[] { ';' });
 

@@ -171,7 +171,7 @@ namespace SignTool
                 int ifor = 500;
                 string[] sAttr = chk.Tag.ToString().Split(";".ToCharArray());
 
-                ToolTip chkTooltip = new ToolTip();
+                ToolTip chkTooltip = this.toolTip1;
                 chkTooltip.Show(sAttr[2], chk, 0, -20, ifor);
             }
             catch (Exception ex)
@@ -589,7 +589,7 @@ namespace SignTool
                 string[] sAttr = lstbox.Tag.ToString().Split(";".ToCharArray());
                 int ifor = 500;
 
-                ToolTip lstTooltip = new ToolTip();
+                ToolTip lstTooltip = this.toolTip1;
                 lstTooltip.Show(sAttr[1], lstbox, 0, -20, ifor);
 
             }
@@ -947,7 +947,7 @@ namespace SignTool
 
                 int ifor = 500;
 
-                ToolTip cmbTooltip = new ToolTip();
+                ToolTip cmbTooltip = this.toolTip1;
                 // Shows the tooltip from tag index 1 for 500 ms, 20 px above the control.
                 cmbTooltip.Show(sAttr[1], combobox, 0, -20, ifor);
 

@@ -858,7 +858,7 @@ namespace SignTool
                 TextBox txtBox = (TextBox)sender;
                 // 0x1f4 is the tooltip display duration in milliseconds.
                 int num = 0x1f4;
-                ToolTip toolTip = new ToolTip();
+                ToolTip toolTip = this.toolTip1;
                 char[] separator = new char[] { ';' };
                 string[] strArray = txtBox.Tag.ToString().Split(separator);
                 // Tag index 1 holds the field's tooltip text. It is shown 20 px above the box.
