@@ -286,9 +286,9 @@ namespace SignTool
         /// </summary>
         private bool InsertListBox()
         {
+            PdfReader reader = null;
             try
             {
-                PdfReader reader = null;
                 if (_secureWithOpenPwd == true)
                 {
                     reader = new PdfReader(_pdfFile, _encoding.GetBytes(_openPwd));
@@ -330,6 +330,7 @@ namespace SignTool
             }
             catch (Exception ex)
             {
+                if (reader != null) reader.Close();
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
