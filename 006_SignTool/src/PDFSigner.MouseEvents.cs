@@ -516,8 +516,11 @@ namespace SignTool
 
                                         Rectangle rec = new Rectangle(_sigX0, (_innerpic.Height - (_sigY1 - _sigY0) - _sigY0) + (int)heightDH + (int)cropBottomDB, i6.Width, i6.Height);
 
+                                        i6.Dispose();
                                         m6.Dispose();
 
+                                        // The blank bitmap made above is replaced, so it is disposed.
+                                        pbSignature.Image.Dispose();
                                         pbSignature.Image = (Image)blankSignature;
 
                                         pbSignature.Size = new Size(spotloc.Width, spotloc.Height);
@@ -611,7 +614,6 @@ namespace SignTool
                                     MemoryStream stream = new System.IO.MemoryStream();
                                     image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
                                     Image img1 = Image.FromStream(stream);
-                                    stream.Dispose();
 
                                     // The same y formula as the overlay, without the one-pixel
                                     // inset. The icon is not scaled to the field box.
@@ -631,6 +633,11 @@ namespace SignTool
                                         {
                                             g.Dispose();
                                         }
+                                        // The icon is decoded from the stream, so both are
+                                        // disposed only after the draw.
+                                        img1.Dispose();
+                                        stream.Dispose();
+                                        image.Dispose();
                                     }
                                 }
 
