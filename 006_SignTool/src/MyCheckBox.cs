@@ -39,7 +39,7 @@ namespace SignTool
                 // make the button look like a default button
                 // (like an OK button playing a role
                 // in a dialog box)
-                e.Graphics.DrawRectangle(new Pen(Color.LightGray), r);
+                e.Graphics.DrawRectangle(Pens.LightGray, r);
             }
             
             ControlPaint.DrawCheckBox(e.Graphics, r, Checked ?

@@ -36,21 +36,22 @@ namespace SignTool
             //Draw our outer circle
             RectangleF rect = new RectangleF(0, 0, this.Width - 2, this.Height - 2);
 
-            g.DrawEllipse(new Pen(Color.Black), this.innerRect);
+            g.DrawEllipse(Pens.Black, this.innerRect);
 
             if (this.Checked)
             {
                 // Shrinks the dot by a quarter of the size on each side. For example, 20x20 gives
                 // an 8x8 dot.
                 this.innerRect.Inflate(-this.Width / 4, -this.Height / 4);
-                g.FillEllipse(new SolidBrush(Color.Green), this.innerRect);
+                g.FillEllipse(Brushes.Green, this.innerRect);
             }
 
             if (IsDefault)
             {
                 rect.Inflate(-this.Width / 10, -(this.Height / 10));
                 //Draw our 'hover' border
-                g.DrawEllipse(new Pen(Color.LightYellow, this.Width / 7), rect);
+                using (Pen hoverPen = new Pen(Color.LightYellow, this.Width / 7))
+                    g.DrawEllipse(hoverPen, rect);
             }
         }
         /// <summary>
