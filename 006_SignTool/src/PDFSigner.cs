@@ -190,13 +190,14 @@ namespace SignTool
             // example, start 0 and end 3 prints pages 0, 1 and 2.
             var index = _printStartPage++;
             // Each page is rendered at 300 dpi and then scaled into the printable area. The bitmap
-            // is not disposed here.
+            // is disposed once drawn.
             Bitmap image = pages[index].DrawToBitmap(Rasterizer.BitmapColorFormat.Pbgra32bpp, Rasterizer.ImageSize.Dpi300);
             float left = e.PageSettings.HardMarginX;
             float top = e.PageSettings.HardMarginY;
             // The hard margin is subtracted twice on each axis, so the image is inset equally on
             // both sides of the margin rectangle.
             e.Graphics.DrawImage(image, left, top, e.MarginBounds.Width - (2f * left), e.MarginBounds.Height - (2f * top));
+            image.Dispose();
             // This uses equality, not >=. If start begins at or past the end, printing does not
             // stop at the end value.
             e.HasMorePages = !(_printStartPage == _printEndPage);
@@ -498,7 +499,10 @@ namespace SignTool
                         // The old image is cleared and the box reset to the origin before the new
                         // bitmap is assigned, so the scroll position starts at the top-left.
                         _innerpic.Refresh();
+                        System.Drawing.Image previousImage = _innerpic.Image;
                         _innerpic.Image = null;
+                        // The previous page bitmap is no longer shown or drawn on.
+                        if (previousImage != null) previousImage.Dispose();
                         _innerpic.Top = 0;
                         _innerpic.Left = 0;
                         this._innerpic.Image = (System.Drawing.Image)this._hBMP;
@@ -854,7 +858,7 @@ namespace SignTool
                 TextBox txtBox = (TextBox)sender;
                 // 0x1f4 is the tooltip display duration in milliseconds.
                 int num = 0x1f4;
-                ToolTip toolTip = new ToolTip();
+                ToolTip toolTip = this.toolTip1;
                 char[] separator = new char[] { ';' };
                 string[] strArray = txtBox.Tag.ToString().Split(separator);
                 // Tag index 1 holds the field's tooltip text. It is shown 20 px above the box.
