@@ -39,6 +39,23 @@ public class FieldTests
         return path;
     }
 
+    // TestPdf.Make's PDF as another tool may write it: page 1 cropped by 20 pt on the left and 30
+    // pt at the top, with a lone radio field "Pick" (field and widget in one dictionary, "One").
+    static string LoneRadio(string name)
+    {
+        string path = TestPdf.Make(name);
+        var reader = new PdfReader(path);
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(reader, output);
+        reader.GetPageN(1).Put(PdfName.Cropbox, new PdfRectangle(20, 30, 575, 812));
+        var pick = new RadioCheckField(stamper.Writer, new iTextSharp.text.Rectangle(100, 600, 115, 615), "Pick", "One").CheckField;
+        pick.SetFieldFlags(PdfFormField.FF_RADIO);
+        stamper.AddAnnotation(pick, 1);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        return path;
+    }
+
     // Signs the blank signature field `field` with tests/data/CertFile.pfx.
     static void Sign(string path, string field)
     {
@@ -164,6 +181,33 @@ public class FieldTests
         Assert.Equal(new float[] { 1, 75, 842 - 240, 90, 842 - 225, 1, 100, 842 - 240, 115, 842 - 225 }, fields.GetFieldPositions("Size"));
         Assert.Equal(new[] { "Large", "Off", "Small" }, fields.GetAppearanceStates("Size").OrderBy(s => s).ToArray());
         Assert.Equal("Large", fields.GetField("Size"));
+
+        // Two buttons, the first checked, join a lone radio field on a cropped page: placed as
+        // drawn (75, 225) pt and 25 pt right of it, inside the crop, and the checked one is the value.
+        path = LoneRadio("lone.pdf");
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            Dialog<frmRadioButtonProp>(f =>
+            {
+                Type(f, "txtName", "Pick");
+                Type(f, "txtExportValue", "Two");
+                Ui.Get<CheckBox>(f, "chkDefault").Checked = true;
+            }, "Add...");
+            Dialog<RadioButtonGroup>(g =>
+            {
+                Ui.Get<ComboBox>(g, "cmbDirection").SelectedItem = "Right";
+                Type(g, "txtDistance", "10");
+                Type(g, "txtExportValue", "Three");
+            });
+            Dialog<frmRadioButtonProp>(f => { });
+            Ui.Click("Continue");
+            Drag(form, "hToolRadioButton_Click", 100, 300, 120, 320);
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        fields = Fields(path);
+        Assert.Equal(new float[] { 1, 100, 600, 115, 615, 1, 95, 842 - 270, 110, 842 - 255, 1, 120, 842 - 270, 135, 842 - 255 }, fields.GetFieldPositions("Pick"));
+        Assert.Equal("Two", fields.GetField("Pick"));
     }
 
     // frmCheckBoxProp makes one box; a group is a further box drawn under the same name (the

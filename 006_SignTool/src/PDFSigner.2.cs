@@ -851,17 +851,19 @@ namespace SignTool
                                                         arrTemp = null;
                                                         arrTemp = _radioBtnList[i].Split(new string[] { _endSeperator }, StringSplitOptions.None);
 
-                                                        fieldXPos = float.Parse(arrTemp[4], _ixsaLiaCulture);
-                                                        fieldYPos = float.Parse(arrTemp[5], _ixsaLiaCulture);
+                                                        fieldXPos = float.Parse(arrTemp[4], _ixsaLiaCulture) + _cropLeft;
+                                                        fieldYPos = float.Parse(arrTemp[5], _ixsaLiaCulture) + (height - _CropTop);
 
-                                                        fieldXPos2 = float.Parse(arrTemp[4], _ixsaLiaCulture) + float.Parse(arrTemp[6], _ixsaLiaCulture);
-                                                        fieldYPos2 = float.Parse(arrTemp[5], _ixsaLiaCulture) + float.Parse(arrTemp[7], _ixsaLiaCulture);
+                                                        fieldXPos2 = float.Parse(arrTemp[4], _ixsaLiaCulture) + float.Parse(arrTemp[6], _ixsaLiaCulture) + _cropLeft;
+                                                        fieldYPos2 = float.Parse(arrTemp[5], _ixsaLiaCulture) + float.Parse(arrTemp[7], _ixsaLiaCulture) + (height - _CropTop);
 
                                                         
                                                         if (arrTemp[3] == "True")
                                                         {
                                                             radio.Checked = true;
-                                                            field.DefaultValueAsName = arrTemp[2];
+                                                            isChecked = true;
+                                                            parent.Put(PdfName.DV, new PdfName(arrTemp[2]));
+                                                            parent.Put(PdfName.V, new PdfName(arrTemp[2]));
                                                         }
                                                         else
                                                         {
@@ -891,9 +893,8 @@ namespace SignTool
                                                                 parent.Put(PdfName.TU, tuString);
                                                             }
                                                         }
-                                                        // The old widget is switched off when isChecked was
-                                                        // set before the loop. The per-entry states are
-                                                        // applied only to the new widgets.
+                                                        // The old widget is switched off once isChecked is
+                                                        // set, before the loop or by a checked entry.
                                                         if (isChecked == true)
                                                         {
                                                             dicOne.Put(PdfName.AS, new PdfName("Off"));
@@ -1019,7 +1020,9 @@ namespace SignTool
 
                 // Every failure in this method, including parse errors and bad entry strings, ends
                 // here with a message box. The file is not written in that case, because the write
-                // is the last step of each path.
+                // is the last step of each path. A stamper made before the failure writes into a
+                // memory stream that is disposed by now, so it is dropped, not closed below.
+                _stamper = null;
                 MessageBox.Show("ixsaLia Signer is unable to complete this operation. The problem is " + eEnableHighlight.Message, "ixsaLia Signer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
