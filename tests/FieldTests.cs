@@ -233,6 +233,21 @@ public class FieldTests
         Assert.Equal(new float[] { 1, 75, 842 - 165, 90, 842 - 150, 1, 75, 842 - 195, 90, 842 - 180 }, fields.GetFieldPositions("Agree"));
         Assert.Equal("Sure", fields.GetField("Agree"));
         Assert.Equal(AcroFields.FIELD_TYPE_CHECKBOX, fields.GetFieldType("Other"));
+
+        // A checked box without an export value joins the combined check box "Tick" (field and
+        // widget in one dictionary, on state Yes): the value and both boxes are Yes.
+        path = AllTypes("tick.pdf");
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            Dialog<frmCheckBoxProp>(f => { Type(f, "txtName", "Tick"); Ui.Get<CheckBox>(f, "chkDefault").Checked = true; });
+            Ui.Click("Continue");
+            Drag(form, "hToolCheckBox_Click", 300, 200, 320, 220);
+            Ui.Handler(form, "hToolSave_Click");
+        });
+        var tick = Fields(path).GetFieldItem("Tick");
+        Assert.Equal("/Yes", tick.GetMerged(0).Get(PdfName.V).ToString());
+        Assert.Equal(new[] { "/Yes", "/Yes" }, new[] { 0, 1 }.Select(i => tick.GetWidget(i).Get(PdfName.AS).ToString()));
     }
 
     [Fact]

@@ -502,8 +502,8 @@ namespace SignTool
                                     // ChkBoxCheckedState, not from the list entry as isCheck does.
                                     if (objInsertCheck.ChkBoxCheckedState)
                                     {
-                                        widget.Put(PdfName.DV, new PdfName(chkBoxExportValue));
-                                        widget.Put(PdfName.V, new PdfName(chkBoxExportValue));
+                                        widget.Put(PdfName.DV, new PdfName(exportValue));
+                                        widget.Put(PdfName.V, new PdfName(exportValue));
                                     }
                                     else
                                     {
@@ -569,7 +569,7 @@ namespace SignTool
                                             string value = pn.ToString();
                                             if (isCheck)
                                             {
-                                                if (chkBoxExportValue == value.Substring(1))
+                                                if (exportValue == value.Substring(1))
                                                 {
                                                     pdfDict.Put(PdfName.AS, new PdfName(value.Substring(1)));
                                                 }
@@ -1093,8 +1093,8 @@ namespace SignTool
 
                                     if (isCheck)
                                     {
-                                        widget.Put(PdfName.DV, new PdfName(chkBoxExportValue));
-                                        widget.Put(PdfName.V, new PdfName(chkBoxExportValue));
+                                        widget.Put(PdfName.DV, new PdfName(exportValue));
+                                        widget.Put(PdfName.V, new PdfName(exportValue));
                                     }
                                     else
                                     {
@@ -1129,6 +1129,12 @@ namespace SignTool
 
                                         chkBoxExportValue = strFieldPropertiesLocal[2].ToString();
 
+                                        exportValue = string.Empty;
+                                        if (chkBoxExportValue == string.Empty)
+                                            exportValue = "Yes";
+                                        else
+                                            exportValue = chkBoxExportValue;
+
                                         string chkBoxCheckedState = strFieldPropertiesLocal[3].ToString();
 
                                         isCheck = false;
@@ -1153,16 +1159,16 @@ namespace SignTool
                                         checkWidget.MKRotation = pageRotation;
                                         checkWidget.Flags = 4;
 
-                                        checkWidget.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, chkBoxExportValue, onn);
+                                        checkWidget.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, exportValue, onn);
                                         checkWidget.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", app);
 
                                         if (!isCheck)
                                         {
                                             if (field_value != null)
                                             {
-                                                if (field_value.ToString().Substring(1) == chkBoxExportValue)
+                                                if (field_value.ToString().Substring(1) == exportValue)
                                                 {
-                                                    checkWidget.AppearanceState = chkBoxExportValue;
+                                                    checkWidget.AppearanceState = exportValue;
                                                 }
                                                 else
                                                 {
@@ -1173,16 +1179,11 @@ namespace SignTool
                                         else
                                         {
                                             bool nxt = false;
-                                            // This scans later entries for one with the same
-                                            // export value. m is stepped twice per pass until the
-                                            // last entry. For the last entry, m equals k and it
-                                            // matches itself, so the box is shown on.
+                                            // This scans the entries from this one on for one
+                                            // with the same export value. The entry matches
+                                            // itself, so the checked box is shown on.
                                             for (int m = k; m < listFields.Count; m++)
                                             {
-                                                if (m < listFields.Count - 1)
-                                                {
-                                                    m++;
-                                                }
                                                 string v = listFields[m];
                                                 strFieldPropertiesAll = v.Split(new string[] { this._endSeperator }, StringSplitOptions.None);
 
@@ -1194,7 +1195,7 @@ namespace SignTool
                                             }
                                             if (nxt)
                                             {
-                                                checkWidget.AppearanceState = chkBoxExportValue;
+                                                checkWidget.AppearanceState = exportValue;
                                             }
                                             else
                                             {
