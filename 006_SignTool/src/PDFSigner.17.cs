@@ -115,6 +115,7 @@ namespace SignTool
 			}
 
 			_stamper = null;
+			FileStream tmpStream = null;
 
 			try
 			{
@@ -122,17 +123,21 @@ namespace SignTool
 				// document twice does not reuse a temp file.
 				string strFileName = Path.GetFileName(_pdfFile);
 				tmpFileName = tmpFileName + strFileName.Remove(strFileName.LastIndexOf(".")) + System.Environment.TickCount.ToString() + ".tmp";
-              _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, new FileStream(tmpFileName, FileMode.Create), '\0', false)
+              _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, tmpStream = new FileStream(tmpFileName, FileMode.Create), '\0', false)
                    ;
             }
             catch (iTextSharp.text.DocumentException)
 			{
 				MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				_reader.Close();
+				if (tmpStream != null) tmpStream.Close();
 				return false;
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				_reader.Close();
+				if (tmpStream != null) tmpStream.Close();
 				return false;
 			}
 			
@@ -190,8 +195,8 @@ namespace SignTool
                 
                 if (locked)
                 {
-                    // Locked replaces the print flag, so a locked box gets no print flag.
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED; // bit 128
+                    // A locked box keeps the print flag.
+                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
                 }
                 else
                 {
@@ -242,7 +247,7 @@ namespace SignTool
 				
                 if (locked)
                 {
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED; // bit 128
+                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
                 }
                 else
                 {
@@ -433,8 +438,8 @@ namespace SignTool
 
                     if(_checkBoxState)
                     {
-                      checkboxAnnot1.Put(PdfName.DV, new PdfName(checkBoxValue));                                             
-						checkboxAnnot1.Put (PdfName.V, new iTextSharp.text.pdf.PdfName (checkBoxValue));
+                      checkboxAnnot1.Put(PdfName.DV, new PdfName(onState));                                             
+						checkboxAnnot1.Put (PdfName.V, new iTextSharp.text.pdf.PdfName (onState));
                     }
                     else
                     {

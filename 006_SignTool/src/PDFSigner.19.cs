@@ -108,8 +108,8 @@ namespace SignTool
 						textfield.BorderColor = iTextSharp.text.pdf.GrayColor.GRAYBLACK;
 						if (locked)
 						{
-							// Locked and print are used as alternatives, so a locked button gets
-							// no print flag.
+							// The widget's flags below give a locked button the print flag as
+							// well.
 							textfield.Visibility = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED;
 						}
 						else
@@ -130,7 +130,7 @@ namespace SignTool
 						PdfFormField question10 = textfield.RadioField;
 						if (locked)
 						{
-							question10.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED;
+							question10.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
 						}
 						else
 						{
@@ -382,6 +382,15 @@ namespace SignTool
 			catch
 			{
 				return false;
+			}
+			finally
+			{
+				// The reader is released on every exit, also after a failed stamper creation or
+				// a failed step; a second Close of a closed reader does nothing.
+				if ((_reader != null))
+				{
+					_reader.Close();
+				}
 			}
 		}
 	}
