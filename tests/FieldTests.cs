@@ -217,6 +217,35 @@ public class FieldTests
     }
 
     [Fact]
+    public void ListAndComboOfTwoWidgetsWithoutFlagsAreShown()
+    {
+        // The list "Fruit" and the combo "City", each a field of two widgets without an F entry.
+        string path = TestPdf.Make("kids.pdf");
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(new PdfReader(path), output);
+        var list = PdfFormField.CreateList(stamper.Writer, new[] { "Apple", "Pear" }, 0);
+        list.FieldName = "Fruit";
+        var combo = PdfFormField.CreateCombo(stamper.Writer, false, new[] { "Oslo", "Rome" }, 0);
+        combo.FieldName = "City";
+        for (int i = 0; i < 4; i++)
+        {
+            var kid = PdfFormField.CreateEmpty(stamper.Writer);
+            kid.SetWidget(new iTextSharp.text.Rectangle(100, 200 + 100 * i, 200, 240 + 100 * i), PdfAnnotation.HIGHLIGHT_INVERT);
+            (i < 2 ? list : combo).AddKid(kid);
+        }
+        stamper.AddAnnotation(list, 1);
+        stamper.AddAnnotation(combo, 1);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        Ui.Run(() =>
+        {
+            var form = TestPdf.Start(path);
+            Assert.Equal(2, Page(form).Controls.OfType<ListBox>().Count());
+            Assert.Equal(2, Page(form).Controls.OfType<ixsaLiaCombo>().Count());
+        });
+    }
+
+    [Fact]
     public void SignatureFieldsWithTheirLockAndPageOptions()
     {
         string path = TestPdf.Make("sign.pdf");

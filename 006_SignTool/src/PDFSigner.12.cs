@@ -162,14 +162,14 @@ namespace SignTool
 									else
 									{
 										// With no F on the merged dictionary, the flag is taken
-										// from the j-th kid. That kid is expected to exist and to
-										// carry F, or the catch below reports the error.
+										// from the j-th kid. That kid is expected to exist, or the
+										// catch below reports the error; a kid without F sets boolHidden false.
 										if (Merge.GetAsArray(PdfName.KIDS) != null) // Kids
 										{
 											PdfArray temp = Merge.GetAsArray(PdfName.KIDS);
 											PdfDictionary d = temp.GetAsDict(j);
 											F = d.GetAsNumber(PdfName.F);
-											if ((F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
+											if (F != null && (F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
 												boolHidden = true;
 											else
 												boolHidden = false;
@@ -321,10 +321,10 @@ namespace SignTool
 											PdfArray temp = Merge.GetAsArray(PdfName.KIDS);
 											PdfDictionary d = temp.GetAsDict(j);
 											// Unlike ReadListBox, a missing kid is skipped here; a
-											// kid without F still throws.
+											// kid without F sets boolHidden false.
 											if(d != null) {
 												F = d.GetAsNumber(PdfName.F);
-												if ((F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
+												if (F != null && (F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
 													boolHidden = true;
 												else
 													boolHidden = false;
