@@ -110,6 +110,15 @@ public class DocumentJobsTests
         return heights;
     }
 
+    // Answers the folder dialog with `folder`.
+    static void ChooseFolder(string folder) => Ui.Answer(f =>
+    {
+        if (!(f.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(f) is FolderBrowserDialog dialog)) return false;
+        dialog.SelectedPath = folder;
+        Ui.Find<Button>(f, "OK").PerformClick();
+        return true;
+    });
+
     static PdfReader Read(string path, string password = null) =>
         new PdfReader(path, password == null ? null : System.Text.Encoding.UTF8.GetBytes(password));
 
@@ -384,18 +393,75 @@ public class DocumentJobsTests
         {
             var form = TestPdf.Start(path);
             Assert.True(On(form, "mnuToolsExportMetaData"));
-            Ui.Answer(f =>
-            {
-                if (!(f.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(f) is FolderBrowserDialog dialog)) return false;
-                dialog.SelectedPath = folder;
-                Ui.Find<Button>(f, "OK").PerformClick();
-                return true;
-            });
+            ChooseFolder(folder);
             Ui.Click("OK");
             Ui.Handler(form, "mnuToolsExportmetadta_Click");
             Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
         });
         string xml = File.ReadAllText(Path.Combine(folder, "fields.xml"));
         Assert.Contains("Name", xml);
+    }
+
+    [Fact]
+    public void ExportFieldDefinitionDataOfASecuredFormWithoutPageModesOrButtonStates()
+    {
+        // Signature field "Every" on all pages and locking all fields, then "Plain" on page 2 without
+        // a page mode; a radio button and a check box without an appearance state; an open password.
+        string path = TestPdf.Make("states.pdf");
+        string folder = TestPdf.Folder();
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(new PdfReader(path), output);
+        stamper.SetEncryption(System.Text.Encoding.UTF8.GetBytes("open"), System.Text.Encoding.UTF8.GetBytes("owner"), PdfWriter.AllowPrinting, PdfWriter.STRENGTH128BITS);
+        var w = stamper.Writer;
+        for (int page = 1; page <= 2; page++)
+        {
+            var sign = PdfFormField.CreateSignature(w);
+            sign.SetWidget(new iTextSharp.text.Rectangle(300, 600, 450, 640), PdfAnnotation.HIGHLIGHT_INVERT);
+            sign.FieldName = page == 1 ? "Every" : "Plain";
+            if (page == 1)
+            {
+                var pages = new PdfDictionary();
+                pages.Put(new PdfName("PageMode"), new PdfName("AllPages"));
+                sign.Put(PdfName.PAGES, pages);
+                var lockAll = new PdfDictionary(new PdfName("SigFieldLock"));
+                lockAll.Put(PdfName.ACTION, new PdfName("All"));
+                sign.Put(PdfName.LOCK, lockAll);
+            }
+            stamper.AddAnnotation(sign, page);
+        }
+        var radio = new RadioCheckField(w, new iTextSharp.text.Rectangle(100, 600, 115, 615), "Pick", "One");
+        var group = radio.GetRadioGroup(true, false);
+        var button = radio.RadioField;
+        button.Remove(PdfName.AS);
+        group.AddKid(button);
+        stamper.AddAnnotation(group, 1);
+        var tick = new RadioCheckField(w, new iTextSharp.text.Rectangle(100, 650, 115, 665), "Tick", "Yes").CheckField;
+        tick.Remove(PdfName.AS);
+        stamper.AddAnnotation(tick, 1);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        Ui.Run(() =>
+        {
+            Ui.Answer(f =>
+            {
+                if (!(f is SecureForm)) return false;
+                Ui.All<TextBox>(f).First().Text = "open";
+                Ui.Find<Button>(f, "OK").PerformClick();
+                return true;
+            });
+            var form = TestPdf.Start(path);
+            ChooseFolder(folder);
+            Ui.Click("OK");
+            Ui.Handler(form, "mnuToolsExportmetadta_Click");
+            Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
+        });
+        var fields = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "states.xml")).Descendants().Where(e => e.Name.LocalName == "Field" && e.HasElements)
+            .ToDictionary(e => e.Elements().First(c => c.Name.LocalName == "FieldName").Value);
+        string Value(string field, string element) => fields[field].Descendants().First(c => c.Name.LocalName == element).Value;
+        Assert.Equal("ALL", Value("Every", "PageNo"));
+        Assert.Equal("*", Value("Every", "Action"));
+        Assert.Equal("2", Value("Plain", "PageNo"));
+        Assert.Equal("", Value("Pick", "ButtonChecked"));
+        Assert.Equal("", Value("Tick", "ButtonChecked"));
     }
 }

@@ -62,6 +62,8 @@ namespace SignTool
                 {
                     fieldPositions = acroFields.GetFieldPositions(sigFieldsList[fieldIndex]);
                     firstPage = reader.GetPageSizeWithRotation(fieldPositions[0].page);
+                    PageModeElementString = String.Empty;
+                    PageElementString = String.Empty;
 
                     var firstPageHeight = firstPage.Top - firstPage.Bottom;
                     var docWidth = firstPage.Right;
@@ -462,7 +464,7 @@ namespace SignTool
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("ButtonChecked");
-                            wtr.WriteString(radiobtnValue.Remove(0,1));
+                            wtr.WriteString(radiobtnValue.Length > 0 ? radiobtnValue.Remove(0,1) : radiobtnValue);
                             wtr.WriteEndElement();
 
                             var DefaultChecked = false;
@@ -598,7 +600,7 @@ namespace SignTool
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("ButtonChecked");
-                            wtr.WriteString(chkboxValue.Remove(0, 1));
+                            wtr.WriteString(chkboxValue.Length > 0 ? chkboxValue.Remove(0, 1) : chkboxValue);
                             wtr.WriteEndElement();
 
                             wtr.WriteEndElement();
@@ -654,11 +656,12 @@ namespace SignTool
 
         private List<string> IsReadOnly(string fieldName, string type)
         {
+            PdfReader reader = null;
             try
             {
                 List<string> listVal = null;
 
-                PdfReader reader = new PdfReader(_pdfFile);
+                reader = _secureWithOpenPwd ? new PdfReader(_pdfFile, _encoding.GetBytes(_openPwd)) : new PdfReader(_pdfFile);
                 AcroFields.Item fi = reader.AcroFields.GetFieldItem(fieldName);
                 PdfDictionary curWidget = fi.GetWidget(0);
                 PdfDictionary readOnlyDict = null;
@@ -689,6 +692,10 @@ namespace SignTool
             catch (Exception)
             {
                 return null;
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
             }
         }
 
