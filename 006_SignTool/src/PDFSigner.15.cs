@@ -740,14 +740,15 @@ namespace SignTool
                             {
                                 PdfDictionary merged = null;
                                 // A field with several widgets reads the k-th value dictionary. A
-                                // single widget reads widget k, which is always widget 0 here.
+                                // single widget reads merged dictionary k (always 0 here), which
+                                // also holds an Ff that sits on the parent field.
                                 if (fpos.Count > 1)
                                 {
                                     merged = it.GetValue(k);
                                 }
                                 else
                                 {
-                                    merged = it.GetWidget(k);
+                                    merged = it.GetMerged(k);
                                 }
                                 if (merged != null)
                                 {

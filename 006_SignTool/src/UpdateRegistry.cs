@@ -264,11 +264,11 @@ namespace SignTool
                 System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null;
                 if (certPassword.Trim() == string.Empty)
                 {
-                    certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(certPath);
+                    certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(certPath, (string)null, System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.PersistKeySet);
                 }
                 else
                 {
-                    certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(certPath, certPassword);
+                    certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(certPath, certPassword, System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.PersistKeySet);
                 }
 
                 System.Security.Cryptography.X509Certificates.X509Store store = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser);
