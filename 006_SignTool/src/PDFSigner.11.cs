@@ -844,8 +844,9 @@ namespace SignTool
                             else
                             {
                                 // When no pattern matches, only this message is shown. Signing,
-                                // field and page flags are left unchanged, so the UI keeps the
-                                // state from the previously opened document.
+                                // field and page flags are left unchanged: CloseDocument, which
+                                // runs before every open, turned them off, so the document is
+                                // view-only.
                                 System.Windows.Forms.MessageBox.Show("Unable to set the security permissions.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                             }
 
