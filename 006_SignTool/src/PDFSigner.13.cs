@@ -999,6 +999,7 @@ namespace SignTool
                 if (_x2Pos < _x1Pos || _y2Pos < _y1Pos)
                 {
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= this.innerpic_Paint2;
                     _innerpic.Paint += this.innerpic_Paint2;
                     _innerpic.Refresh();
 

@@ -213,6 +213,7 @@ namespace SignTool
                     _innerpic.Cursor = Cursors.Default;
                     // Hooking the second paint handler and refreshing erases the rubber-band
                     // outline left from the drag.
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _textBox = false;
@@ -250,6 +251,7 @@ namespace SignTool
                 {
                     MessageBox.Show("You are trying to create a radio button that is too small. Please create a larger radio button.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _radioButton = false;
@@ -286,6 +288,7 @@ namespace SignTool
                 {
                     MessageBox.Show("You are trying to create a check box that is too small. Please create a larger check box.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _checkBox = false;
@@ -327,6 +330,7 @@ namespace SignTool
                 {
                     MessageBox.Show("You are trying to create a list box that is too small. Please create a larger list box.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _listBox = false;
@@ -359,6 +363,7 @@ namespace SignTool
                 {
                     MessageBox.Show("You are trying to create a combo box that is too small. Please create a larger combo box.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _comboBox = false;
@@ -371,6 +376,7 @@ namespace SignTool
                 {
                     MessageBox.Show("Height of the Combo Box should not be greater than 150 Pixels. Please create a smaller Combo Box.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     _innerpic.Cursor = Cursors.Default;
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _comboBox = false;
@@ -591,6 +597,7 @@ namespace SignTool
                 {
                     _attachTreeView.SelectedNode = null;
                 }
+                _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                 _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                 _innerpic.Refresh();
                 _innerpic.Cursor = Cursors.Default;

@@ -893,6 +893,7 @@ namespace SignTool
                 {
                     // The rubber band is painted over and the tool is dropped.
                     frmProp.Close();
+                    _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                     _innerpic.Refresh();
                     _sign = false;

@@ -424,6 +424,7 @@ namespace SignTool
                 frmProp.Close();
                 // On cancel, a Paint handler is attached on every call and never removed here, so
                 // repeated cancels add more handlers.
+                _innerpic.Paint -= new PaintEventHandler(innerpic_Paint2);
                 _innerpic.Paint += new PaintEventHandler(innerpic_Paint2);
                 _innerpic.Refresh();
                 _sign = false;

@@ -578,8 +578,8 @@ namespace SignTool
         /// </summary>
         public void ChangeGrid()
         {
-            // Each call adds another Paint handler, so repeated calls make the grid paint once
-            // more per call.
+            // The Paint handler is taken off before it is attached, so repeated calls add no handlers.
+            _innerpic.Paint -= new PaintEventHandler(innerpic_Paint);
             _innerpic.Paint += new PaintEventHandler(innerpic_Paint);
             _innerpic.Refresh();
         }

@@ -287,7 +287,8 @@ namespace SignTool
             }
             catch (Exception ex)
             {
-                if (ex.Message.Equals("The specified network password is not correct.\r\n"))
+                // ERROR_INVALID_PASSWORD, whatever the system language.
+                if (ex.HResult == unchecked((int)0x80070056))
                 {
                     MessageBox.Show("The specified password is incorrect.", "ixsaLia Forms Designer", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 }
