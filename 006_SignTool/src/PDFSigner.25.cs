@@ -663,13 +663,13 @@ namespace SignTool
             if (_x2Pos > pg_width)
             {
                 float xoffset = _x2Pos - pg_width;
-                _x1Pos = _x1Pos - xoffset;
+                _x1Pos = _x1Pos - xoffset - 5;
                 _x2Pos = pg_width - 5;
             }
             if (_y2Pos > pg_height)
             {
                 float yoffset = _y2Pos - pg_height;
-                _y1Pos = _y1Pos - yoffset;
+                _y1Pos = _y1Pos - yoffset - 5;
                 _y2Pos = pg_height - 5;
             }
 
@@ -711,13 +711,13 @@ namespace SignTool
             if (_x2Pos > maxWidth)
             {
                 float len = _x2Pos - maxWidth;
-                _x1Pos = _x1Pos - len;
+                _x1Pos = _x1Pos - len - 5;
                 _x2Pos = maxWidth - 5;
             }
             if (_y2Pos > height)
             {
                 float len = _y2Pos - height;
-                _y1Pos = _y1Pos - len;
+                _y1Pos = _y1Pos - len - 5;
                 _y2Pos = height - 5;
             }
 
@@ -776,13 +776,13 @@ namespace SignTool
             if (_x2Pos > pg_width)
             {
                 float xoffset = _x2Pos - pg_width;
-                _x1Pos = _x1Pos - xoffset;
+                _x1Pos = _x1Pos - xoffset - 5;
                 _x2Pos = pg_width - 5;
             }
             if (_y2Pos > pg_height)
             {
                 float yoffset = _y2Pos - pg_height;
-                _y1Pos = _y1Pos - yoffset;
+                _y1Pos = _y1Pos - yoffset - 5;
                 _y2Pos = pg_height - 5;
             }
 

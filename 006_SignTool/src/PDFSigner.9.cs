@@ -563,14 +563,13 @@ namespace SignTool
             string[] choice_sel = fields.GetListSelection(fieldName);
             string[] choice_exp = fields.GetListOptionDisplay(fieldName);
             string[] choice_exp1 = fields.GetListOptionExport(fieldName);
-            // A box that would run past the right edge is shifted left by the overflow. For
-            // example, with a page width of 612 and _x2Pos of 650, _x1Pos moves 38 left and _x2Pos
-            // becomes 607. This keeps a 5-point margin, at the cost of the box being 5 points
-            // narrower.
+            // A box that would run past the right edge is shifted left by the overflow and the
+            // margin. For example, with a page width of 612 and _x2Pos of 650, _x1Pos moves 43 left
+            // and _x2Pos becomes 607. This keeps a 5-point margin and the box's width.
             if (_x2Pos > pg_width)
             {
                 float xoffset = _x2Pos - pg_width;
-                _x1Pos = _x1Pos - xoffset;
+                _x1Pos = _x1Pos - xoffset - 5;
                 _x2Pos = pg_width - 5;
 
             }
@@ -578,7 +577,7 @@ namespace SignTool
             if (_y2Pos > pg_height)
             {
                 float yoffset = _y2Pos - pg_height;
-                _y1Pos = _y1Pos - yoffset;
+                _y1Pos = _y1Pos - yoffset - 5;
                 _y2Pos = pg_height - 5;
             }
 
