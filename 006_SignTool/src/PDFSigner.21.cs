@@ -48,14 +48,14 @@ namespace SignTool
             else
             {
                 fontname = fontdetails[0].Substring(1).ToString();
-                // "SYMB" is matched case-insensitively and changes only fontname. The FontFactory
-                // lookup below still uses the raw name.
+                // "SYMB" is matched case-insensitively, and the FontFactory lookup below uses the
+                // mapped name.
                 if (fontname.ToUpper() == "SYMB")
                 {
                     fontname = "Symbol";
                 }
                 fontstyle = "Regular";
-                var font = FontFactory.GetFont(fontdetails[0].Substring(1).ToString());
+                var font = FontFactory.GetFont(fontname);
                 fontFamilyname = font.Familyname;
             }
 
@@ -86,6 +86,7 @@ namespace SignTool
                     fontFamilyname = "arial";
             }
 
+            fonts.Dispose();
             // fontFamilyname is always non-empty here, so this branch always runs and the fallback
             // below is never reached. float.Parse uses the current culture, so a size such as
             // "10.5" depends on the decimal separator.
