@@ -367,10 +367,10 @@ namespace SignTool
                                 string[] splitDA = GetAppearanceFontInformation(fontToUSeDA);
 
                                 clr = System.Drawing.ColorTranslator.FromHtml("#" + splitDA[0]);
-                                fontToUse = iTextSharp.text.FontFactory.GetFont(splitDA[1], float.Parse(splitDA[2]), System.Convert.ToInt32(splitDA[3]));
+                                fontToUse = iTextSharp.text.FontFactory.GetFont(splitDA[1], float.Parse(splitDA[2], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToInt32(splitDA[3]));
                                 fontCodeToUse = fontToUse.BaseFont;
                                 radioButton.Font = fontCodeToUse;
-                                radioButton.FontSize = float.Parse(splitDA[2]);
+                                radioButton.FontSize = float.Parse(splitDA[2], System.Globalization.CultureInfo.InvariantCulture);
                                 radioButton.TextColor = new BaseColor(clr);
 
                             }

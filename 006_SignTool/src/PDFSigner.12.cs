@@ -11,6 +11,7 @@ namespace SignTool
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Drawing.Drawing2D;
+	using System.Globalization;
 	using System.IO;
 	using System.Runtime.CompilerServices;
 	using System.Security;
@@ -90,14 +91,14 @@ namespace SignTool
 										// before "rg" are the red, green and blue parts in 0..1.
 										// For example "0 0.5 1 rg" gives 0, 128 and 255, named
 										// "ff0080ff". A missing "rg" leaves ColorString as it was,
-										// and float.Parse uses the current culture.
+										// and float.Parse reads the PDF's dot decimals whatever the culture.
 										stBackGroundColor = DA.ToUnicodeString().Split(' ');
 										int indexOf = Array.IndexOf(stBackGroundColor, "rg");
 										if (indexOf > -1)
 										{
-											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString()) * 255,
-												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString()) * 255,
-												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString()) * 255;
+											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString(), CultureInfo.InvariantCulture) * 255,
+												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString(), CultureInfo.InvariantCulture) * 255,
+												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString(), CultureInfo.InvariantCulture) * 255;
 											ColorString = Color.FromArgb(Convert.ToInt32(fBackGroundRedColor), Convert.ToInt32(fBackGroundGreenColor), Convert.ToInt32(fBackGroundBlueColor)).Name;
 										}
 									}
@@ -254,9 +255,9 @@ namespace SignTool
 										int indexOf = Array.IndexOf(stBackGroundColor, "rg");
 										if (indexOf > -1)
 										{
-											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString()) * 255,
-												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString()) * 255,
-												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString()) * 255;
+											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString(), CultureInfo.InvariantCulture) * 255,
+												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString(), CultureInfo.InvariantCulture) * 255,
+												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString(), CultureInfo.InvariantCulture) * 255;
 											ColorString = Color.FromArgb(Convert.ToInt32(fBackGroundRedColor), Convert.ToInt32(fBackGroundGreenColor), Convert.ToInt32(fBackGroundBlueColor)).Name;
 										}
 									}

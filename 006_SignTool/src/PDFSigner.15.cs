@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Resources;
 using System.Windows.Forms;
@@ -610,15 +611,15 @@ namespace SignTool
                         {
                             float x1Pos = _y1Pos;
                             float y1Pos = _x1Pos;
-                            // Rect entries are read through ToString and float.Parse, so the
-                            // result depends on the current culture's decimal separator.
-                            if ((x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString())) && (x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString())) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString())) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString())))
+                            // Rect entries are read through ToString and float.Parse, with the
+                            // PDF's dot decimals whatever the current culture is.
+                            if ((x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = float.Parse(inkFlds.ArrayList[1].ToString());
-                                _posX1 = float.Parse(inkFlds.ArrayList[3].ToString());
-                                _posY0 = pW - float.Parse(inkFlds.ArrayList[2].ToString());
-                                _posY1 = pW - float.Parse(inkFlds.ArrayList[0].ToString());
+                                _posX0 = float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = pW - float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = pW - float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -628,13 +629,13 @@ namespace SignTool
                             // pH of 600 gives view x from 570 to 590.
                             float x1Pos = pH - _x1Pos;
                             float y1Pos = _y1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString())) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString())) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString())) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString())))
+                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = pH - float.Parse(inkFlds.ArrayList[2].ToString());
-                                _posX1 = pH - float.Parse(inkFlds.ArrayList[0].ToString());
-                                _posY0 = pW - float.Parse(inkFlds.ArrayList[3].ToString());
-                                _posY1 = pW - float.Parse(inkFlds.ArrayList[1].ToString());
+                                _posX0 = pH - float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = pH - float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = pW - float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = pW - float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -644,13 +645,13 @@ namespace SignTool
                             // range becomes view x measured from pH.
                             float x1Pos = pW - _y1Pos;
                             float y1Pos = pH - _x1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString())) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString())) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString())) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString())))
+                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = pH - float.Parse(inkFlds.ArrayList[3].ToString());
-                                _posX1 = pH - float.Parse(inkFlds.ArrayList[1].ToString());
-                                _posY0 = float.Parse(inkFlds.ArrayList[0].ToString());
-                                _posY1 = float.Parse(inkFlds.ArrayList[2].ToString());
+                                _posX0 = pH - float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = pH - float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -660,13 +661,13 @@ namespace SignTool
                             // rectangle is copied as it is.
                             float x1Pos = _x1Pos;
                             float y1Pos = pW - _y1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString())) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString())) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString())) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString())))
+                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = float.Parse(inkFlds.ArrayList[0].ToString());
-                                _posY0 = float.Parse(inkFlds.ArrayList[1].ToString());
-                                _posX1 = float.Parse(inkFlds.ArrayList[2].ToString());
-                                _posY1 = float.Parse(inkFlds.ArrayList[3].ToString());
+                                _posX0 = float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }

@@ -423,17 +423,17 @@ namespace SignTool
 
                                 if (_getfontinfo[1].ToString() == "Times-Roman")
                                 {
-                                    f = iTextSharp.text.FontFactory.GetFont("Times-Roman", float.Parse(_getfontinfo[2]), Convert.ToInt32(_getfontinfo[3]));
+                                    f = iTextSharp.text.FontFactory.GetFont("Times-Roman", float.Parse(_getfontinfo[2], System.Globalization.CultureInfo.InvariantCulture), Convert.ToInt32(_getfontinfo[3]));
                                 }
                                 else
                                 {
-                                    f = iTextSharp.text.FontFactory.GetFont(_getfontinfo[1], float.Parse(_getfontinfo[2]), Convert.ToInt32(_getfontinfo[3]));
+                                    f = iTextSharp.text.FontFactory.GetFont(_getfontinfo[1], float.Parse(_getfontinfo[2], System.Globalization.CultureInfo.InvariantCulture), Convert.ToInt32(_getfontinfo[3]));
                                 }
 
 
                                 bf = f.BaseFont;
                                 _txt1.Font = bf;
-                                _txt1.FontSize = float.Parse(_getfontinfo[2]);
+                                _txt1.FontSize = float.Parse(_getfontinfo[2], System.Globalization.CultureInfo.InvariantCulture);
                                 _txt1.TextColor = new BaseColor(clr);
                                 _txt1.Rotation = _pageRotation;
                                 _txt1.Alignment = PdfQuodding;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
@@ -240,9 +241,9 @@ namespace SignTool
                         if (widgetDic != null)
                         {
                             PdfArray stringValues = widgetDic.GetAsArray(PdfName.RECT);
-                            // RECT values are parsed with _ixsaLiaCulture so the decimal separator
+                            // RECT values are parsed with the invariant culture so the decimal separator
                             // matches PdfNumber text, whatever the machine culture is.
-                            Rectangle boundingbox = new Rectangle(float.Parse(stringValues[0].ToString(), _ixsaLiaCulture), float.Parse(stringValues[1].ToString(), _ixsaLiaCulture), float.Parse(stringValues[2].ToString(), _ixsaLiaCulture), float.Parse(stringValues[3].ToString(), _ixsaLiaCulture));
+                            Rectangle boundingbox = new Rectangle(float.Parse(stringValues[0].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[1].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[2].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[3].ToString(), CultureInfo.InvariantCulture));
                             f.Box = boundingbox;
                             string exstDefaultAppearance = Convert.ToString(widgetDic.GetAsString(PdfName.DA));
                             string[]ary = GetAppearanceFontInformation(exstDefaultAppearance);
@@ -250,10 +251,10 @@ namespace SignTool
                             // then added here; GetFontDataProperties falls back to "ff000000" when
                             // no rg operator is found.
                             clr = System.Drawing.ColorTranslator.FromHtml("#" + ary[0]);
-                            _appFont = FontFactory.GetFont(ary[1], float.Parse(ary[2]), Convert.ToInt32(ary[3]));
+                            _appFont = FontFactory.GetFont(ary[1], float.Parse(ary[2], CultureInfo.InvariantCulture), Convert.ToInt32(ary[3]));
                             _basefont = _appFont.BaseFont;
                             f.Font = _basefont;
-                            f.FontSize = float.Parse(ary[2]);
+                            f.FontSize = float.Parse(ary[2], CultureInfo.InvariantCulture);
                             f.TextColor = new BaseColor(clr);
                             PdfFormField forms = f.GetComboField();
                             //Get Appearance stream
@@ -341,7 +342,7 @@ namespace SignTool
                     _stamper.AddAnnotation(form1, int.Parse(pageNumber));
 
                     PdfArray stringValues = wd.GetAsArray(PdfName.RECT);
-                    Rectangle boundingbox = new Rectangle(float.Parse(stringValues[0].ToString(), _ixsaLiaCulture), float.Parse(stringValues[1].ToString(), _ixsaLiaCulture), float.Parse(stringValues[2].ToString(), _ixsaLiaCulture), float.Parse(stringValues[3].ToString(), _ixsaLiaCulture));
+                    Rectangle boundingbox = new Rectangle(float.Parse(stringValues[0].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[1].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[2].ToString(), CultureInfo.InvariantCulture), float.Parse(stringValues[3].ToString(), CultureInfo.InvariantCulture));
                     f.Box = boundingbox;
                     PdfFormField forms1 = f.GetComboField();
                     //Get Appearance stream
@@ -478,9 +479,9 @@ namespace SignTool
                             fontFamilyname = desiredFontParams[1].ToString();
                         }
                         _actualFontName = desiredFontParams[1].ToString();
-                        // A fractional size such as "9.5" makes Convert.ToInt32 throw here; only
-                        // whole-number sizes pass.
-                        fontsize = Convert.ToInt32(desiredFontParams[2].ToString());
+                        // A fractional size such as "9.5" is rounded to the whole size the
+                        // dialogs offer.
+                        fontsize = Convert.ToInt32(float.Parse(desiredFontParams[2].ToString(), CultureInfo.InvariantCulture));
 
                         ExistfontStyle = desiredFontParams[3].ToString();
                     }
@@ -506,9 +507,9 @@ namespace SignTool
             {
                 // The three operands before "rg" are 0..1 components, scaled to 0..255; for
                 // instance, 0.5 becomes 127.5, which rounds to 128.
-                float redColor = float.Parse(fontDetails[i - 3].ToString()) * 255;
-                float greenColor = float.Parse(fontDetails[i - 2].ToString()) * 255;
-                float blueColor = float.Parse(fontDetails[i - 1].ToString()) * 255;
+                float redColor = float.Parse(fontDetails[i - 3].ToString(), CultureInfo.InvariantCulture) * 255;
+                float greenColor = float.Parse(fontDetails[i - 2].ToString(), CultureInfo.InvariantCulture) * 255;
+                float blueColor = float.Parse(fontDetails[i - 1].ToString(), CultureInfo.InvariantCulture) * 255;
                 arrFontparams[0] = Color.FromArgb(Convert.ToInt32(redColor), Convert.ToInt32(greenColor), Convert.ToInt32(blueColor)).Name;
             }
             if (String.IsNullOrEmpty(arrFontparams[0]))

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using iTextSharp.text;
@@ -85,30 +86,30 @@ namespace SignTool
                 if (_FontFamilyCollection.Count <= 0)
                     fontFamilyname = "arial";
             }
-
             fonts.Dispose();
+
             // fontFamilyname is always non-empty here, so this branch always runs and the fallback
-            // below is never reached. float.Parse uses the current culture, so a size such as
-            // "10.5" depends on the decimal separator.
+            // below is never reached. float.Parse reads a size such as "10.5" with a dot, as
+            // the PDF writes it, whatever the culture.
             if (!string.IsNullOrEmpty(fontFamilyname))
             {
                 // BoldItalic is checked before Italic and Bold because "BOLDITALIC" contains both
                 // words.
                 if (fontstyle.ToUpper().Contains("BOLDITALIC") || fontstyle.ToUpper().Contains("BOLDOBLIQUE"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), (System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Bold));
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), (System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Bold));
                 }
                 else if (fontstyle.ToUpper().Contains("OBLIQUE") || fontstyle.ToUpper().Contains("ITALIC"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Italic);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Italic);
                 }
                 else if (fontstyle.ToUpper().Contains("BOLD"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Bold);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Bold);
                 }
                 else
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Regular);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Regular);
                 }
                 IsFontFound = true;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -388,9 +389,9 @@ namespace SignTool
                                 int indexOf = Array.IndexOf(fontdetails, "rg");
                                 if (indexOf > 2)
                                 {
-                                    float red = float.Parse(fontdetails[indexOf - 3], this._ixsaLiaCulture) * 255;
-                                    float green = float.Parse(fontdetails[indexOf - 2], this._ixsaLiaCulture) * 255;
-                                    float blue = float.Parse(fontdetails[indexOf - 1], this._ixsaLiaCulture) * 255;
+                                    float red = float.Parse(fontdetails[indexOf - 3], CultureInfo.InvariantCulture) * 255;
+                                    float green = float.Parse(fontdetails[indexOf - 2], CultureInfo.InvariantCulture) * 255;
+                                    float blue = float.Parse(fontdetails[indexOf - 1], CultureInfo.InvariantCulture) * 255;
                                     colorName = Color.FromArgb(Convert.ToInt32(red), Convert.ToInt32(green), Convert.ToInt32(blue)).Name;
                                 }
                             }
