@@ -551,9 +551,9 @@ namespace SignTool
                 // The dialog returns the colour as "r;g;b" (0-255), which becomes the "rg"
                 // operator of the default appearance.
                 string[] color = f.TxtFldFontColor.Split(";".ToCharArray());
-                string iTextFontColor = float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255 + " rg ";
+                string iTextFontColor = (float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " rg ";
 
                 string _tempiTextFont = f.TxtFldFontName;
                 string fontstyle = f.TxtFldFontStyle;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -386,9 +387,9 @@ namespace SignTool
                 // for the PDF "rg" fill operator. For example, "255;128;0" gives "1 0.5019608 0 rg
                 // ".
                 string[] color = f.FontColor.Split(";".ToCharArray());
-                string iTextFontColor = float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255 + " rg ";
+                string iTextFontColor = (float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " rg ";
 
                 string _tempiTextFont = f.FontName;
                 string fontstyle = f.FontStyle;
@@ -754,9 +755,9 @@ namespace SignTool
                 float yVal2 = float.Parse(f.FieldYPosition, _ixsaLiaCulture) + float.Parse(f.FieldHeight, _ixsaLiaCulture) + (pageHeight - _CropTop);
 
                 string[] color = f.FontColor.Split(";".ToCharArray());
-                string iTextFontColor = float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255 + " ";
-                iTextFontColor += float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255 + " rg ";
+                string iTextFontColor = (float.Parse(color[0].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[1].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " ";
+                iTextFontColor += (float.Parse(color[2].ToString(), _ixsaLiaCulture) / 255).ToString(CultureInfo.InvariantCulture) + " rg ";
 
                 string _tempiTextFont = f.FontName;
                 string fontstyle = f.FontStyle;
