@@ -2,6 +2,7 @@ namespace SignTool
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Windows.Forms;
     using iTextSharp.text.pdf;
 
@@ -245,7 +246,7 @@ namespace SignTool
                 // This empty-to-"Yes" mapping has to match the one in CheckExportValueExist.
                 // Otherwise the duplicate check would compare a different value from the one that
                 // gets stored.
-                if (this.txtExportValue.Text == "")
+                if (this.txtExportValue.Text.Trim() == "")
                 {
                     exportValue = "Yes";
                 }
@@ -353,7 +354,7 @@ namespace SignTool
                     // ends the given distance before the previous one starts. For example, x 200,
                     // width 20 and distance 10 give 200 - (10 + 20) = 170. Anything below 1 counts
                     // as off the page.
-                    float xPos = float.Parse(this._xPos) - (float.Parse(this.txtDistance.Text) + float.Parse(this._width));
+                    float xPos = float.Parse(this._xPos, CultureInfo.InvariantCulture) - (float.Parse(this.txtDistance.Text, CultureInfo.InvariantCulture) + float.Parse(this._width, CultureInfo.InvariantCulture));
                     if (xPos < 1)
                     {
                         MessageBox.Show("Radio Button coordinates should be within the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -369,7 +370,7 @@ namespace SignTool
                 {
                     // Above lowers y by the height and the distance. For example, y 500, height 20
                     // and distance 10 give 470. As with Left, a result below 1 is rejected.
-                    float yPos = float.Parse(this._yPos) - float.Parse(this._height) - float.Parse(this.txtDistance.Text);
+                    float yPos = float.Parse(this._yPos, CultureInfo.InvariantCulture) - float.Parse(this._height, CultureInfo.InvariantCulture) - float.Parse(this.txtDistance.Text, CultureInfo.InvariantCulture);
                     if (yPos < 1)
                     {
                         MessageBox.Show("Radio Button coordinates should be within the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -378,7 +379,7 @@ namespace SignTool
                     }
                     else
                     {
-                        this._yPos = (float.Parse(this._yPos) - float.Parse(this._height) - float.Parse(this.txtDistance.Text.Trim())).ToString();
+                        this._yPos = (float.Parse(this._yPos, CultureInfo.InvariantCulture) - float.Parse(this._height, CultureInfo.InvariantCulture) - float.Parse(this.txtDistance.Text.Trim(), CultureInfo.InvariantCulture)).ToString();
                     }
                 }
                 else if (this.cmbDirection.SelectedIndex == 1)
@@ -387,7 +388,7 @@ namespace SignTool
                     // button has to fit inside the page width. The stored x leaves it out. For
                     // example, x 100, width 20 and distance 10 store 130 and check 150 against
                     // _pageWidth.
-                    float xPos = float.Parse(this._xPos) + float.Parse(this._width) + float.Parse(this.txtDistance.Text.Trim()) + float.Parse(this._width);
+                    float xPos = float.Parse(this._xPos, CultureInfo.InvariantCulture) + float.Parse(this._width, CultureInfo.InvariantCulture) + float.Parse(this.txtDistance.Text.Trim(), CultureInfo.InvariantCulture) + float.Parse(this._width, CultureInfo.InvariantCulture);
                     if (xPos > this._pageWidth)
                     {
                         MessageBox.Show("Radio Button coordinates should be within the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -396,14 +397,14 @@ namespace SignTool
                     }
                     else
                     {
-                        this._xPos = (float.Parse(this._xPos) + float.Parse(this._width) + float.Parse(this.txtDistance.Text.Trim())).ToString();
+                        this._xPos = (float.Parse(this._xPos, CultureInfo.InvariantCulture) + float.Parse(this._width, CultureInfo.InvariantCulture) + float.Parse(this.txtDistance.Text.Trim(), CultureInfo.InvariantCulture)).ToString();
                     }
                 }
                 else if (this.cmbDirection.SelectedIndex == 0)
                 {
                     // Below works like Right, but along y and against _pageHeight. For example, y
                     // 100, height 20 and distance 10 store 130 and check 150.
-                    float ypos = float.Parse(this._yPos) + float.Parse(this._height) + float.Parse(this.txtDistance.Text.Trim()) + float.Parse(this._height);
+                    float ypos = float.Parse(this._yPos, CultureInfo.InvariantCulture) + float.Parse(this._height, CultureInfo.InvariantCulture) + float.Parse(this.txtDistance.Text.Trim(), CultureInfo.InvariantCulture) + float.Parse(this._height, CultureInfo.InvariantCulture);
                     if (ypos > this._pageHeight)
                     {
                         MessageBox.Show("Radio Button coordinates should be within the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -412,7 +413,7 @@ namespace SignTool
                     }
                     else
                     {
-                        this._yPos = (float.Parse(this._yPos) + float.Parse(this._height) + float.Parse(this.txtDistance.Text.Trim())).ToString();
+                        this._yPos = (float.Parse(this._yPos, CultureInfo.InvariantCulture) + float.Parse(this._height, CultureInfo.InvariantCulture) + float.Parse(this.txtDistance.Text.Trim(), CultureInfo.InvariantCulture)).ToString();
                     }
                 }
 
@@ -433,6 +434,7 @@ namespace SignTool
             catch (Exception ex)
             {
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
             this.DialogResult = DialogResult.OK;
         }        
