@@ -417,9 +417,9 @@ namespace SignTool
                 }
 
                 //setting default field name
-                int i = 1;
+                int i = 1, found;
                 _fieldName = "Combo Box " + i;
-                while (CheckFieldExists(_fieldName) != 0)
+                while ((found = CheckFieldExists(_fieldName)) == 1 || found == 2)
                 {
                     i++;
                     _fieldName = "Combo Box " + i;

@@ -874,11 +874,11 @@ namespace SignTool
                 {
                     _signedDoc = false;
                 }
-                int j = 1;
+                int j = 1, found;
                 _fieldName = "List Box " + j;
                 // Picks the lowest free default name, for example "List Box 1" taken gives "List
-                // Box 2". Any non-zero result counts as taken, whatever the field type.
-                while (CheckFieldExists(_fieldName)!=0)
+                // Box 2". 1 or 2 counts as taken, whatever the type; 3 (fields unreadable) stops.
+                while ((found = CheckFieldExists(_fieldName)) == 1 || found == 2)
                 {
                     j++;
                     _fieldName = "List Box " + j;
