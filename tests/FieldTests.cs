@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using iTextSharp.text.pdf;
 using SignTool;
@@ -164,6 +166,66 @@ public class FieldTests
         Assert.Equal(new float[] { 1, 75, 842 - 240, 90, 842 - 225, 1, 100, 842 - 240, 115, 842 - 225 }, fields.GetFieldPositions("Size"));
         Assert.Equal(new[] { "Large", "Off", "Small" }, fields.GetAppearanceStates("Size").OrderBy(s => s).ToArray());
         Assert.Equal("Large", fields.GetField("Size"));
+    }
+
+    // Under a culture whose decimal separator is a comma, the PDF's numbers keep their dot: the
+    // colour and 9.5 pt size of existing fields, an ink annotation's box, the colour written for
+    // new fields, and a radio group's distance typed with a dot (a malformed one is refused).
+    [Fact]
+    public void FieldsUnderACommaCultureKeepThePdfsDotDecimals()
+    {
+        string path = AllTypes("culture.pdf");
+        var reader = new PdfReader(path);
+        var output = new MemoryStream();
+        var stamper = new PdfStamper(reader, output);
+        foreach (string name in new[] { "Name", "Fruit", "City" })
+            stamper.AcroFields.GetFieldItem(name).GetWidget(0).Put(PdfName.DA, new PdfString("/Helv 9.5 Tf 0 0.5 1 rg"));
+        stamper.AddAnnotation(PdfAnnotation.CreateInk(stamper.Writer, new iTextSharp.text.Rectangle(100.5f, 200.5f, 150.5f, 250.5f), "", new[] { new float[] { 110, 210, 140, 240 } }), 1);
+        stamper.Close();
+        File.WriteAllBytes(path, output.ToArray());
+        int blue = System.Drawing.Color.FromArgb(0, 128, 255).ToArgb();
+        Ui.Run(() =>
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            var form = TestPdf.Start(path);
+            foreach (string name in new[] { "Name", "Fruit", "City" })
+            {
+                Assert.Equal(blue, Overlay(form, name).ForeColor.ToArgb());
+                Assert.Equal(9.5f, Overlay(form, name).Font.Size);
+            }
+            // A click at (120, 220) pt finds the ink annotation and keeps its box.
+            Ui.Call(form, "innerpic_MouseDown", Page(form), At(160, 829));
+            Assert.Equal(100.5f, Ui.Get<float>(form, "_posX0"));
+            Dialog<frmComboBoxProp>(f => Assert.Equal(blue, Ui.Get<TextBox>(f, "txtColor").BackColor.ToArgb()));
+            Menu(form, Overlay(form, "City"), "Properties");
+
+            Dialog<frmTextFieldProp>(f => { Type(f, "txtName", "Street"); Ui.Get<TextBox>(f, "txtColor").BackColor = System.Drawing.Color.FromArgb(blue); });
+            Drag(form, "hToolTextBox_Click", 100, 100, 300, 132);
+            Dialog<frmListBoxProp>(f => { Type(f, "txtName", "Colours"); Items(f, 0, "Red"); Ui.Get<TextBox>(f, "txtColor").BackColor = System.Drawing.Color.FromArgb(blue); });
+            Drag(form, "hToolListBox_Click", 500, 100, 600, 160);
+            Dialog<frmComboBoxProp>(f => { Type(f, "txtName", "Town"); Items(f, 0, "Bonn"); Ui.Get<TextBox>(f, "txtColor").BackColor = System.Drawing.Color.FromArgb(blue); });
+            Drag(form, "hToolComboBox_Click", 500, 200, 600, 220);
+
+            Dialog<frmRadioButtonProp>(f => { Type(f, "txtName", "Size"); Type(f, "txtExportValue", "Small"); }, "Add...");
+            Dialog<RadioButtonGroup>(g =>
+            {
+                Ui.Get<ComboBox>(g, "cmbDirection").SelectedItem = "Right";
+                Type(g, "txtDistance", "1..5");
+                Type(g, "txtExportValue", "Large");
+            });
+            Ui.Click("OK");
+            Dialog<RadioButtonGroup>(g => Type(g, "txtDistance", "10.5"));
+            Dialog<frmRadioButtonProp>(f => { });
+            Drag(form, "hToolRadioButton_Click", 100, 300, 120, 320);
+            Assert.Contains(Ui.Seen, s => s.Contains("unable to complete this operation"));
+            Ui.Handler(form, "hToolSave_Click");
+            Thread.CurrentThread.CurrentCulture = culture;
+        });
+        var fields = Fields(path);
+        foreach (string name in new[] { "Street", "Colours", "Town" })
+            Assert.Contains("0 0.5019608 1 rg", fields.GetFieldItem(name).GetMerged(0).GetAsString(PdfName.DA).ToUnicodeString());
+        Assert.Equal(new float[] { 1, 75, 842 - 240, 90, 842 - 225, 1, 100, 842 - 240, 115, 842 - 225 }, fields.GetFieldPositions("Size"));
     }
 
     // frmCheckBoxProp makes one box; a group is a further box drawn under the same name (the
