@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using iTextSharp.text;
@@ -48,14 +49,14 @@ namespace SignTool
             else
             {
                 fontname = fontdetails[0].Substring(1).ToString();
-                // "SYMB" is matched case-insensitively and changes only fontname. The FontFactory
-                // lookup below still uses the raw name.
+                // "SYMB" is matched case-insensitively, and the FontFactory lookup below uses the
+                // mapped name.
                 if (fontname.ToUpper() == "SYMB")
                 {
                     fontname = "Symbol";
                 }
                 fontstyle = "Regular";
-                var font = FontFactory.GetFont(fontdetails[0].Substring(1).ToString());
+                var font = FontFactory.GetFont(fontname);
                 fontFamilyname = font.Familyname;
             }
 
@@ -85,29 +86,30 @@ namespace SignTool
                 if (_FontFamilyCollection.Count <= 0)
                     fontFamilyname = "arial";
             }
+            fonts.Dispose();
 
             // fontFamilyname is always non-empty here, so this branch always runs and the fallback
-            // below is never reached. float.Parse uses the current culture, so a size such as
-            // "10.5" depends on the decimal separator.
+            // below is never reached. float.Parse reads a size such as "10.5" with a dot, as
+            // the PDF writes it, whatever the culture.
             if (!string.IsNullOrEmpty(fontFamilyname))
             {
                 // BoldItalic is checked before Italic and Bold because "BOLDITALIC" contains both
                 // words.
                 if (fontstyle.ToUpper().Contains("BOLDITALIC") || fontstyle.ToUpper().Contains("BOLDOBLIQUE"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), (System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Bold));
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), (System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Bold));
                 }
                 else if (fontstyle.ToUpper().Contains("OBLIQUE") || fontstyle.ToUpper().Contains("ITALIC"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Italic);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Italic);
                 }
                 else if (fontstyle.ToUpper().Contains("BOLD"))
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Bold);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Bold);
                 }
                 else
                 {
-                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString()), System.Drawing.FontStyle.Regular);
+                    control.Font = new System.Drawing.Font(fontFamilyname, float.Parse(fontdetails[1].ToString(), CultureInfo.InvariantCulture), System.Drawing.FontStyle.Regular);
                 }
                 IsFontFound = true;
             }
