@@ -477,13 +477,7 @@ public class DocumentJobsTests
         File.WriteAllBytes(path, output.ToArray());
         Ui.Run(() =>
         {
-            Ui.Answer(f =>
-            {
-                if (!(f is SecureForm)) return false;
-                Ui.All<TextBox>(f).First().Text = "open";
-                Ui.Find<Button>(f, "OK").PerformClick();
-                return true;
-            });
+            SignToolStartTests.TypePassword("open");
             var form = TestPdf.Start(path);
             ChooseFolder(folder);
             Ui.Click("OK");

@@ -20,7 +20,7 @@ public class SignToolStartTests
         return true;
     });
 
-    static void TypePassword(string password) => Ui.Answer(f =>
+    internal static void TypePassword(string password) => Ui.Answer(f =>
     {
         if (!(f is SecureForm)) return false;
         Ui.All<TextBox>(f).First().Text = password;
