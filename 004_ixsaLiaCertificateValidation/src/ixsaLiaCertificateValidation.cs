@@ -360,8 +360,9 @@ namespace ixsaLiaCertificateValidation
         {
             get
             {
-                // The flag reflects only the most recent expiry check that reached a result. It
-                // starts false, and it is not reset when a check returns Error or an exception.
+                // The flag reflects only the most recent expiry check that warned or found the
+                // certificate expired. It starts false, and it is not reset when a check returns
+                // CertificateValid, Error or an exception.
                 if (_isCertExpired)
                 {
                     ErrorMessage = MSG_CONTACTTOPAZSUPPORT;
