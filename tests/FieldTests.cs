@@ -255,6 +255,8 @@ public class FieldTests
         var stamper = new PdfStamper(reader, output);
         foreach (string name in new[] { "Name", "Fruit", "City" })
             stamper.AcroFields.GetFieldItem(name).GetWidget(0).Put(PdfName.DA, new PdfString("/Helv 9.5 Tf 0 0.5 1 rg"));
+        stamper.AcroFields.GetFieldItem("Name").GetWidget(0).Put(PdfName.RECT, new PdfRectangle(100.5f, 700.5f, 300.5f, 730.5f));
+        stamper.AcroFields.GetFieldItem("Fruit").GetWidget(0).Put(PdfName.RECT, new PdfRectangle(100.5f, 500.5f, 200.5f, 560.5f));
         stamper.AddAnnotation(PdfAnnotation.CreateInk(stamper.Writer, new iTextSharp.text.Rectangle(100.5f, 200.5f, 150.5f, 250.5f), "", new[] { new float[] { 110, 210, 140, 240 } }), 1);
         stamper.Close();
         File.WriteAllBytes(path, output.ToArray());
@@ -294,10 +296,25 @@ public class FieldTests
             Dialog<frmRadioButtonProp>(f => { });
             Drag(form, "hToolRadioButton_Click", 100, 300, 120, 320);
             Assert.Contains(Ui.Seen, s => s.Contains("unable to complete this operation"));
+            // Clones of the text field and the list, whose widget Rects have dot decimals.
+            Dialog<frmTextFieldProp>(f => Type(f, "txtName", "Name"));
+            Ui.Click("Continue");
+            Drag(form, "hToolTextBox_Click", 100, 400, 300, 432);
+            Menu(form, Overlay(form, "Fruit"), "Copy");
+            Dialog<frmListBoxProp>(f => Type(f, "txtName", "Fruit"));
+            Ui.Click("Continue");
+            Menu(form, Page(form), "Paste", x: 150, y: 600);
             Ui.Handler(form, "hToolSave_Click");
             Thread.CurrentThread.CurrentCulture = culture;
         });
         var fields = Fields(path);
+        // The old widget's new appearance is as wide as its Rect (100.5 read as 1005 made it tenfold).
+        foreach (string name in new[] { "Name", "Fruit" })
+        {
+            PdfDictionary widget = fields.GetFieldItem(name).GetWidget(0);
+            PdfArray rect = widget.GetAsArray(PdfName.RECT), box = widget.GetAsDict(PdfName.AP).GetAsStream(PdfName.N).GetAsArray(PdfName.Bbox);
+            Assert.Equal(rect.GetAsNumber(2).FloatValue - rect.GetAsNumber(0).FloatValue, box.GetAsNumber(2).FloatValue - box.GetAsNumber(0).FloatValue, 1);
+        }
         foreach (string name in new[] { "Street", "Colours", "Town" })
             Assert.Contains("0 0.5019608 1 rg", fields.GetFieldItem(name).GetMerged(0).GetAsString(PdfName.DA).ToUnicodeString());
         Assert.Equal(new float[] { 1, 75, 842 - 240, 90, 842 - 225, 1, 100, 842 - 240, 115, 842 - 225 }, fields.GetFieldPositions("Size"));

@@ -363,9 +363,9 @@ namespace SignTool
 
                             PdfArray rect = widget.GetAsArray(iTextSharp.text.pdf.PdfName.RECT);
                             string fontToUSeDA = Convert.ToString(widget.GetAsString(PdfName.DA));
-                            // Rect numbers are parsed with _ixsaLiaCulture so the decimal separator
+                            // Rect numbers are parsed with the invariant culture so the decimal separator
                             // does not depend on the machine's culture.
-                            Rectangle newRec = new Rectangle(float.Parse(rect[0].ToString(), _ixsaLiaCulture), float.Parse(rect[1].ToString(), _ixsaLiaCulture), float.Parse(rect[2].ToString(), _ixsaLiaCulture), float.Parse(rect[3].ToString(), _ixsaLiaCulture));
+                            Rectangle newRec = new Rectangle(float.Parse(rect[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                             radioButton.Box = newRec;
 
 
@@ -473,7 +473,7 @@ namespace SignTool
                     _stamper.AddAnnotation(listbox, int.Parse(_selectedPage));
 
                     PdfArray mergedRects = (PdfArray)btnLevelID.GetAsArray(iTextSharp.text.pdf.PdfName.RECT);
-                    Rectangle newRec = new Rectangle(float.Parse(mergedRects[0].ToString(), _ixsaLiaCulture), float.Parse(mergedRects[1].ToString(), _ixsaLiaCulture), float.Parse(mergedRects[2].ToString(), _ixsaLiaCulture), float.Parse(mergedRects[3].ToString(), _ixsaLiaCulture));
+                    Rectangle newRec = new Rectangle(float.Parse(mergedRects[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                     radioButton.Box = newRec;
                     PdfFormField FieldKidskField = radioButton.GetListField();
                     PdfObject widgetmergedAppearance = FieldKidskField.Get(PdfName.AP);

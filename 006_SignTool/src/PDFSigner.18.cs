@@ -392,7 +392,7 @@ namespace SignTool
                                 PdfArray widgetRect = widget.GetAsArray(PdfName.RECT);
                                 // Rect numbers are written with a dot as the decimal separator, so
                                 // they are parsed with the fixed culture and not the user's.
-                                iTextSharp.text.Rectangle finalRect = new iTextSharp.text.Rectangle(float.Parse(widgetRect[0].ToString(), _ixsaLiaCulture), float.Parse(widgetRect[1].ToString(), _ixsaLiaCulture), float.Parse(widgetRect[2].ToString(), _ixsaLiaCulture), float.Parse(widgetRect[3].ToString(), _ixsaLiaCulture));
+                                iTextSharp.text.Rectangle finalRect = new iTextSharp.text.Rectangle(float.Parse(widgetRect[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 iTextSharp.text.pdf.TextField _txt1 = new iTextSharp.text.pdf.TextField(_stamper.Writer, finalRect, _fieldName);
 
                                 if (_isMultiLine)
@@ -564,7 +564,7 @@ namespace SignTool
 					 * is kept along with the new widget.
 					 */
                     PdfArray widgetRect1 = v.GetAsArray(PdfName.RECT);
-                    iTextSharp.text.Rectangle finalRect1 = new iTextSharp.text.Rectangle(float.Parse(widgetRect1[0].ToString(), _ixsaLiaCulture), float.Parse(widgetRect1[1].ToString(), _ixsaLiaCulture), float.Parse(widgetRect1[2].ToString(), _ixsaLiaCulture), float.Parse(widgetRect1[3].ToString(), _ixsaLiaCulture));
+                    iTextSharp.text.Rectangle finalRect1 = new iTextSharp.text.Rectangle(float.Parse(widgetRect1[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect1[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect1[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(widgetRect1[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                     // The same TextField settings are reused to draw an appearance at the old
                     // widget's position.
                     _txt.Box = finalRect1;
