@@ -563,7 +563,12 @@ public class FieldTests
                 {
                     Assert.Equal(name, Ui.Get<TextBox>(f, "txtName").Text);
                     Assert.Equal(top, Ui.Get<TextBox>(f, "txtYPosition").Text);
-                    if (f is frmListBoxProp || f is frmComboBoxProp) Assert.Equal(2, Ui.Get<ListBox>(f, "lstItems").Items.Count);
+                    if (f is frmListBoxProp || f is frmComboBoxProp)
+                    {
+                        Assert.Equal(2, Ui.Get<ListBox>(f, "lstItems").Items.Count);
+                        // The items can't be changed here, so the item buttons are off.
+                        Assert.False(Ui.Get<Button>(f, "btnItemDelete").Enabled);
+                    }
                     Assert.False(Ui.Get<TextBox>(f, "txtName").Enabled);
                     Type(f, "txtXPosition", "350");
                     Ui.Press(f, "OK");
@@ -583,6 +588,12 @@ public class FieldTests
         string cropped = AllTypes("cropped.pdf");
         var reader = new PdfReader(cropped);
         reader.GetPageN(1).Put(PdfName.Cropbox, new PdfRectangle(0, 0, 595, 792));
+        // "Pick" names its on state by its /Opt index, as forms from other tools do.
+        var pick = reader.AcroFields.GetFieldItem("Pick");
+        pick.GetValue(0).Put(PdfName.OPT, new PdfArray(new PdfString("One")));
+        var states = pick.GetWidget(0).GetAsDict(PdfName.AP).GetAsDict(PdfName.N);
+        states.Put(new PdfName("0"), states.Get(new PdfName("One")));
+        states.Remove(new PdfName("One"));
         var output = new MemoryStream();
         new PdfStamper(reader, output).Close();
         File.WriteAllBytes(cropped, output.ToArray());
@@ -598,6 +609,7 @@ public class FieldTests
         });
         fields = Fields(cropped);
         Assert.All(new[] { "Tick", "Pick" }, name => { var p = fields.GetFieldPositions(name); Assert.Equal(new[] { 14f, 14f }, new[] { p[3] - p[1], p[4] - p[2] }); });
+        Assert.NotNull(fields.GetFieldItem("Pick").GetWidget(0).GetAsDict(PdfName.AP).GetAsDict(PdfName.N).Get(new PdfName("0")));
     }
 
     [Fact]

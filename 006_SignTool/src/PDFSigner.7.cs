@@ -699,7 +699,7 @@ namespace SignTool
 
                                     // The RadioCheckField here is used only to draw the circle
                                     // appearances. Its /AP dictionary replaces the widget's own,
-                                    // and the "on" state is keyed by exportValue.
+                                    // and the "on" state is keyed by the widget's own state name.
                                     bg = new RadioCheckField(_stamper.Writer, textboxrect, fieldName, exportValue);
                                     bg.CheckType = RadioCheckField.TYPE_CIRCLE;
                                     bg.BackgroundColor = GrayColor.GRAYWHITE;
@@ -712,9 +712,10 @@ namespace SignTool
                                     PdfAppearance n3 = bg.GetAppearance(true, true);
                                     PdfAppearance n4 = bg.GetAppearance(true, false);
 
-                                    // n3 is drawn for the export-value (on) state and n4 for
-                                    // "Off", so the widget keeps both appearance states.
-                                    field.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, exportValue, n3);
+                                    // n3 is drawn for the widget's own on state (orgValue, the /Opt
+                                    // index where the group has /Opt) and n4 for "Off", so the
+                                    // widget keeps both appearance states.
+                                    field.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, orgValue, n3);
                                     field.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", n4);
 
                                     PdfObject pdfObjTxt = field.Get(PdfName.AP);

@@ -473,9 +473,10 @@ namespace SignTool
                     chkEnterText.Checked = _enterText;
                 }
             }
-            // The list buttons match the item count, overriding the create-mode enables above. Add
-            // is also disabled here because the item box starts empty.
-            if (lstItems.Items.Count > 0)
+            // Outside properties mode, whose items cannot be changed, the list buttons match the
+            // item count, overriding the create-mode enables above. Add is also disabled here
+            // because the item box starts empty.
+            if (!_showProperties && lstItems.Items.Count > 0)
             {
                 btnUp.Enabled = true;
                 btnDown.Enabled = true;
