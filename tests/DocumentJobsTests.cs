@@ -441,7 +441,8 @@ public class DocumentJobsTests
     public void ExportFieldDefinitionDataOfASecuredFormWithoutPageModesOrButtonStates()
     {
         // Signature field "Every" on all pages and locking all fields, then "Plain" on page 2 without
-        // a page mode; a radio button and a check box without an appearance state; an open password.
+        // a page mode; a radio button (after a checked one) and a check box without an appearance
+        // state; an open password.
         string path = TestPdf.Make("states.pdf");
         string folder = TestPdf.Folder();
         var output = new MemoryStream();
@@ -468,6 +469,7 @@ public class DocumentJobsTests
         var group = radio.GetRadioGroup(true, false);
         var button = radio.RadioField;
         button.Remove(PdfName.AS);
+        group.AddKid(new RadioCheckField(w, new iTextSharp.text.Rectangle(130, 600, 145, 615), "Pick", "Two") { Checked = true }.RadioField);
         group.AddKid(button);
         stamper.AddAnnotation(group, 1);
         var tick = new RadioCheckField(w, new iTextSharp.text.Rectangle(100, 650, 115, 665), "Tick", "Yes").CheckField;
@@ -485,7 +487,7 @@ public class DocumentJobsTests
             Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
         });
         var fields = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "states.xml")).Descendants().Where(e => e.Name.LocalName == "Field" && e.HasElements)
-            .ToDictionary(e => e.Elements().First(c => c.Name.LocalName == "FieldName").Value);
+            .GroupBy(e => e.Elements().First(c => c.Name.LocalName == "FieldName").Value).ToDictionary(g => g.Key, g => g.Last());
         string Value(string field, string element) => fields[field].Descendants().First(c => c.Name.LocalName == element).Value;
         Assert.Equal("ALL", Value("Every", "PageNo"));
         Assert.Equal("*", Value("Every", "Action"));

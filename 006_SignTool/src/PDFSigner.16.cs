@@ -401,6 +401,7 @@ namespace SignTool
 
 
 
+                                    radiobtnValue = string.Empty;
                                     //grab the value as a string
                                     radiobtnchildvalue = curWidget.Get(PdfName.AS);
                                     if (radiobtnchildvalue != null)
@@ -522,6 +523,7 @@ namespace SignTool
                                     }
 
                                     
+                                    chkboxValue = string.Empty;
                                     //grab the value as a string
                                     chkboxchildvalue = curWidget.Get(PdfName.AS);
                                     if (chkboxchildvalue != null)
