@@ -491,7 +491,7 @@ namespace SignTool
 							string checkBoxoffState = onStateName.ToString();
 							if (chk_isSelected)
 							{
-								if (checkBoxValue == checkBoxoffState.Substring(1))
+								if (onState == checkBoxoffState.Substring(1))
 								{
 									merged.Put(PdfName.AS, new PdfName(checkBoxoffState.Substring(1)));
 								}

@@ -180,6 +180,7 @@ namespace SignTool
                                 return false;
                             }
                             _stamper = null;
+                            FileStream _tempStream = null;
                             try
                             {
                                 string name = Path.GetFileName(_pdfFile);
@@ -190,17 +191,21 @@ namespace SignTool
                                 // The '\0' version argument keeps the document's own PDF version.
                                 // The output goes to the temporary file rather than to _pdfFile,
                                 // because _reader is still reading the original.
-                                _stamper = new PdfStamper(_reader, new FileStream(strTempPath, FileMode.Create), '\0');
+                                _stamper = new PdfStamper(_reader, _tempStream = new FileStream(strTempPath, FileMode.Create), '\0');
 
                             }
                             catch (DocumentException)
                             {
                                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (_tempStream != null)
+                                    _tempStream.Close();
                                 return false;
                             }
                             catch (Exception ex)
                             {
                                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (_tempStream != null)
+                                    _tempStream.Close();
                                 return false;
                             }
        
@@ -430,9 +435,9 @@ namespace SignTool
                                             // equals its export value.
                                             parent.Remove(PdfName.DV);
                                             string fldStatus = _stamper.AcroFields.GetField(strFieldProperties[0]);
-                                            if ((strFieldProperties[8] == "True") || (chkBoxExportValue == fldStatus))
+                                            if ((strFieldProperties[8] == "True") || (exportValue == fldStatus))
                                             {
-                                                checkWidget.AppearanceState = chkBoxExportValue;
+                                                checkWidget.AppearanceState = exportValue;
                                             }
                                             else
                                             {
@@ -511,7 +516,7 @@ namespace SignTool
                                         {
                                             // The old default is copied only when it names a
                                             // different export value than the new box.
-                                            if (opt_value.ToString().Substring(1) != chkBoxExportValue)
+                                            if (opt_value.ToString().Substring(1) != exportValue)
                                                 widget.Put(PdfName.DV, opt_value);
                                         }
 
@@ -519,9 +524,9 @@ namespace SignTool
                                         {
                                             widget.Put(PdfName.V, field_value);
 
-                                            if (field_value.ToString().Substring(1) == chkBoxExportValue)
+                                            if (field_value.ToString().Substring(1) == exportValue)
                                             {
-                                                checkWidget.AppearanceState = chkBoxExportValue;
+                                                checkWidget.AppearanceState = exportValue;
                                             }
 
                                         }
@@ -685,21 +690,26 @@ namespace SignTool
                                 return false;
                             }
                             _stamper = null;
+                            FileStream _tempStream = null;
                             try
                             {
                                 string name = Path.GetFileName(_pdfFile);
                                 strTempPath = strTempPath + name.Remove(name.LastIndexOf(".")) + Environment.TickCount.ToString() + ".tmp";
-                                _stamper = new PdfStamper(_reader, new FileStream(strTempPath, FileMode.Create), '\0');
+                                _stamper = new PdfStamper(_reader, _tempStream = new FileStream(strTempPath, FileMode.Create), '\0');
 
                             }
                             catch (DocumentException)
                             {
                                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. There was a problem reading this document.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (_tempStream != null)
+                                    _tempStream.Close();
                                 return false;
                             }
                             catch (Exception ex)
                             {
                                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (_tempStream != null)
+                                    _tempStream.Close();
                                 return false;
                             }
 
@@ -1235,7 +1245,7 @@ namespace SignTool
 
                                                 if (isCheck)
                                                 {
-                                                    if (chkBoxExportValue == value.Substring(1))
+                                                    if (exportValue == value.Substring(1))
                                                     {
                                                         pdfDict.Put(PdfName.AS, new PdfName(value.Substring(1)));
                                                     }

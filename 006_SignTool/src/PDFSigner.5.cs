@@ -670,9 +670,9 @@ namespace SignTool
         /// </summary>
         private bool InsertComboBox()
         {
+            PdfReader reader = null;
             try
             {
-                PdfReader reader = null;
                 if (_secureWithOpenPwd == true)
                 {
                     reader = new PdfReader(_pdfFile, _encoding.GetBytes(_openPwd));
@@ -707,6 +707,7 @@ namespace SignTool
             }
             catch (Exception ex)
             {
+                if (reader != null) reader.Close();
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }

@@ -586,9 +586,9 @@ namespace SignTool
 
         private bool InsertTextBox()
         {
+            PdfReader reader = null;
             try
             {
-                PdfReader reader = null;
                 if (this._secureWithOpenPwd)
                 {
                     reader = new PdfReader(this._pdfFile, this._encoding.GetBytes(this._openPwd));
@@ -617,6 +617,7 @@ namespace SignTool
             }
             catch (Exception exception)
             {
+                if (reader != null) { reader.Close(); }
                 MessageBox.Show("ixsaLia Forms Designer is unable to complete this operation. The problem is " + exception.Message, "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 if (this._stamper != null)
                 {
