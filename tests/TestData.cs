@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 // Files under tests/data: CertFile.pfx (password "sigutil") holds the private key of the certificate
-// embedded in SigUtil (005_SigUtil/src/SigUtil/CertFile.cer), valid to 31 Dec 2049; expired.pfx
+// embedded in SigUtil (SigUtil/src/SigUtil/CertFile.cer), valid to 31 Dec 2049; expired.pfx
 // (password "expired") is a vendor-subject certificate that expired on 1 Jan 2021.
 static class TestData
 {
