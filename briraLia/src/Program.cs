@@ -19,7 +19,7 @@ namespace briraLia
                 store.Open(OpenFlags.ReadWrite | OpenFlags.IncludeArchived);
 
                 // Find the certificate by its thumbprint.
-                X509Certificate2Collection storecollection = (X509Certificate2Collection)             store.Certificates.Find(X509FindType.FindByThumbprint,
+                X509Certificate2Collection storecollection = store.Certificates.Find(X509FindType.FindByThumbprint,
                     "d6f078dd25cac4ebb665b29b41df6c8b30871761", false);
 
                 // Finding nothing leaves the collection empty and the loop removes nothing.
