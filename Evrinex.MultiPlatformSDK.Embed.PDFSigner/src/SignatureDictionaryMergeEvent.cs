@@ -11,7 +11,7 @@ using iText.Kernel.Colors;
 
 namespace Evrinex.MultiPlatformSDK.Embed.PDFSigner
 {
-    public class interfaceClass: PdfSigner.ISignatureEvent{
+    public class SignatureDictionaryMergeEvent: PdfSigner.ISignatureEvent{
         PdfSignature signatureDict;
         void PdfSigner.ISignatureEvent.GetSignatureDictionary(PdfSignature signatureDictionary){
             // Only the first dictionary seen is kept; later passes never replace it.
