@@ -614,15 +614,15 @@ namespace SigUtil
 
                     int nWidth = Convert.ToInt32((im.Width * fRatio));
                     int nHeight = Convert.ToInt32((im.Height * fRatio));
-                    int nafterglowCenterX = 0;
-                    int nafterglowCenterY = 0;
+                    int nWatermarkX = 0;
+                    int nWatermarkY = 0;
 
 
                     {
-                        nafterglowCenterX = (int)Math.Round((width - (im.Width * fRatio)) / 2);
-                        nafterglowCenterY = (int)Math.Round((pictureBox.Height - (im.Height * fRatio)) / 2);
+                        nWatermarkX = (int)Math.Round((width - (im.Width * fRatio)) / 2);
+                        nWatermarkY = (int)Math.Round((pictureBox.Height - (im.Height * fRatio)) / 2);
 
-                        BoxGraphics.DrawImage(im, nafterglowCenterX, nafterglowCenterY, nWidth, nHeight);
+                        BoxGraphics.DrawImage(im, nWatermarkX, nWatermarkY, nWidth, nHeight);
                     }
                     im.Dispose();
                 }
@@ -647,7 +647,7 @@ namespace SigUtil
                 {
                     if (bMaxUpScaleFactor)
                     {
-                        float fTempUpScale = (float)Convert.ToDouble(fUpScalePercent);
+                        float fTempUpScale = fUpScalePercent;
                         fTempUpScale = fTempUpScale / 100;
                         if (fTempUpScale == 0)
                         {
@@ -770,9 +770,9 @@ namespace SigUtil
             string strFirstText, string strSecondText,
             out string strFinal, out float fFinalFontSize, out int iNoOfLines)
         {
-            // Despite its name, true means a font of at least MINFONTSIZE fits. This is the value
+            // True means a font of at least MINFONTSIZE fits. This is the value
             // the method returns.
-            bool m_FontTooSmall = true;
+            bool fontFits = true;
 
             int iNumOfStrings = 4;
 
@@ -864,7 +864,7 @@ namespace SigUtil
 
                         if (fFinalFontSize < MINFONTSIZE)
                         {
-                            m_FontTooSmall = false;
+                            fontFits = false;
                         }
                     }
                 }
@@ -880,7 +880,7 @@ namespace SigUtil
 
             // If we were able to find a font that fits the field then
             // advance the vertical placement of the first line of the text.
-            if (m_FontTooSmall == true)
+            if (fontFits == true)
             {
                 // When the first text uses only one line, the second text's lines move up one slot
                 // so there are no gaps in the output.
@@ -936,7 +936,7 @@ namespace SigUtil
             strFinal = strFinalText;
             iNoOfLines = iNumOfStrings;
 
-            return m_FontTooSmall;
+            return fontFits;
         }
         
         /// <summary>
@@ -963,8 +963,6 @@ namespace SigUtil
             }
 
             bool m_bDone = false;
-
-            float m_fSizeOfBlank = 5;       // Set the smallest allowable font to go reduce to
 
             String m_strLineOne = "";
             String m_strLineTwo = "";
@@ -1029,7 +1027,7 @@ namespace SigUtil
                     }
                 }
                 f2.Dispose();
-            } while ((fontSize >= m_fSizeOfBlank) && (m_bDone != false));
+            } while ((fontSize >= MINFONTSIZE) && (m_bDone != false));
 
             strLine1 = m_strLineOne;
             strLine2 = m_strLineTwo;
@@ -1150,8 +1148,8 @@ namespace SigUtil
 
             try
             {
-                int bitsIndex1 = 0;
-                int bitsIndex2 = 0;
+                int totalPoints = 0;
+                int strokeStart = 0;
                 int bitsIndex3 = 0;
                 int bitsIndex4 = 0;
 
@@ -1163,7 +1161,7 @@ namespace SigUtil
 
                 ArrayList endOfStrokes = new ArrayList(iStrokes);
 
-                ArrayList lengthOfStroke = new ArrayList(endOfStrokes);
+                ArrayList strokeStarts = new ArrayList(endOfStrokes);
 
                 //get back the strokes
                 int strokesCount = iStrokes;
@@ -1174,11 +1172,10 @@ namespace SigUtil
                     CheckCount(pointsCount, RawDataBytes, bitsIndex4, sizeof(Int32) * 4);
                     Point[] points = new Point[pointsCount];
 
-                    // bitsIndex1 accumulates the total point count. bitsIndex2 holds each stroke's
-                    // starting point index, which is written at the end of the file.
-                    bitsIndex1 = bitsIndex1 + pointsCount;
-                    lengthOfStroke.Add(bitsIndex2);
-                    bitsIndex2 = bitsIndex2 + pointsCount;
+                    // Each stroke's starting point index is written at the end of the file.
+                    totalPoints = totalPoints + pointsCount;
+                    strokeStarts.Add(strokeStart);
+                    strokeStart = strokeStart + pointsCount;
 
                     for (int j = 0; j < pointsCount; j++)
                     {
@@ -1196,7 +1193,7 @@ namespace SigUtil
                 // file.
                 using (StreamWriter sw = File.CreateText(strSIGFilePath))
                 {
-                    sw.WriteLine(bitsIndex1.ToString());
+                    sw.WriteLine(totalPoints.ToString());
                     sw.WriteLine(iStrokes.ToString());
 
                     // Skips the 4-byte stroke count so the second pass starts at the first stroke.
@@ -1219,9 +1216,9 @@ namespace SigUtil
                         }
                     }
 
-                    for (int i = 0; i < lengthOfStroke.Count; i++)
+                    for (int i = 0; i < strokeStarts.Count; i++)
                     {
-                        sw.WriteLine(lengthOfStroke[i].ToString());
+                        sw.WriteLine(strokeStarts[i].ToString());
                     }
                     sw.Close();
                 }
@@ -1242,8 +1239,8 @@ namespace SigUtil
 
             try
             {
-                int bitsIndex1 = 0;
-                int bitsIndex2 = 0;
+                int totalPoints = 0;
+                int strokeStart = 0;
                 int bitsIndex3 = 0;
                 int bitsIndex4 = 0;
                 int penpressure;
@@ -1256,7 +1253,7 @@ namespace SigUtil
 
                 ArrayList endOfStrokes = new ArrayList(iStrokes);
 
-                ArrayList lengthOfStroke = new ArrayList(endOfStrokes);
+                ArrayList strokeStarts = new ArrayList(endOfStrokes);
 
                 //get back the strokes
                 int strokesCount = iStrokes;
@@ -1267,9 +1264,9 @@ namespace SigUtil
                     CheckCount(pointsCount, RawDataBytes, bitsIndex4, sizeof(Int32) * 4);
                     Point[] points = new Point[pointsCount];
 
-                    bitsIndex1 = bitsIndex1 + pointsCount;
-                    lengthOfStroke.Add(bitsIndex2);
-                    bitsIndex2 = bitsIndex2 + pointsCount;
+                    totalPoints = totalPoints + pointsCount;
+                    strokeStarts.Add(strokeStart);
+                    strokeStart = strokeStart + pointsCount;
 
                     for (int j = 0; j < pointsCount; j++)
                     {
@@ -1288,7 +1285,7 @@ namespace SigUtil
                 // device lines after the stroke indices.
                 using (StreamWriter sw = File.CreateText(strSIGPFilePath))
                 {
-                    sw.WriteLine(bitsIndex1.ToString());
+                    sw.WriteLine(totalPoints.ToString());
                     sw.WriteLine(iStrokes.ToString());
 
                     bitsIndex3 = 4;
@@ -1311,9 +1308,9 @@ namespace SigUtil
                         }
                     }
 
-                    for (int i = 0; i < lengthOfStroke.Count; i++)
+                    for (int i = 0; i < strokeStarts.Count; i++)
                     {
-                        sw.WriteLine(lengthOfStroke[i].ToString());
+                        sw.WriteLine(strokeStarts[i].ToString());
                     }
 
                     sw.WriteLine(strDeviceType);
