@@ -47,7 +47,7 @@ namespace SigUtil
             try
             {
                 string[] arrResult = PNPDeviceID.Split('\\');
-                strResult = arrResult[arrResult.Length - 1].ToString();
+                strResult = arrResult[arrResult.Length - 1];
             }
             catch
             {
@@ -144,7 +144,7 @@ namespace SigUtil
 
                     if (parsedSucessfully)
                     {
-                        PenDisplay.PnPEntityInfo[] nPnPEntity = WhoUsbDevice(textVendorID);
+                        PenDisplay.PnPEntityInfo[] nPnPEntity = FindUsbDevice(textVendorID);
                         if (nPnPEntity == null)
                         {
                             continue;
@@ -218,9 +218,9 @@ namespace SigUtil
             public Guid ClassGuid;
         }
 
-        private PnPEntityInfo[] WhoUsbDevice(UInt16 VendorID)
+        private PnPEntityInfo[] FindUsbDevice(UInt16 VendorID)
         {
-            List<PnPEntityInfo> CtrlID = new List<PnPEntityInfo>();
+            List<PnPEntityInfo> entities = new List<PnPEntityInfo>();
             ManagementObjectCollection ManObjReturn;
             ManagementObjectSearcher ManObjSearch;
             string strPenDisplayProductID = null;
@@ -289,7 +289,7 @@ namespace SigUtil
                                 }
                                 entity.ClassGuid = classGuid;
 
-                                CtrlID.Add(entity);
+                                entities.Add(entity);
                                 break;
                             }
                         }
@@ -300,13 +300,13 @@ namespace SigUtil
                 }
             }
 
-            if (CtrlID.Count == 0)
+            if (entities.Count == 0)
             {
                 return null;
             }
             else
             {
-                return CtrlID.ToArray();
+                return entities.ToArray();
             }
         }
 
