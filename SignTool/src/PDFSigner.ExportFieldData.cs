@@ -75,10 +75,10 @@ namespace SignTool
                         PdfDictionary curWidget = fi.GetWidget(0);
                         if (curWidget != null)
                         {
-                            PdfDictionary widgetAction = curWidget.GetAsDict(PdfName.PAGES);
-                            if (widgetAction != null)
+                            PdfDictionary widgetPages = curWidget.GetAsDict(PdfName.PAGES);
+                            if (widgetPages != null)
                             {
-                                PdfName pageMode = (PdfName)widgetAction.Get(PdfName.PAGEMODE);
+                                PdfName pageMode = (PdfName)widgetPages.Get(PdfName.PAGEMODE);
 
                                 if (pageMode != null)
                                 {
@@ -99,7 +99,7 @@ namespace SignTool
                                     else if (PageModeValString == "/PageLayout")
                                     {
                                         PageModeElementString = "PAGES";
-                                        PdfString pageElement = (PdfString)widgetAction.Get(PdfName.PAGEELEMENT);
+                                        PdfString pageElement = (PdfString)widgetPages.Get(PdfName.PAGEELEMENT);
 
                                         if (pageElement != null)
                                         {
@@ -173,7 +173,7 @@ namespace SignTool
 
                     wtr.WriteStartElement("SignatureLocks");
                     wtr.WriteStartElement("Fields");
-                    lockList = IsReadOnly(sigFieldsList[fieldIndex], "Fields");
+                    lockList = GetSignatureLock(sigFieldsList[fieldIndex], "Fields");
 
                     if (lockList != null && lockList.Count > 0)
                     {
@@ -186,7 +186,7 @@ namespace SignTool
                     }
                     wtr.WriteEndElement();
                     wtr.WriteStartElement("Action");
-                    lockList = IsReadOnly(sigFieldsList[fieldIndex], "Action");
+                    lockList = GetSignatureLock(sigFieldsList[fieldIndex], "Action");
                     if (lockList != null)
                     {
                         wtr.WriteString(lockList[0].ToString());
@@ -261,13 +261,13 @@ namespace SignTool
                                         if (curParent != null)
                                         {
                                             flags = curParent.GetAsNumber(PdfName.FF);
-                                            if (flags != null && (flags.IntValue & 4096) == 4096)
+                                            if (flags != null && (flags.IntValue & PdfFormField.FF_MULTILINE) == PdfFormField.FF_MULTILINE)
                                             {
                                                 isTxtFieldMultiLine = true;
                                             }
                                         }
                                     }
-                                    else if ((flags.IntValue & 4096) == 4096)
+                                    else if ((flags.IntValue & PdfFormField.FF_MULTILINE) == PdfFormField.FF_MULTILINE)
                                     {
                                         isTxtFieldMultiLine  = true;
                                     }
@@ -282,15 +282,15 @@ namespace SignTool
                                         txtJustification = txtBoxAlignment.IntValue;
                                     }
 
-                                    if (txtJustification == 0)
+                                    if (txtJustification == PdfFormField.Q_LEFT)
                                     {
                                         justificationString = "Left";
                                     }
-                                    else if (txtJustification == 1)
+                                    else if (txtJustification == PdfFormField.Q_CENTER)
                                     {
                                         justificationString = "Center";
                                     }
-                                    else if (txtJustification == 2)
+                                    else if (txtJustification == PdfFormField.Q_RIGHT)
                                     {
                                         justificationString = "Right";
                                     }
@@ -495,17 +495,17 @@ namespace SignTool
                     PdfObject chkboxchildvalue = null;
                     string chkBoxTooltip = string.Empty;
 
-                    FieldPositionList fieldPositionsRadioBtn = acroFields.GetFieldPositions(chkBoxFields[index]);
-                    firstPage = reader.GetPageSizeWithRotation(fieldPositionsRadioBtn[0].page);
+                    FieldPositionList fieldPositionsChkBox = acroFields.GetFieldPositions(chkBoxFields[index]);
+                    firstPage = reader.GetPageSizeWithRotation(fieldPositionsChkBox[0].page);
 
                     var firstPageHeight = firstPage.Top - firstPage.Bottom;
                     var docWidth = firstPage.Right;
                     var docLeft = firstPage.Left;
 
                     iTextSharp.text.pdf.AcroFields.Item fi = acroFields.GetFieldItem(chkBoxFields[index]);
-                    if (fieldPositionsRadioBtn.Count > 0)
+                    if (fieldPositionsChkBox.Count > 0)
                     {
-                        for (k = 0; k < fieldPositionsRadioBtn.Count; k++)
+                        for (k = 0; k < fieldPositionsChkBox.Count; k++)
                         {
                             if (fi != null)
                             {
@@ -536,10 +536,10 @@ namespace SignTool
                                     var thisvalue = curWidget.GetAsString(PdfName.TU);
                                     if (thisvalue == null)
                                     {
-                                        PdfDictionary AC = curWidget.GetAsDict(PdfName.PARENT);
-                                        if (AC != null)
+                                        PdfDictionary curParent = curWidget.GetAsDict(PdfName.PARENT);
+                                        if (curParent != null)
                                         {
-                                            thisvalue = AC.GetAsString(PdfName.TU);
+                                            thisvalue = curParent.GetAsString(PdfName.TU);
                                             if (thisvalue != null)
                                             {
          
@@ -565,28 +565,28 @@ namespace SignTool
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("PageNo");
-                            wtr.WriteString(fieldPositionsRadioBtn[k].page.ToString());
+                            wtr.WriteString(fieldPositionsChkBox[k].page.ToString());
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("Metadata");
 
                             wtr.WriteStartElement("StartingX");
-                            var left = float.Parse(fieldPositionsRadioBtn[k].position.Left.ToString());
+                            var left = float.Parse(fieldPositionsChkBox[k].position.Left.ToString());
                             wtr.WriteString(((int)left).ToString());
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("StartingY");
-                            var top = firstPageHeight - float.Parse(fieldPositionsRadioBtn[k].position.Top.ToString());
+                            var top = firstPageHeight - float.Parse(fieldPositionsChkBox[k].position.Top.ToString());
                             wtr.WriteString(((int)top).ToString());
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("Width");
-                            var width = float.Parse(fieldPositionsRadioBtn[k].position.Width.ToString());
+                            var width = float.Parse(fieldPositionsChkBox[k].position.Width.ToString());
                             wtr.WriteString(((int)width).ToString());
                             wtr.WriteEndElement();
 
                             wtr.WriteStartElement("Height");
-                            var height = float.Parse(fieldPositionsRadioBtn[k].position.Height.ToString());
+                            var height = float.Parse(fieldPositionsChkBox[k].position.Height.ToString());
                             wtr.WriteString(((int)height).ToString());
                             wtr.WriteEndElement();
 
@@ -656,7 +656,7 @@ namespace SignTool
             return xmlData;
         }
 
-        private List<string> IsReadOnly(string fieldName, string type)
+        private List<string> GetSignatureLock(string fieldName, string type)
         {
             PdfReader reader = null;
             try
