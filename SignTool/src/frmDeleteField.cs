@@ -237,8 +237,8 @@ namespace SignTool
                     // any other field type is never listed and so can never be deleted here.
                     if (af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_TEXT || af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_CHECKBOX || af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_RADIOBUTTON || af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_LIST || af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_COMBO || af.GetFieldType(kvp.Key.ToString()) == iTextSharp.text.pdf.AcroFields.FIELD_TYPE_SIGNATURE)
                     {
-                        bool foundHiddenFlag = false;
-                        iTextSharp.text.pdf.PdfNumber hiddenFieldValue = null;
+                        bool foundLockedFlag = false;
+                        iTextSharp.text.pdf.PdfNumber annotFlags = null;
 
                         iTextSharp.text.pdf.FieldPositionList fieldPosition = af.GetFieldPositions(kvp.Key.ToString());
                         // A field with no widget positions is never listed.
@@ -280,15 +280,15 @@ namespace SignTool
                                                         // checked.
                                                         if (fdictionary2 != null && _pageNo == fieldPosition[i].page)
                                                         {
-                                                            hiddenFieldValue = null;
-                                                            hiddenFieldValue = fdictionary2.GetAsNumber(iTextSharp.text.pdf.PdfName.F);
+                                                            annotFlags = null;
+                                                            annotFlags = fdictionary2.GetAsNumber(iTextSharp.text.pdf.PdfName.F);
 
-                                                            // A field with bit 128 set in the /F flags of any of
-                                                            // its widgets on this page is treated as hidden and
-                                                            // left out of the list.
-                                                            if (hiddenFieldValue != null && ((hiddenFieldValue.IntValue & 128) == 128))
+                                                            // A field with the Locked bit set in the /F flags of
+                                                            // any of its widgets on this page is left out of the
+                                                            // list.
+                                                            if (annotFlags != null && ((annotFlags.IntValue & iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED) == iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED))
                                                             {
-                                                                foundHiddenFlag = true;
+                                                                foundLockedFlag = true;
                                                                 break;
                                                             }
                                                         }
@@ -301,22 +301,22 @@ namespace SignTool
                                             }
                                             else
                                             {
-                                                hiddenFieldValue = null;
-                                                hiddenFieldValue = fdictionary.GetAsNumber(iTextSharp.text.pdf.PdfName.F);
+                                                annotFlags = null;
+                                                annotFlags = fdictionary.GetAsNumber(iTextSharp.text.pdf.PdfName.F);
 
-                                                if (hiddenFieldValue != null && ((hiddenFieldValue.IntValue & 128) == 128))
+                                                if (annotFlags != null && ((annotFlags.IntValue & iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED) == iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED))
                                                 {
-                                                    foundHiddenFlag = true;
+                                                    foundLockedFlag = true;
                                                 }
                                             }
                                         }
                                     }
                                 }
                             }
-                            // foundHiddenFlag is gathered across every position of the field, so
-                            // one flagged widget on the page hides the whole field, even if its
+                            // foundLockedFlag is gathered across every position of the field, so
+                            // one flagged widget on the page leaves out the whole field, even if its
                             // other widgets are not flagged.
-                            if (!foundHiddenFlag)
+                            if (!foundLockedFlag)
                             {
                                 lstFields.Items.Add(kvp.Key);
                             }
