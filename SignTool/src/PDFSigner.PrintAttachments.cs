@@ -701,7 +701,7 @@ namespace SignTool
                     _btnView.Enabled = false;
                     _splitter1.Panel1.Controls.Add(_btnView);
 
-                    ArrayList sigNames = GetAttachments();
+                    ArrayList attachmentNames = GetAttachments();
                     _attachTreeView = new TreeView();
                     _attachTreeView.Location = new Point(0, btnAttach.Height + 8);
                     // The splitter is sized to fit the three buttons, and the tree takes that
@@ -711,8 +711,8 @@ namespace SignTool
                     _attachTreeView.Height = _splitter1.Height - btnAttach.Height - 8;
                     _attachTreeView.AfterSelect += new TreeViewEventHandler(this.AttachTreeView_AfterSelect);
                     TreeNode root = new TreeNode("Attached Files List");
-                    for (int i = 0; i < sigNames.Count; i++)
-                        root.Nodes.Add(new TreeNode(sigNames[i].ToString()));
+                    for (int i = 0; i < attachmentNames.Count; i++)
+                        root.Nodes.Add(new TreeNode(attachmentNames[i].ToString()));
 
                     root.Expand();
                     _attachTreeView.Nodes.Add(root);
@@ -931,8 +931,8 @@ namespace SignTool
                                 efDict = array.GetAsDict(i);
                                 // The F entry holds the file name stored when the file was
                                 // attached.
-                                PdfString k = (PdfString)efDict.Get(PdfName.F);                               
-                                attchList.Add(k);
+                                PdfString fileName = (PdfString)efDict.Get(PdfName.F);
+                                attchList.Add(fileName);
                             }
                         }
                     }

@@ -294,9 +294,9 @@ namespace SignTool
                 iTextSharp.text.pdf.security.PdfPKCS7 pkcs7 = af.VerifySignature(signatureFieldName);
                 // Verify checks the signed byte ranges against the embedded digest. It does not by
                 // itself show whether content was added after signing.
-                bool digeastResult = pkcs7.Verify();
+                bool digestResult = pkcs7.Verify();
                 _verifiedDate = DateTime.Now.ToString();
-                if (!digeastResult)
+                if (!digestResult)
                 {
                     _signatureVerificationResult = "Signature Invalid - The document has been altered or corrupted since the signature was applied.";
                     valid = 1;
@@ -354,8 +354,8 @@ namespace SignTool
                 string randomTempPath = Path.GetTempPath();
                 // The base name is taken after the folder and before the last dot. A name
                 // without a dot makes Remove throw, which is caught below.
-                string reversedFullName = Path.GetFileName(_pdfFile);
-                string fileName = reversedFullName.Remove(reversedFullName.LastIndexOf("."));
+                string fullFileName = Path.GetFileName(_pdfFile);
+                string fileName = fullFileName.Remove(fullFileName.LastIndexOf("."));
                 // TickCount is added to the name so that opening several versions, or the same one
                 // twice, does not overwrite a temp file that is still open.
                 randomTempPath = randomTempPath + fileName + Environment.TickCount.ToString() + ".tmp";
@@ -399,7 +399,7 @@ namespace SignTool
                 byte[] bytesInStream = new byte[stream.Length];
                 // A single Read call is assumed to return the whole stream. Streams longer than
                 // int.MaxValue are not supported because of the casts.
-                stream.Read(bytesInStream, 0, (int)bytesInStream.Length);
+                stream.Read(bytesInStream, 0, bytesInStream.Length);
 
                 // Use FileStream object to write to the specified file
                 fileStream.Write(bytesInStream, 0, bytesInStream.Length);

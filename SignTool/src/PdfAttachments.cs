@@ -105,8 +105,8 @@ namespace SignTool
                 PdfDictionary efDict = array.GetAsDict(i);
                 if (efDict != null)
                 {
-                    PdfString k = (PdfString)efDict.Get(PdfName.F);
-                    if (k != null && k.ToString() == attachName)
+                    PdfString fileName = (PdfString)efDict.Get(PdfName.F);
+                    if (fileName != null && fileName.ToString() == attachName)
                     {
                         return efDict;
                     }
