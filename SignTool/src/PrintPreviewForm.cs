@@ -91,7 +91,7 @@ namespace SignTool
             // handler is removed again on FormClosing so the static event does not keep the form
             // alive.
             Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
-            OpenSignerVersionFile();
+            OpenPreviewFile();
 
         }
         /// <summary>
@@ -255,7 +255,7 @@ namespace SignTool
         /// <summary>
         /// Open the PDF document and fill the page navigation list
         /// </summary>
-        private void OpenSignerVersionFile()
+        private void OpenPreviewFile()
         {
             try
             {

@@ -38,10 +38,10 @@ namespace SignTool
             _rkey = Registry.CurrentUser.OpenSubKey(_regPath, true);
             _rRFLKey = Registry.CurrentUser.OpenSubKey(_regPath + "RecentFileList", true);
             _rAboutkey = Registry.LocalMachine.OpenSubKey("Software\\ixsaLia Signer", false);
-            string TWnspath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ixsaLia Signer";
-            if (!Directory.Exists(TWnspath))
+            string dataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ixsaLia Signer";
+            if (!Directory.Exists(dataFolderPath))
             {
-                Directory.CreateDirectory(TWnspath);
+                Directory.CreateDirectory(dataFolderPath);
             }
         }
         
@@ -139,24 +139,24 @@ namespace SignTool
         /// <summary>        
         /// Update the list of files recently opened by the user into registry.        
         /// </summary>        
-        /// <param name="GetValues">Dictionary key and its corresponding value to be stoed in registry</param>
+        /// <param name="newValues">Dictionary key and its corresponding value to be stoed in registry</param>
         /// <returns> Returns true on succcessfully updating registry.</returns>
-        public bool UpdateRecentFileList(Dictionary<string, object> GetValues)
+        public bool UpdateRecentFileList(Dictionary<string, object> newValues)
         {
             XmlDocument xmldocResult = new XmlDocument();
             xmldocResult.Load(PreferencesFilePath);
             XmlElement root = xmldocResult.DocumentElement;
             if (root != null)
             {
-                if (GetValues.Count > 0)
+                if (newValues.Count > 0)
                 {
                     XmlNode filemax = xmldocResult.SelectSingleNode("ixsaLiaDesignerInformation/FileMax");
-                    filemax.InnerText = GetValues["FileMax"].ToString();
-                    GetValues.Remove("FileMax");
+                    filemax.InnerText = newValues["FileMax"].ToString();
+                    newValues.Remove("FileMax");
                     XmlNode recentfilec = xmldocResult.SelectSingleNode("ixsaLiaDesignerInformation/RecentFileList");
                     recentfilec.RemoveAll();
                     XmlElement recentfile;
-                    foreach (KeyValuePair<string, object> childNode in GetValues)
+                    foreach (KeyValuePair<string, object> childNode in newValues)
                     {
                         recentfile = xmldocResult.CreateElement(childNode.Key);
                         recentfile.InnerText = childNode.Value.ToString();
@@ -440,7 +440,7 @@ namespace SignTool
             try
             {                
                 XmlDocument xmldocResult = new XmlDocument();
-                bool fileExist = CreatePreferencesFile(PreferencesFilePath);
+                bool fileExist = IsPreferencesFileReadable(PreferencesFilePath);
                 if (fileExist == false)
                 {
                     StringBuilder sb = new StringBuilder();
@@ -467,7 +467,7 @@ namespace SignTool
         /// </summary>
         /// <param name="filePath">path of the directory in which we need to check xml file availability</param>
         /// <returns> True/False</returns>
-        private bool CreatePreferencesFile(string filePath)
+        private bool IsPreferencesFileReadable(string filePath)
         {
             try
             {
