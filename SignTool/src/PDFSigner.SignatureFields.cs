@@ -597,7 +597,7 @@ namespace SignTool
                     PdfDictionary annot = (PdfDictionary)PdfReader.GetPdfObject(po);
                     if ((annot.Get(PdfName.SUBTYPE)).Equals(PdfName.INK))
                     {
-                        PdfArray inkFlds = annot.GetAsArray(PdfName.RECT);
+                        PdfArray inkRect = annot.GetAsArray(PdfName.RECT);
                         // Because the size is taken with rotation, the names pH and pW are swapped
                         // on purpose: pH holds the rotated width and pW the rotated height.
                         iTextSharp.text.Rectangle r = _reader.GetPageSizeWithRotation(hToolcmbNavigation.SelectedIndex + 1);
@@ -613,13 +613,13 @@ namespace SignTool
                             float y1Pos = _x1Pos;
                             // Rect entries are read through ToString and float.Parse, with the
                             // PDF's dot decimals whatever the current culture is.
-                            if ((x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
+                            if ((x1Pos >= float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (x1Pos <= float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
-                                _posX1 = float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
-                                _posY0 = pW - float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
-                                _posY1 = pW - float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posX0 = float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = pW - float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = pW - float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -629,13 +629,13 @@ namespace SignTool
                             // pH of 600 gives view x from 570 to 590.
                             float x1Pos = pH - _x1Pos;
                             float y1Pos = _y1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
+                            if ((x1Pos <= float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = pH - float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
-                                _posX1 = pH - float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
-                                _posY0 = pW - float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
-                                _posY1 = pW - float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posX0 = pH - float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = pH - float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = pW - float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = pW - float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -645,13 +645,13 @@ namespace SignTool
                             // range becomes view x measured from pH.
                             float x1Pos = pW - _y1Pos;
                             float y1Pos = pH - _x1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
+                            if ((x1Pos <= float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = pH - float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
-                                _posX1 = pH - float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
-                                _posY0 = float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
-                                _posY1 = float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posX0 = pH - float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = pH - float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
@@ -661,13 +661,13 @@ namespace SignTool
                             // rectangle is copied as it is.
                             float x1Pos = _x1Pos;
                             float y1Pos = pW - _y1Pos;
-                            if ((x1Pos <= float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
+                            if ((x1Pos <= float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture)) && (x1Pos >= float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture)) && (y1Pos <= float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture)) && (y1Pos >= float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture)))
                             {
                                 _posX0 = 0; _posX1 = 0; _posY0 = 0; _posY1 = 0;
-                                _posX0 = float.Parse(inkFlds.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
-                                _posY0 = float.Parse(inkFlds.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
-                                _posX1 = float.Parse(inkFlds.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
-                                _posY1 = float.Parse(inkFlds.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
+                                _posX0 = float.Parse(inkRect.ArrayList[0].ToString(), CultureInfo.InvariantCulture);
+                                _posY0 = float.Parse(inkRect.ArrayList[1].ToString(), CultureInfo.InvariantCulture);
+                                _posX1 = float.Parse(inkRect.ArrayList[2].ToString(), CultureInfo.InvariantCulture);
+                                _posY1 = float.Parse(inkRect.ArrayList[3].ToString(), CultureInfo.InvariantCulture);
                                 break;
                             }
                         }
