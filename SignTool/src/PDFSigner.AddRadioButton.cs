@@ -89,7 +89,7 @@ namespace SignTool
 							return false;
 						}
 
-						iTextSharp.text.pdf.RadioCheckField textfield = null;
+						iTextSharp.text.pdf.RadioCheckField radioField = null;
 						string _value = string.Empty;
 						// An empty value falls back to "Yes" as the button's on-state name.
 						if ((Value != string.Empty))
@@ -100,44 +100,44 @@ namespace SignTool
 						{
 							_value = "Yes";
 						}
-						textfield = new iTextSharp.text.pdf.RadioCheckField(_stamper.Writer, rectValue, FieldName, _value);  //First enter very unique value for the field
+						radioField = new iTextSharp.text.pdf.RadioCheckField(_stamper.Writer, rectValue, FieldName, _value);  //First enter very unique value for the field
 
-						textfield.CheckType = RadioCheckField.TYPE_CIRCLE;
+						radioField.CheckType = RadioCheckField.TYPE_CIRCLE;
 
-						textfield.BackgroundColor = iTextSharp.text.pdf.GrayColor.GRAYWHITE;
-						textfield.BorderColor = iTextSharp.text.pdf.GrayColor.GRAYBLACK;
+						radioField.BackgroundColor = iTextSharp.text.pdf.GrayColor.GRAYWHITE;
+						radioField.BorderColor = iTextSharp.text.pdf.GrayColor.GRAYBLACK;
 						if (locked)
 						{
 							// The widget's flags below give a locked button the print flag as
 							// well.
-							textfield.Visibility = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED;
+							radioField.Visibility = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED;
 						}
 						else
 						{
-							textfield.Visibility = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
+							radioField.Visibility = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
 						}
 
 						//Check this check box -- adding widget to another filed (i.e off state), so we also need to update to off state. Check the values again
 						if (blnCheckState)
 						{
-							textfield.Checked = true;
+							radioField.Checked = true;
 						}
 						else
 						{
-							textfield.Checked = false;
+							radioField.Checked = false;
 						}
 
-						PdfFormField question10 = textfield.RadioField;
+						PdfFormField radioWidget = radioField.RadioField;
 						if (locked)
 						{
-							question10.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
+							radioWidget.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
 						}
 						else
 						{
-							question10.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
+							radioWidget.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT;
 						}
 						// Matching the page rotation keeps the circle upright on rotated pages.
-						question10.MKRotation = pageRotation;
+						radioWidget.MKRotation = pageRotation;
 
 						if (CheckRadioGroupExists(FieldName, _reader))
 						{
@@ -199,7 +199,7 @@ namespace SignTool
 
 										opt.Add(new PdfString(_value, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
 
-										PdfDictionary normal = question10.GetAsDict(PdfName.AP);
+										PdfDictionary normal = radioWidget.GetAsDict(PdfName.AP);
 										if (normal != null)
 										{
 											PdfDictionary n = normal.GetAsDict(PdfName.N);
@@ -227,7 +227,7 @@ namespace SignTool
 										{
 											parent.Put(PdfName.DV, new PdfName(optsize.ToString()));
 											parent.Put(PdfName.V, new PdfName(optsize.ToString()));
-											question10.Put(PdfName.AS, new PdfName(optsize.ToString()));
+											radioWidget.Put(PdfName.AS, new PdfName(optsize.ToString()));
 										}
 									}
 									else
@@ -242,11 +242,11 @@ namespace SignTool
 
 								// The new widget must be in the parent's Kids, and carry a Parent
 								// link, before the stamper adds it as an annotation.
-								kids1.Add(question10.IndirectReference);
+								kids1.Add(radioWidget.IndirectReference);
 
 								PdfDictionary firstDict = kids1.GetAsDict(0);
-								question10.Put(PdfName.PARENT, firstDict.Get(PdfName.PARENT));								
-								_stamper.AddAnnotation(question10, Int32.Parse(pageNumber));
+								radioWidget.Put(PdfName.PARENT, firstDict.Get(PdfName.PARENT));								
+								_stamper.AddAnnotation(radioWidget, Int32.Parse(pageNumber));
 
 								PdfDictionary catalog1 = _reader.Catalog;
 								// The last entry of the form's Fields array is removed so the new
@@ -258,51 +258,51 @@ namespace SignTool
 							}
 							else
 							{
-								//Adding the widget
-								PdfAnnotation textfieldWidget = new PdfAnnotation(_stamper.Writer, rectValue);
-								textfieldWidget.Put(PdfName.T, new iTextSharp.text.pdf.PdfString(FieldName, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
-								textfieldWidget.Put(PdfName.TU, new iTextSharp.text.pdf.PdfString(Tooltip, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
+								//Adding the parent field
+								PdfAnnotation parentField = new PdfAnnotation(_stamper.Writer, rectValue);
+								parentField.Put(PdfName.T, new iTextSharp.text.pdf.PdfString(FieldName, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
+								parentField.Put(PdfName.TU, new iTextSharp.text.pdf.PdfString(Tooltip, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
 
 								// Here _checkState decides the parent value, while blnCheckState
 								// from the entry decides the kids' states.
 								if (_checkState)
 								{
-									textfieldWidget.Put(PdfName.DV, new PdfName(_value));
-									textfieldWidget.Put(PdfName.V, new PdfName(_value));
+									parentField.Put(PdfName.DV, new PdfName(_value));
+									parentField.Put(PdfName.V, new PdfName(_value));
 								}
 								else
 								{
 									if (DV1 != null)
 									{
-										textfieldWidget.Put(PdfName.DV, DV1);
+										parentField.Put(PdfName.DV, DV1);
 									}
 									if (V1 != null)
 									{
-										textfieldWidget.Put(PdfName.V, V1);
+										parentField.Put(PdfName.V, V1);
 									}
 								}
 
-								textfieldWidget.Put(PdfName.FF, fieldFlags);
-								textfieldWidget.Put(PdfName.FT, fieldType);
-								textfieldWidget.Remove(PdfName.RECT);
+								parentField.Put(PdfName.FF, fieldFlags);
+								parentField.Put(PdfName.FT, fieldType);
+								parentField.Remove(PdfName.RECT);
 
 								PdfArray kids = new PdfArray();
 								kids.Add(item.GetWidgetRef(0));
-								kids.Add(question10.IndirectReference);
-								textfieldWidget.Put(PdfName.KIDS, kids);
+								kids.Add(radioWidget.IndirectReference);
+								parentField.Put(PdfName.KIDS, kids);
 
 								PdfDictionary firstKid = item.GetValue(0);
 								// If tooltip is not redefined
 								if (Tooltip != string.Empty)
 								{
-									textfieldWidget.Put(PdfName.TU, new iTextSharp.text.pdf.PdfString(Tooltip, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
+									parentField.Put(PdfName.TU, new iTextSharp.text.pdf.PdfString(Tooltip, iTextSharp.text.pdf.PdfObject.TEXT_UNICODE));
 								}
 								else
 								{
 									// Get the tool tip of the First kid and Write
 									PdfString kidToolTip = firstKid.GetAsString(PdfName.TU);
 									if (kidToolTip != null)
-										textfieldWidget.Put(PdfName.TU, kidToolTip);
+										parentField.Put(PdfName.TU, kidToolTip);
 								}
 
 								//Remove uneccessary and reset to default value
@@ -320,11 +320,11 @@ namespace SignTool
 
 								// Both kids must point at the same parent, otherwise readers see
 								// two separate fields.
-								firstKid.Put(PdfName.PARENT, textfieldWidget.IndirectReference);
-								question10.Put(PdfName.PARENT, textfieldWidget.IndirectReference);
+								firstKid.Put(PdfName.PARENT, parentField.IndirectReference);
+								radioWidget.Put(PdfName.PARENT, parentField.IndirectReference);
 
-								_stamper.AddAnnotation(question10, Int32.Parse(pageNumber));
-								_stamper.AddAnnotation(textfieldWidget, Int32.Parse(pageNumber));
+								_stamper.AddAnnotation(radioWidget, Int32.Parse(pageNumber));
+								_stamper.AddAnnotation(parentField, Int32.Parse(pageNumber));
 
 								// Remove the field layout from the page annotations
 								PdfDictionary pdfPageDict = _reader.GetPageN(Int32.Parse(pageNumber));//Getting page dictionary back
@@ -336,8 +336,8 @@ namespace SignTool
 						{
 							// No field of this name exists yet, so a new radio group is started
 							// with this button as its first kid.
-							PdfFormField radiogroup = textfield.GetRadioGroup(true, false);
-							radiogroup.AddKid(question10);
+							PdfFormField radiogroup = radioField.GetRadioGroup(true, false);
+							radiogroup.AddKid(radioWidget);
 
 							if (Tooltip != string.Empty)
 								radiogroup.UserName = Tooltip;

@@ -255,8 +255,8 @@ namespace SignTool
                                         // RadioField is the widget for this single button. It
                                         // becomes a kid of either the existing group or a newly
                                         // built group.
-                                        PdfFormField radiogroup = radio.RadioField;
-                                        radiogroup.MKRotation = Rotation;
+                                        PdfFormField radioWidget = radio.RadioField;
+                                        radioWidget.MKRotation = Rotation;
 
                                         // When a field with this name already exists, the button
                                         // joins that group instead of creating a second field with
@@ -264,14 +264,14 @@ namespace SignTool
                                         if (CheckRadioGroupExists(radioFieldName, _reader))
                                         {
                                             AcroFields form = _stamper.AcroFields;
-                                            AcroFields.Item fields = form.GetFieldItem(radioFieldName);
+                                            AcroFields.Item fieldItem = form.GetFieldItem(radioFieldName);
 
                                             // Merged view of the first widget: it combines the
                                             // widget's own keys with the inherited field keys, so
                                             // FF, DV, V and FT can be read wherever they are
                                             // stored.
-                                            PdfDictionary merged = fields.GetMerged(0);
-                                            PdfNumber fff = merged.GetAsNumber(PdfName.FF);
+                                            PdfDictionary merged = fieldItem.GetMerged(0);
+                                            PdfNumber fieldFlags = merged.GetAsNumber(PdfName.FF);
                                                 PdfObject dv = merged.Get(PdfName.DV);
                                                 PdfObject v = merged.Get(PdfName.V);
                                                 PdfObject ft = merged.Get(PdfName.FT);
@@ -297,13 +297,13 @@ namespace SignTool
                                                     {
                                                         for (int iK = 0; iK < existingKids.Size; iK++)
                                                         {
-                                                            PdfDictionary type = existingKids.GetAsDict(iK);
-                                                            if (type != null)
+                                                            PdfDictionary kid = existingKids.GetAsDict(iK);
+                                                            if (kid != null)
                                                             {
-                                                                PdfObject obj = type.Get(PdfName.AS);
+                                                                PdfObject obj = kid.Get(PdfName.AS);
                                                                 if (obj != null)
                                                                 {
-                                                                    type.Put(PdfName.AS, new PdfName("Off"));
+                                                                    kid.Put(PdfName.AS, new PdfName("Off"));
                                                                 }
                                                             }
                                                         }
@@ -330,7 +330,7 @@ namespace SignTool
                                                             options.Add(new PdfString(exportValueString, "UnicodeBig"));
                                                             
                                                             //now set the state of the 'x' widget
-                                                            PdfDictionary ap = radiogroup.GetAsDict(PdfName.AP);
+                                                            PdfDictionary ap = radioWidget.GetAsDict(PdfName.AP);
                                                             // With an Opt array, the on-state is named by the
                                                             // option's index instead of the export value. The
                                                             // first key of the normal appearance dictionary is
@@ -377,7 +377,7 @@ namespace SignTool
                                                                 parent.Put(PdfName.DV, new PdfName(count.ToString()));
                                                                 parent.Put(PdfName.V, new PdfName(count.ToString()));
                                                                 //change the state of the 'x' widget by setting its AS to the new widget created by radio.RadioField;
-                                                                radiogroup.Put(PdfName.AS, new PdfName(count.ToString()));
+                                                                radioWidget.Put(PdfName.AS, new PdfName(count.ToString()));
                                                             }
 
                                                         }
@@ -393,11 +393,11 @@ namespace SignTool
                                                     }
                                                     
                                                     //now set the parent object by using its indirect reference
-                                                    existingKids.Add(radiogroup.IndirectReference);
+                                                    existingKids.Add(radioWidget.IndirectReference);
                                                     PdfDictionary dicOne = existingKids.GetAsDict(0);
-                                                    radiogroup.Put(iTextSharp.text.pdf.PdfName.PARENT, dicOne.Get(PdfName.PARENT));
+                                                    radioWidget.Put(iTextSharp.text.pdf.PdfName.PARENT, dicOne.Get(PdfName.PARENT));
                                                     //add the field
-                                                    _stamper.AddAnnotation(radiogroup, int.Parse(pageNo));
+                                                    _stamper.AddAnnotation(radioWidget, int.Parse(pageNo));
                                                     //remove the field from C/AP/Fields
                                                     PdfDictionary catalog = _reader.Catalog;
                                                     // The AcroForm dictionary may be an indirect object,
@@ -444,22 +444,22 @@ namespace SignTool
                                                     // The field flags and type are copied from the
                                                     // existing field, so the parent is still a
                                                     // radio-button field.
-                                                    parent.Put(PdfName.FF, fff);
+                                                    parent.Put(PdfName.FF, fieldFlags);
                                                     parent.Put(PdfName.FT, ft);
                                                     // The parent is a field, not a visible widget, so
                                                     // its Rect is removed.
                                                     parent.Remove(PdfName.RECT);
 
                                                     PdfArray parentKids = new PdfArray();
-                                                    parentKids.Add(fields.GetWidgetRef(0));
-                                                    parentKids.Add(radiogroup.IndirectReference);
+                                                    parentKids.Add(fieldItem.GetWidgetRef(0));
+                                                    parentKids.Add(radioWidget.IndirectReference);
                                                     parent.Put(PdfName.KIDS, parentKids);
 
                                                     // dicOne is the old widget's own dictionary, not the
                                                     // merged view. Field keys are stripped from it so
                                                     // they are inherited from the new parent instead of
                                                     // being defined twice.
-                                                    PdfDictionary dicOne = fields.GetValue(0);
+                                                    PdfDictionary dicOne = fieldItem.GetValue(0);
                                                     if (toolTip != string.Empty)
                                                         parent.Put(PdfName.TU, new PdfString(toolTip, "UnicodeBig"));
                                                     else
@@ -490,10 +490,10 @@ namespace SignTool
                                                     dicOne.Put(PdfName.PARENT, parent.IndirectReference);
                                                     // Both kids point to the new parent by indirect
                                                     // reference, which matches the parent's Kids array.
-                                                    radiogroup.Put(PdfName.PARENT, parent.IndirectReference);
+                                                    radioWidget.Put(PdfName.PARENT, parent.IndirectReference);
 
                                                     //now add the new radio button to the document
-                                                    _stamper.AddAnnotation(radiogroup, int.Parse(pageNo));
+                                                    _stamper.AddAnnotation(radioWidget, int.Parse(pageNo));
                                                     // The parent is added through AddAnnotation so it
                                                     // gets written to the output.
                                                     _stamper.AddAnnotation(parent, int.Parse(pageNo));
@@ -510,7 +510,7 @@ namespace SignTool
                                         {
                                             //as this is the first radio button then lets create the radio group
                                             PdfFormField radioGroup = radio.GetRadioGroup(true, false);
-                                            radioGroup.AddKid(radiogroup);
+                                            radioGroup.AddKid(radioWidget);
                                             if (toolTip != string.Empty)
                                                 radioGroup.UserName = toolTip;
                                             // The group default follows the dialog's checked
@@ -650,10 +650,10 @@ namespace SignTool
                                         if (CheckRadioGroupExists(radioFieldName, _reader))
                                         {
                                             AcroFields form = _stamper.AcroFields;
-                                            AcroFields.Item fields = form.GetFieldItem(radioFieldName);
+                                            AcroFields.Item fieldItem = form.GetFieldItem(radioFieldName);
 
-                                            PdfDictionary merged = fields.GetMerged(0);
-                                            PdfNumber fff = merged.GetAsNumber(PdfName.FF);
+                                            PdfDictionary merged = fieldItem.GetMerged(0);
+                                            PdfNumber fieldFlags = merged.GetAsNumber(PdfName.FF);
                                                 PdfObject dv = merged.Get(PdfName.DV);
                                                 PdfObject v = merged.Get(PdfName.V);
                                                 PdfObject ft = merged.Get(PdfName.FT);
@@ -704,7 +704,7 @@ namespace SignTool
                                                         
                                                         radio.OnValue = arrTemp[2];
                                                         radio.Box = new iTextSharp.text.Rectangle(fieldXPos, height - fieldYPos2, fieldXPos2, height - fieldYPos);
-                                                        radio.CheckType = 2;
+                                                        radio.CheckType = RadioCheckField.TYPE_CIRCLE;
                                                         radio.BackgroundColor = GrayColor.GRAYWHITE;
                                                         radio.BorderColor = GrayColor.GRAYBLACK;
                                                         radio.Visibility = PdfAnnotation.FLAGS_PRINT;
@@ -720,13 +720,13 @@ namespace SignTool
                                                         {
                                                             for (int iK = 0; iK < existingKids.Size; iK++)
                                                             {
-                                                                PdfDictionary type = existingKids.GetAsDict(iK);
-                                                                if (type != null)
+                                                                PdfDictionary kid = existingKids.GetAsDict(iK);
+                                                                if (kid != null)
                                                                 {
-                                                                    PdfObject obj = type.Get(PdfName.AS);
+                                                                    PdfObject obj = kid.Get(PdfName.AS);
                                                                     if (obj != null)
                                                                     {
-                                                                        type.Put(PdfName.AS, new PdfName("Off"));
+                                                                        kid.Put(PdfName.AS, new PdfName("Off"));
                                                                     }
                                                                 }
                                                             }
@@ -836,7 +836,7 @@ namespace SignTool
                                                             parent.Put(PdfName.V, v);
                                                         }
                                                     }
-                                                    parent.Put(PdfName.FF, fff);
+                                                    parent.Put(PdfName.FF, fieldFlags);
                                                     parent.Put(PdfName.FT, ft);
                                                     parent.Remove(PdfName.RECT);
 
@@ -844,7 +844,7 @@ namespace SignTool
                                                     // entry's widget is appended, and the Kids array is
                                                     // written back to the parent on every pass.
                                                     PdfArray parentKids = new PdfArray();
-                                                    parentKids.Add(fields.GetWidgetRef(0));
+                                                    parentKids.Add(fieldItem.GetWidgetRef(0));
                                                     PdfFormField field = null;
                                                     for (int i = 0; i < _radioBtnList.Count; i++)
                                                     {
@@ -872,7 +872,7 @@ namespace SignTool
 
                                                         radio.OnValue = arrTemp[2];
                                                         radio.Box = new iTextSharp.text.Rectangle(fieldXPos, height - fieldYPos2, fieldXPos2, height - fieldYPos);
-                                                        radio.CheckType = 2;
+                                                        radio.CheckType = RadioCheckField.TYPE_CIRCLE;
                                                         radio.BackgroundColor = GrayColor.GRAYWHITE;
                                                         radio.BorderColor = GrayColor.GRAYBLACK;
                                                         radio.Visibility = PdfAnnotation.FLAGS_PRINT;
@@ -882,7 +882,7 @@ namespace SignTool
                                                         parentKids.Add(field.IndirectReference);
                                                         parent.Put(PdfName.KIDS, parentKids);
 
-                                                        PdfDictionary dicOne = fields.GetValue(0);
+                                                        PdfDictionary dicOne = fieldItem.GetValue(0);
                                                         if (toolTip != string.Empty)
                                                             parent.Put(PdfName.TU, new PdfString(toolTip, "UnicodeBig"));
                                                         else
@@ -1015,7 +1015,7 @@ namespace SignTool
                 
 
             }
-            catch(Exception eEnableHighlight)
+            catch(Exception ex)
             {
 
                 // Every failure in this method, including parse errors and bad entry strings, ends
@@ -1023,7 +1023,7 @@ namespace SignTool
                 // is the last step of each path. A stamper made before the failure writes into a
                 // memory stream that is disposed by now, so it is dropped, not closed below.
                 _stamper = null;
-                MessageBox.Show("ixsaLia Signer is unable to complete this operation. The problem is " + eEnableHighlight.Message, "ixsaLia Signer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ixsaLia Signer is unable to complete this operation. The problem is " + ex.Message, "ixsaLia Signer", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
             finally

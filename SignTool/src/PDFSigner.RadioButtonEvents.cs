@@ -85,9 +85,9 @@ namespace SignTool
                 // left/bottom/right/top in points, 9 page, 10 control bounds, 11 kid index, 12
                 // actual export value, 13 field name. A ';' inside any value shifts every later
                 // index, so keep the order in step with the readers.
-                string bkwards = exportValue + ";" + radioBtn.Checked + ";" + toolTip + ";" + isUnison + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";"
+                string tagText = exportValue + ";" + radioBtn.Checked + ";" + toolTip + ";" + isUnison + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";"
                             + fldPosition.Top + ";" + pageNumber + ";" + radioBtn.Bounds + ";" + kidIndex + ";" + actualExportvalue + ";" + fieldName;
-                radioBtn.Tag = bkwards;
+                radioBtn.Tag = tagText;
                 radioBtn.AutoSize = false;
                 radioBtn.BackColor = Color.White;
                 return radioBtn;
@@ -126,7 +126,7 @@ namespace SignTool
 
                 string[] props = radioBtn.Tag.ToString().Split(new char[] { ';' });
 
-                string fieldName = Convert.ToString(props[3]);
+                string unisonFlag = Convert.ToString(props[3]);
 
                 // Shows the tooltip (Tag index 2) 20 px above the control for 500 ms.
                 tip.Show(props[2], radioBtn, 0, -20, Value);
