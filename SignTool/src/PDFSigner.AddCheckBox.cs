@@ -196,11 +196,11 @@ namespace SignTool
                 if (locked)
                 {
                     // A locked box keeps the print flag.
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
+                    checkboxAnnot.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
                 }
                 else
                 {
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bit 4
+                    checkboxAnnot.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bit 4
                 }
                 
 				// The widget points to its parent field here, and the field lists it in Kids
@@ -247,11 +247,11 @@ namespace SignTool
 				
                 if (locked)
                 {
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
+                    checkboxAnnot.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_LOCKED | iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bits 128 and 4
                 }
                 else
                 {
-                    checkboxAnnot.Flags = (int)iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bit 4
+                    checkboxAnnot.Flags = iTextSharp.text.pdf.PdfAnnotation.FLAGS_PRINT; // bit 4
                 }
 
 				if (chk_isSelected)
@@ -274,7 +274,7 @@ namespace SignTool
 				// The merged dictionary mixes field and widget keys, so flags, values and type are
 				// read from the existing field before any of them is moved or removed.
 				PdfDictionary value = checkboxFields.GetMerged(0);
-				PdfNumber fld = value.GetAsNumber(PdfName.FF);
+				PdfNumber fieldFlags = value.GetAsNumber(PdfName.FF);
 				PdfObject dv = value.Get(PdfName.DV);
 				PdfObject v = value.Get(PdfName.V);
 				PdfObject ft = value.Get(PdfName.FT);
@@ -432,68 +432,68 @@ namespace SignTool
                     
                     // This becomes the new parent field: name, tooltip, value, flags and type move
                     // here from the merged dictionary, which is kept as the first kid.
-                    PdfAnnotation checkboxAnnot1 = new PdfAnnotation(_stamper.Writer, rt);
-                    checkboxAnnot1.Put(PdfName.T, new PdfString(checkBoxName, PdfObject.TEXT_UNICODE));
-                    checkboxAnnot1.Put(PdfName.TU, new PdfString(checkBoxUserName, PdfObject.TEXT_UNICODE));
+                    PdfAnnotation parentField = new PdfAnnotation(_stamper.Writer, rt);
+                    parentField.Put(PdfName.T, new PdfString(checkBoxName, PdfObject.TEXT_UNICODE));
+                    parentField.Put(PdfName.TU, new PdfString(checkBoxUserName, PdfObject.TEXT_UNICODE));
 
                     if(_checkBoxState)
                     {
-                      checkboxAnnot1.Put(PdfName.DV, new PdfName(onState));                                             
-						checkboxAnnot1.Put (PdfName.V, new iTextSharp.text.pdf.PdfName (onState));
+                      parentField.Put(PdfName.DV, new PdfName(onState));                                             
+						parentField.Put(PdfName.V, new iTextSharp.text.pdf.PdfName(onState));
                     }
                     else
                     {
 						if (dv != null) {
 							if (dv.ToString ().Substring (1) != checkBoxValue) {
-								checkboxAnnot1.Put (PdfName.DV, dv);
+								parentField.Put(PdfName.DV, dv);
 							}
 						}
 						if (v != null) {
-							checkboxAnnot1.Put (PdfName.V, v);
+							parentField.Put(PdfName.V, v);
 							if (v.ToString ().Substring (1) == checkBoxValue) {
 								checkboxAnnot.AppearanceState = checkBoxValue;
 							}
 						}
                     }					
-                    checkboxAnnot1.Put(PdfName.FF, fld);
-					checkboxAnnot1.Put (PdfName.FT, ft);
+                    parentField.Put(PdfName.FF, fieldFlags);
+					parentField.Put(PdfName.FT, ft);
 
 					// A field with no widget of its own carries no rectangle.
-					checkboxAnnot1.Remove(PdfName.RECT);
+					parentField.Remove(PdfName.RECT);
                  
                     PdfArray ar = new PdfArray();
                     // Kids holds the original widget first and the new one second.
                     ar.Add(checkboxFields.GetWidgetRef(0));
                     ar.Add(checkboxAnnot.IndirectReference);
-                    checkboxAnnot1.Put(PdfName.KIDS, ar);
+                    parentField.Put(PdfName.KIDS, ar);
 
 					PdfDictionary merged = checkboxFields.GetValue (0);
                     if (toolTip != string.Empty)
                     {
-						checkboxAnnot1.Put(PdfName.TU, new PdfString(checkBoxUserName, PdfObject.TEXT_UNICODE));
+						parentField.Put(PdfName.TU, new PdfString(checkBoxUserName, PdfObject.TEXT_UNICODE));
                     }
                     else
                     {
                         PdfString pString = merged.GetAsString(PdfName.TU);
                         if (pString != null)
                         {
-                            checkboxAnnot1.Put(PdfName.TU, pString);
+                            parentField.Put(PdfName.TU, pString);
                         }
                     }
                     
 					// The original widget is switched Off unless its export value matches the
 					// selected value.
-					PdfDictionary downState = merged.GetAsDict(PdfName.AP).GetAsDict(PdfName.N);
-					foreach (PdfName onStateName in downState.Keys)
+					PdfDictionary normalAppearances = merged.GetAsDict(PdfName.AP).GetAsDict(PdfName.N);
+					foreach (PdfName onStateName in normalAppearances.Keys)
 					{
 						if (onStateName.ToString() != "/Off")
 						{
-							string checkBoxoffState = onStateName.ToString();
+							string checkBoxOnState = onStateName.ToString();
 							if (chk_isSelected)
 							{
-								if (onState == checkBoxoffState.Substring(1))
+								if (onState == checkBoxOnState.Substring(1))
 								{
-									merged.Put(PdfName.AS, new PdfName(checkBoxoffState.Substring(1)));
+									merged.Put(PdfName.AS, new PdfName(checkBoxOnState.Substring(1)));
 								}
 								else
 								{
@@ -510,15 +510,15 @@ namespace SignTool
 					merged.Remove(PdfName.T);
 					merged.Remove(PdfName.TU);
 					merged.Remove(PdfName.FT);
-					merged.Put(PdfName.PARENT, checkboxAnnot1.IndirectReference);
+					merged.Put(PdfName.PARENT, parentField.IndirectReference);
 
-					checkboxAnnot.Put(PdfName.PARENT, checkboxAnnot1.IndirectReference);
+					checkboxAnnot.Put(PdfName.PARENT, parentField.IndirectReference);
 
 					// Only widgets belong in the page Annots array, yet AddAnnotation also adds
 					// the parent; the last entry is removed to undo that, so the order of these
 					// two calls matters.
 					_stamper.AddAnnotation(checkboxAnnot, Int32.Parse(nPage));
-					_stamper.AddAnnotation(checkboxAnnot1, Int32.Parse(nPage));
+					_stamper.AddAnnotation(parentField, Int32.Parse(nPage));
 
 					PdfDictionary pdfpage= _reader.GetPageN(Int32.Parse(nPage));
 					PdfArray ark = pdfpage.GetAsArray(PdfName.ANNOTS);

@@ -49,13 +49,13 @@ namespace SignTool
                 _PdfPageNo = hToolcmbNavigation.SelectedItem.ToString();
                 // The page number comes from the text of the navigation combo item, so that text
                 // must parse as an int. A non-numeric item throws, and the outer catch reports it.
-                iTextSharp.text.Rectangle reactan = sizeReader.GetPageSizeWithRotation(int.Parse(_PdfPageNo));
+                iTextSharp.text.Rectangle pageSize = sizeReader.GetPageSizeWithRotation(int.Parse(_PdfPageNo));
                 int pageRotation = sizeReader.GetPageRotation(int.Parse(_PdfPageNo));
 
                 // These are the page extents after rotation, so on a page rotated by 90 the width
                 // and height are swapped compared with the unrotated media box.
-                float PdfPageHeight = reactan.Top - reactan.Bottom;
-                float PdfPageWidth = reactan.Right - reactan.Left;
+                float PdfPageHeight = pageSize.Top - pageSize.Bottom;
+                float PdfPageWidth = pageSize.Right - pageSize.Left;
 
                 // Clamps the far corner to the page so the box cannot extend past the right or top
                 // edge. The near corner is not clamped.
@@ -254,7 +254,7 @@ namespace SignTool
                                 checkWidget.MKRotation = pageRotation;
                                 // A flags value of 4 is the annotation Print flag, so the box
                                 // prints.
-                                checkWidget.Flags = 4;
+                                checkWidget.Flags = PdfAnnotation.FLAGS_PRINT;
 
                                 checkWidget.Put(PdfName.PARENT, checkBox.IndirectReference);
 
@@ -309,7 +309,7 @@ namespace SignTool
                                 checkWidget.MKBackgroundColor = BaseColor.WHITE;
                                 checkWidget.MKBorderColor = BaseColor.BLACK;
                                 checkWidget.MKRotation = pageRotation;
-                                checkWidget.Flags = 4;
+                                checkWidget.Flags = PdfAnnotation.FLAGS_PRINT;
                                 if (isCheck)
                                 {
                                     if (strFieldProperties[8] == "True")
@@ -332,7 +332,7 @@ namespace SignTool
                                 // parent if one has to be built.
                                 PdfDictionary dictionary = item.GetMerged(0);
                                 PdfNumber ff_flag = dictionary.GetAsNumber(PdfName.FF);
-                                PdfObject opt_value = dictionary.Get(PdfName.DV);
+                                PdfObject defaultValue = dictionary.Get(PdfName.DV);
                                 PdfObject field_value = dictionary.Get(PdfName.V);
                                 PdfObject field_type = dictionary.Get(PdfName.FT);
 
@@ -427,7 +427,7 @@ namespace SignTool
                                                 parent.Put(PdfName.DV, new PdfName(exportValue));
                                             parent.Put(PdfName.V, new PdfName(exportValue));
                                         }
-                                        else if (opt_value != null)
+                                        else if (defaultValue != null)
                                         {
                                             // When unchecked and a default exists, the default is
                                             // dropped. The new widget is shown on only when it is
@@ -500,29 +500,29 @@ namespace SignTool
                                     // A new parent field is built. /T, /TU, /FF, /FT, /V and /DV
                                     // move here from the old combined field and widget dictionary,
                                     // and both the old and new widgets become its kids.
-                                    PdfAnnotation widget = new PdfAnnotation(_stamper.Writer, fieldRect);
-                                    widget.Put(PdfName.T, new PdfString(chkBoxFieldName, "UnicodeBig"));
-                                    widget.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
+                                    PdfAnnotation parentField = new PdfAnnotation(_stamper.Writer, fieldRect);
+                                    parentField.Put(PdfName.T, new PdfString(chkBoxFieldName, "UnicodeBig"));
+                                    parentField.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
                                     // The checked state comes from the dialog's
                                     // ChkBoxCheckedState, not from the list entry as isCheck does.
                                     if (objInsertCheck.ChkBoxCheckedState)
                                     {
-                                        widget.Put(PdfName.DV, new PdfName(exportValue));
-                                        widget.Put(PdfName.V, new PdfName(exportValue));
+                                        parentField.Put(PdfName.DV, new PdfName(exportValue));
+                                        parentField.Put(PdfName.V, new PdfName(exportValue));
                                     }
                                     else
                                     {
-                                        if (opt_value != null)
+                                        if (defaultValue != null)
                                         {
                                             // The old default is copied only when it names a
                                             // different export value than the new box.
-                                            if (opt_value.ToString().Substring(1) != exportValue)
-                                                widget.Put(PdfName.DV, opt_value);
+                                            if (defaultValue.ToString().Substring(1) != exportValue)
+                                                parentField.Put(PdfName.DV, defaultValue);
                                         }
 
                                         if (field_value != null)
                                         {
-                                            widget.Put(PdfName.V, field_value);
+                                            parentField.Put(PdfName.V, field_value);
 
                                             if (field_value.ToString().Substring(1) == exportValue)
                                             {
@@ -533,15 +533,15 @@ namespace SignTool
 
                                     }
                                     // Null entries here come from GetMerged finding no /FF or /FT.
-                                    widget.Put(PdfName.FF, ff_flag);
-                                    widget.Put(PdfName.FT, field_type);
+                                    parentField.Put(PdfName.FF, ff_flag);
+                                    parentField.Put(PdfName.FT, field_type);
                                     // A field with no widget of its own carries no rectangle, so
                                     // the /Rect set by the constructor is removed.
-                                    widget.Remove(PdfName.RECT);
+                                    parentField.Remove(PdfName.RECT);
                                     PdfArray kids = new PdfArray();
                                     kids.Add(item.GetWidgetRef(0));
                                     kids.Add(checkWidget.IndirectReference);
-                                    widget.Put(PdfName.KIDS, kids);
+                                    parentField.Put(PdfName.KIDS, kids);
 
                                     // This is the old combined dictionary, which is now reduced to
                                     // a widget. With a tooltip in the dialog, the field's /TU
@@ -549,14 +549,14 @@ namespace SignTool
                                     PdfDictionary pdfDict = item.GetValue(0);
                                     if (objInsertCheck.ChkBoxToolTip != string.Empty)
                                     {
-                                        widget.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
+                                        parentField.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
                                     }
                                     else
                                     {
 
                                         PdfString tu_value = pdfDict.GetAsString(PdfName.TU);
                                         if (tu_value != null)
-                                            widget.Put(PdfName.TU, tu_value);
+                                            parentField.Put(PdfName.TU, tu_value);
                                     }
 
 
@@ -594,15 +594,15 @@ namespace SignTool
                                     pdfDict.Remove(PdfName.T);
                                     pdfDict.Remove(PdfName.TU);
                                     pdfDict.Remove(PdfName.FT);
-                                    pdfDict.Put(PdfName.PARENT, widget.IndirectReference);
-                                    checkWidget.Put(PdfName.PARENT, widget.IndirectReference);
+                                    pdfDict.Put(PdfName.PARENT, parentField.IndirectReference);
+                                    checkWidget.Put(PdfName.PARENT, parentField.IndirectReference);
 
 
                                     // The order matters because of the removal below: the parent
                                     // widget is the last annotation added, so it is the one taken
                                     // off the page's /Annots.
                                     _stamper.AddAnnotation(checkWidget, int.Parse(_PdfPageNo));
-                                    _stamper.AddAnnotation(widget, int.Parse(_PdfPageNo));
+                                    _stamper.AddAnnotation(parentField, int.Parse(_PdfPageNo));
                                     // The page dictionary from _reader is the one the stamper
                                     // writes, so removing the last /Annots entry drops the
                                     // non-widget parent from the page while it stays reachable
@@ -833,7 +833,7 @@ namespace SignTool
                                     checkWidget.MKBackgroundColor = BaseColor.WHITE;
                                     checkWidget.MKBorderColor = BaseColor.BLACK;
                                     checkWidget.MKRotation = pageRotation;
-                                    checkWidget.Flags = 4;
+                                    checkWidget.Flags = PdfAnnotation.FLAGS_PRINT;
 
                                     checkWidget.Put(PdfName.PARENT, checkBox.IndirectReference);
 
@@ -919,7 +919,7 @@ namespace SignTool
                                 // single-box join, done for each list entry.
                                 PdfDictionary dictionary = groupitem.GetMerged(0);
                                 PdfNumber ff_flag = dictionary.GetAsNumber(PdfName.FF);
-                                PdfObject opt_value = dictionary.Get(PdfName.DV);
+                                PdfObject defaultValue = dictionary.Get(PdfName.DV);
                                 PdfObject field_value = dictionary.Get(PdfName.V);
                                 PdfObject field_type = dictionary.Get(PdfName.FT);
 
@@ -963,7 +963,7 @@ namespace SignTool
                                         checkWidget.MKBackgroundColor = BaseColor.WHITE;
                                         checkWidget.MKBorderColor = BaseColor.BLACK;
                                         checkWidget.MKRotation = pageRotation;
-                                        checkWidget.Flags = 4;
+                                        checkWidget.Flags = PdfAnnotation.FLAGS_PRINT;
                                         if (isCheck)
                                         {
                                             checkWidget.AppearanceState = exportValue;
@@ -1044,15 +1044,15 @@ namespace SignTool
                                                 parent.Put(PdfName.DV, new PdfName(exportValue));
                                                 parent.Put(PdfName.V, new PdfName(exportValue));
                                             }
-                                            else if (opt_value != null)
+                                            else if (defaultValue != null)
                                             {
                                                 string fld_value = string.Empty;
-                                                string opt = (opt_value.ToString().Substring(1));
+                                                string defaultName = (defaultValue.ToString().Substring(1));
                                                 // The default is cleared only when it equals this
                                                 // entry's export value. The value shown is then the
                                                 // export value of the last entry marked default,
                                                 // falling back to the field's current value.
-                                                if (opt == strFieldPropertiesLocal[2])
+                                                if (defaultName == strFieldPropertiesLocal[2])
                                                 {
                                                     parent.Remove(PdfName.DV);
                                                     for (int i = 0; i < listFields.Count; i++)
@@ -1097,32 +1097,32 @@ namespace SignTool
                                     // The combined field is split here as in the single-box path.
                                     // The old widget comes first in /Kids, followed by one new
                                     // widget per entry.
-                                    PdfAnnotation widget = new PdfAnnotation(_stamper.Writer, fieldRect);
-                                    widget.Put(PdfName.T, new PdfString(chkBoxFieldNameAll, "UnicodeBig"));
-                                    widget.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
+                                    PdfAnnotation parentField = new PdfAnnotation(_stamper.Writer, fieldRect);
+                                    parentField.Put(PdfName.T, new PdfString(chkBoxFieldNameAll, "UnicodeBig"));
+                                    parentField.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
 
                                     if (isCheck)
                                     {
-                                        widget.Put(PdfName.DV, new PdfName(exportValue));
-                                        widget.Put(PdfName.V, new PdfName(exportValue));
+                                        parentField.Put(PdfName.DV, new PdfName(exportValue));
+                                        parentField.Put(PdfName.V, new PdfName(exportValue));
                                     }
                                     else
                                     {
-                                        if (opt_value != null)
+                                        if (defaultValue != null)
                                         {
-                                            if (opt_value.ToString().Substring(1) != chkBoxExportValue)
-                                                widget.Put(PdfName.DV, opt_value);
+                                            if (defaultValue.ToString().Substring(1) != chkBoxExportValue)
+                                                parentField.Put(PdfName.DV, defaultValue);
                                         }
 
                                         if (field_value != null)
                                         {
-                                            widget.Put(PdfName.V, field_value);
+                                            parentField.Put(PdfName.V, field_value);
                                         }
 
                                     }
-                                    widget.Put(PdfName.FF, ff_flag);
-                                    widget.Put(PdfName.FT, field_type);
-                                    widget.Remove(PdfName.RECT);
+                                    parentField.Put(PdfName.FF, ff_flag);
+                                    parentField.Put(PdfName.FT, field_type);
+                                    parentField.Remove(PdfName.RECT);
                                     PdfArray kids = new PdfArray();
                                     kids.Add(groupitem.GetWidgetRef(0));
 
@@ -1167,7 +1167,7 @@ namespace SignTool
                                         checkWidget.MKBackgroundColor = BaseColor.WHITE;
                                         checkWidget.MKBorderColor = BaseColor.BLACK;
                                         checkWidget.MKRotation = pageRotation;
-                                        checkWidget.Flags = 4;
+                                        checkWidget.Flags = PdfAnnotation.FLAGS_PRINT;
 
                                         checkWidget.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, exportValue, onn);
                                         checkWidget.SetAppearance(PdfAnnotation.APPEARANCE_NORMAL, "Off", app);
@@ -1217,7 +1217,7 @@ namespace SignTool
 
                                         // /Kids is written again on every pass. Each pass holds
                                         // the same array, so the final array has every widget.
-                                        widget.Put(PdfName.KIDS, kids);
+                                        parentField.Put(PdfName.KIDS, kids);
 
                                         // This runs once per entry against the same old widget
                                         // dictionary. The removals repeat without effect after the
@@ -1225,14 +1225,14 @@ namespace SignTool
                                         PdfDictionary pdfDict = groupitem.GetValue(0);
                                         if (chkBoxUserName != string.Empty)
                                         {
-                                            widget.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
+                                            parentField.Put(PdfName.TU, new PdfString(chkBoxUserName, "UnicodeBig"));
                                         }
                                         else
                                         {
 
                                             PdfString tu_value = pdfDict.GetAsString(PdfName.TU);
                                             if (tu_value != null)
-                                                widget.Put(PdfName.TU, tu_value);
+                                                parentField.Put(PdfName.TU, tu_value);
                                         }
 
                                         PdfDictionary ap = pdfDict.GetAsDict(PdfName.AP);
@@ -1263,8 +1263,8 @@ namespace SignTool
                                         pdfDict.Remove(PdfName.T);
                                         pdfDict.Remove(PdfName.TU);
                                         pdfDict.Remove(PdfName.FT);
-                                        pdfDict.Put(PdfName.PARENT, widget.IndirectReference);
-                                        checkWidget.Put(PdfName.PARENT, widget.IndirectReference);
+                                        pdfDict.Put(PdfName.PARENT, parentField.IndirectReference);
+                                        checkWidget.Put(PdfName.PARENT, parentField.IndirectReference);
 
 
                                         _stamper.AddAnnotation(checkWidget, int.Parse(_PdfPageNo));
@@ -1275,7 +1275,7 @@ namespace SignTool
                                     // The parent is added last so that the removal of the last
                                     // /Annots entry takes it off the page, as in the single-box
                                     // path.
-                                    _stamper.AddAnnotation(widget, int.Parse(_PdfPageNo));
+                                    _stamper.AddAnnotation(parentField, int.Parse(_PdfPageNo));
 
                                     PdfDictionary pg1 = this._reader.GetPageN(int.Parse(_PdfPageNo));
                                     PdfArray arr1 = pg1.GetAsArray(PdfName.ANNOTS);
