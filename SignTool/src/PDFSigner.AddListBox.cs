@@ -53,24 +53,24 @@ namespace SignTool
             // italic, 3 both). Any other text falls back to regular.
             if (_fontstyle.ToLower() == "bold italic")
             {
-                _fontstyleValue = 3; // Bold Italic
+                _fontstyleValue = iTextSharp.text.Font.BOLDITALIC; // Bold Italic
             }
             else if (_fontstyle.ToLower() == "bold")
             {
-                _fontstyleValue = 1; // Bold
+                _fontstyleValue = iTextSharp.text.Font.BOLD; // Bold
             }
             else if (_fontstyle.ToLower() == "italic")
             {
-                _fontstyleValue = 2; // Italic
+                _fontstyleValue = iTextSharp.text.Font.ITALIC; // Italic
             }
             else
             {
-                _fontstyleValue = 0; // Regular
+                _fontstyleValue = iTextSharp.text.Font.NORMAL; // Regular
             }
 
             // Default appearance string in the PDF form "/Font size Tf" followed by the colour
             // operator text supplied by the caller, for example "/Helv 12 Tf " + _fontcolor.
-            string _newRadiobtnTextboxDAvalue = "/" + _fontName + " " + _fontSize + " Tf " + _fontcolor;
+            string defaultAppearance = "/" + _fontName + " " + _fontSize + " Tf " + _fontcolor;
 
             _reader = null;
             if (_secureWithOpenPwd)
@@ -101,7 +101,7 @@ namespace SignTool
             // measured from the top, so both y values are flipped against the page height. For
             // example, with height 792, y1 = 100 and y2 = 130, the widget spans bottom 662 to top
             // 692.
-            Rectangle _textBoxrect = new Rectangle(x1, height - y2, x2, height - y1);
+            Rectangle fieldRect = new Rectangle(x1, height - y2, x2, height - y1);
             string _tempPath = Path.GetTempPath();
 
             if (!Directory.Exists(_tempPath))
@@ -147,26 +147,26 @@ namespace SignTool
 
                 // The TextField is used only as an appearance and choice-field builder; its box is
                 // reassigned for each widget below.
-                TextField radioButton = new TextField(_stamper.Writer, _textBoxrect, _ListboxName);
+                TextField listField = new TextField(_stamper.Writer, fieldRect, _ListboxName);
             
 
 
             if (_isMultiSelect)
             {
-                radioButton.Options = iTextSharp.text.pdf.TextField.MULTISELECT;
+                listField.Options = iTextSharp.text.pdf.TextField.MULTISELECT;
             }
-            radioButton.ChoiceExports = exportValues;
-            radioButton.Choices = _ListBoxitems;
-            radioButton.ChoiceSelection = CurrentSelectedIndex;
+            listField.ChoiceExports = exportValues;
+            listField.Choices = _ListBoxitems;
+            listField.ChoiceSelection = CurrentSelectedIndex;
 
-            radioButton.Rotation = rotation;
-            radioButton.FontSize = _fontSize;
-            radioButton.Font = fontCodeToUse;
-            radioButton.TextColor = new BaseColor(clr);
+            listField.Rotation = rotation;
+            listField.FontSize = _fontSize;
+            listField.Font = fontCodeToUse;
+            listField.TextColor = new BaseColor(clr);
 
             // The appearance stream is built once from the TextField and reused for the new
             // widget. It is rebuilt per kid when widgets are added to an existing field.
-            PdfFormField field = radioButton.GetListField();
+            PdfFormField field = listField.GetListField();
             PdfObject mergedAppearance = field.Get(PdfName.AP);
 
 
@@ -197,7 +197,7 @@ namespace SignTool
             // anything is written.
             listbox.ValueAsString = _ListBoxitems[CurrentSelectedIndex];
             listbox.DefaultValueAsString = _ListBoxitems[_selectedIndex];
-            listbox.Put(PdfName.DA, new PdfString(_newRadiobtnTextboxDAvalue.ToString(), PdfObject.UNICODE));
+            listbox.Put(PdfName.DA, new PdfString(defaultAppearance, PdfObject.UNICODE));
 
 
             #region Support Exports
@@ -236,14 +236,14 @@ namespace SignTool
             // same name.
             if (item == null)
             {
-                PdfAnnotation btn = new PdfAnnotation(_stamper.Writer, _textBoxrect);
+                PdfAnnotation btn = new PdfAnnotation(_stamper.Writer, fieldRect);
                 btn.Put(PdfName.TYPE, PdfName.ANNOT);
                 btn.Put(PdfName.SUBTYPE, PdfName.WIDGET);
 
                 btn.Put(PdfName.PARENT, listbox.IndirectReference);
                 btn.Put(PdfName.AP, mergedAppearance);
 
-                btn.Put(PdfName.DA, new PdfString(_newRadiobtnTextboxDAvalue.ToString(), PdfObject.UNICODE));
+                btn.Put(PdfName.DA, new PdfString(defaultAppearance, PdfObject.UNICODE));
 
 
 
@@ -275,10 +275,10 @@ namespace SignTool
             {
                 _listBoxDirty = false;
 
-                PdfAnnotation btn = new PdfAnnotation(_stamper.Writer, _textBoxrect);
+                PdfAnnotation btn = new PdfAnnotation(_stamper.Writer, fieldRect);
                 btn.Put(PdfName.TYPE, PdfName.ANNOT);
                 btn.Put(PdfName.SUBTYPE, PdfName.WIDGET);
-                btn.Put(PdfName.DA, new PdfString(_newRadiobtnTextboxDAvalue.ToString(), PdfObject.UNICODE));
+                btn.Put(PdfName.DA, new PdfString(defaultAppearance, PdfObject.UNICODE));
                 btn.Put(PdfName.AP, mergedAppearance);
                 if (locked)
                 {
@@ -291,36 +291,36 @@ namespace SignTool
                 btn.MKBackgroundColor = iTextSharp.text.BaseColor.WHITE;
                 btn.MKRotation = rotation;
                 PdfDictionary merged = item.GetMerged(0);
-                PdfNumber ff = (PdfNumber)merged.GetAsNumber(PdfName.FF);
-                PdfString da = (PdfString)merged.GetAsString(PdfName.DA);
+                PdfNumber ff = merged.GetAsNumber(PdfName.FF);
+                PdfString da = merged.GetAsString(PdfName.DA);
                 PdfArray i = merged.GetAsArray(PdfName.I);
 
                 // With export values, V and DV hold export values, as on a new field.
                 string newSelectedValue = exportValues != null ? exportValues[CurrentSelectedIndex] : _ListBoxitems[CurrentSelectedIndex];
                 string defaultValue = exportValues != null ? exportValues[_selectedIndex] : _ListBoxitems[_selectedIndex];
 
-                PdfDictionary kidsProperty = merged.GetAsDict(PdfName.PARENT);
+                PdfDictionary parent = merged.GetAsDict(PdfName.PARENT);
 
                 // The existing widget already points to a separate parent field, so field-level
                 // values (tooltip, flags, options, values, selection) are written on that parent
                 // and the new widget is appended to its kids.
-                if (kidsProperty != null)
+                if (parent != null)
                 {
 
 
                     if (_ToolTip != string.Empty)
                     {
-                        kidsProperty.Put(PdfName.TU, new PdfString(_ToolTip, PdfObject.UNICODE));
+                        parent.Put(PdfName.TU, new PdfString(_ToolTip, PdfObject.UNICODE));
                     }
 
 
                     if (_isMultiSelect)
                     {
-                        kidsProperty.Put(PdfName.FF, new PdfNumber(PdfFormField.FF_MULTISELECT));
+                        parent.Put(PdfName.FF, new PdfNumber(PdfFormField.FF_MULTISELECT));
                     }
                     else
                     {
-                        kidsProperty.Put(PdfName.FF, new PdfNumber(0));
+                        parent.Put(PdfName.FF, new PdfNumber(0));
                     }
 
 
@@ -332,10 +332,10 @@ namespace SignTool
 
                     // Opt holds the display strings, or with export values the export/display
                     // pairs built on listbox above.
-                    kidsProperty.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
-                    kidsProperty.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
-                    kidsProperty.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
-                    kidsProperty.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));
+                    parent.Put(PdfName.OPT, exportValues != null ? listbox.GetAsArray(PdfName.OPT) : new PdfArray(iArrayList));
+                    parent.Put(PdfName.DV, new PdfString(defaultValue, PdfObject.UNICODE));
+                    parent.Put(PdfName.V, new PdfString(newSelectedValue, PdfObject.UNICODE));
+                    parent.Put(PdfName.I, new PdfArray(new PdfNumber(CurrentSelectedIndex)));
 
 
                     //Internal kids array refrenced to Text field widget
@@ -344,7 +344,7 @@ namespace SignTool
 
                     // The parent reference for the new widget is copied from the first kid. This
                     // relies on the first entry in Kids being a dictionary that carries Parent.
-                    PdfDictionary btnLevelID = (PdfDictionary)kidsArray.GetAsDict(0);
+                    PdfDictionary btnLevelID = kidsArray.GetAsDict(0);
 
                     btn.Put(PdfName.PARENT, btnLevelID.Get(PdfName.PARENT));
 
@@ -366,7 +366,7 @@ namespace SignTool
                             // Rect numbers are parsed with the invariant culture so the decimal separator
                             // does not depend on the machine's culture.
                             Rectangle newRec = new Rectangle(float.Parse(rect[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(rect[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
-                            radioButton.Box = newRec;
+                            listField.Box = newRec;
 
 
 
@@ -377,15 +377,15 @@ namespace SignTool
                                 clr = System.Drawing.ColorTranslator.FromHtml("#" + splitDA[0]);
                                 fontToUse = iTextSharp.text.FontFactory.GetFont(splitDA[1], float.Parse(splitDA[2], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToInt32(splitDA[3]));
                                 fontCodeToUse = fontToUse.BaseFont;
-                                radioButton.Font = fontCodeToUse;
-                                radioButton.FontSize = float.Parse(splitDA[2], System.Globalization.CultureInfo.InvariantCulture);
-                                radioButton.TextColor = new BaseColor(clr);
+                                listField.Font = fontCodeToUse;
+                                listField.FontSize = float.Parse(splitDA[2], System.Globalization.CultureInfo.InvariantCulture);
+                                listField.TextColor = new BaseColor(clr);
 
                             }
 
 
 
-                            PdfFormField FieldKidskField = radioButton.GetListField();
+                            PdfFormField FieldKidskField = listField.GetListField();
                             PdfObject widgetmergedAppearance = FieldKidskField.Get(PdfName.AP);
 
                             widget.Put(PdfName.AP, widgetmergedAppearance);
@@ -407,7 +407,7 @@ namespace SignTool
                         // choice field. The bit is added only when it is clear and subtracted only
                         // when it is set, so the arithmetic never carries into or borrows from
                         // other flag bits.
-                        var IsMultiValue = ((ff.IntValue & 2097152) == 2097152);
+                        var IsMultiValue = ((ff.IntValue & PdfFormField.FF_MULTISELECT) == PdfFormField.FF_MULTISELECT);
 
                         if (_isMultiSelect)
                         {
@@ -417,13 +417,13 @@ namespace SignTool
                             }
                             else
                             {
-                                ff = new PdfNumber(ff.IntValue + 2097152);
+                                ff = new PdfNumber(ff.IntValue + PdfFormField.FF_MULTISELECT);
                                 listbox.Put(PdfName.FF, ff);
                             }
                         }
                         else if (IsMultiValue)
                         {
-                            ff = new PdfNumber(ff.IntValue - 2097152);
+                            ff = new PdfNumber(ff.IntValue - PdfFormField.FF_MULTISELECT);
                             listbox.Put(PdfName.FF, ff);
                         }
                         else
@@ -447,22 +447,22 @@ namespace SignTool
 
                     // This is the widget dictionary of the existing merged field. Its tooltip is
                     // carried over to the new parent when no tooltip was supplied.
-                    PdfDictionary btnLevelID = (PdfDictionary)item.GetValue(0);
+                    PdfDictionary btnLevelID = item.GetValue(0);
                     if (_ToolTip != string.Empty)
                     {
                         listbox.Put(PdfName.TU, new PdfString(_ToolTip, PdfObject.UNICODE));
                     }
                     else
                     {
-                        PdfString toolTip = (PdfString)btnLevelID.GetAsString(PdfName.TU);
+                        PdfString toolTip = btnLevelID.GetAsString(PdfName.TU);
                         if (toolTip != null)
                         {
                             listbox.Put(PdfName.TU, toolTip);
                         }
                     }
 
-                    PdfString uString = (PdfString)btnLevelID.GetAsString(PdfName.V);
-                    PdfString uStringDef = (PdfString)btnLevelID.GetAsString(PdfName.DV);
+                    PdfString uString = btnLevelID.GetAsString(PdfName.V);
+                    PdfString uStringDef = btnLevelID.GetAsString(PdfName.DV);
 
                     //Internal kids array refrenced to Text field widget
                     PdfArray kidsArray = new PdfArray();
@@ -472,10 +472,10 @@ namespace SignTool
                     listbox.Put(PdfName.KIDS, kidsArray);
                     _stamper.AddAnnotation(listbox, int.Parse(_selectedPage));
 
-                    PdfArray mergedRects = (PdfArray)btnLevelID.GetAsArray(iTextSharp.text.pdf.PdfName.RECT);
+                    PdfArray mergedRects = btnLevelID.GetAsArray(iTextSharp.text.pdf.PdfName.RECT);
                     Rectangle newRec = new Rectangle(float.Parse(mergedRects[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[1].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[2].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(mergedRects[3].ToString(), System.Globalization.CultureInfo.InvariantCulture));
-                    radioButton.Box = newRec;
-                    PdfFormField FieldKidskField = radioButton.GetListField();
+                    listField.Box = newRec;
+                    PdfFormField FieldKidskField = listField.GetListField();
                     PdfObject widgetmergedAppearance = FieldKidskField.Get(PdfName.AP);
 
 
@@ -570,27 +570,27 @@ namespace SignTool
         /// <param name="_Ctrltag">Control tag data</param>
         private bool CopyCheckBox(string _Ctrltag)
         {
-            string _newtxtbox_x1pos = string.Empty;
+            string exportValue = string.Empty;
             string _newtxtbox_y1pos = string.Empty;
             string _newchkbox_x1pos = string.Empty;
-            string _allign = string.Empty;
+            string toolTip = string.Empty;
             string _tooltip = string.Empty;
 
-            bool _fieldrequired = false;
+            bool isChecked = false;
             bool _locked = false;
 
-            // The tag is ';'-separated. Index 1 (minus its first character) is the text box x, 2
-            // is required, 3 is alignment, 4 is locked, 5 to 8 are x1, y1, x2, y2, 10 is the page,
+            // The tag is ';'-separated. Index 1 (minus its first character) is the export value, 2
+            // is checked, 3 is the tooltip, 4 is locked, 5 to 8 are x1, y1, x2, y2, 10 is the page,
             // and the last segment is the field name.
             string[] _ctrlarrofData = _Ctrltag.Split(';');
             var _pageNo = _ctrlarrofData[10].ToString();
-            _newtxtbox_x1pos = _ctrlarrofData[1].Substring(1).ToString();
+            exportValue = _ctrlarrofData[1].Substring(1).ToString();
 
-            _allign = _ctrlarrofData[3].ToString();
+            toolTip = _ctrlarrofData[3].ToString();
 
             if (_ctrlarrofData[2].ToUpper().ToString() == "TRUE")
             {
-                _fieldrequired = true;
+                isChecked = true;
             }
             if (_ctrlarrofData[4].ToUpper().ToString() == "TRUE")
             { _locked = true; }
@@ -605,7 +605,7 @@ namespace SignTool
             float _height = _ctrlY2Pos - _ctrlY1Pos;
 
 
-            _allign = Convert.ToString(_ctrlarrofData[3]);
+            toolTip = Convert.ToString(_ctrlarrofData[3]);
 
             PdfReader _reader = null;
             if (_secureWithOpenPwd)
@@ -673,7 +673,7 @@ namespace SignTool
 
             // The reader is closed before inserting, since InsertCheckBox works from the adjusted
             // class-level positions rather than from this reader.
-            return InsertCheckBox(_allign, _fieldrequired, true, _newtxtbox_x1pos);
+            return InsertCheckBox(toolTip, isChecked, true, exportValue);
 
         }
 
