@@ -28,13 +28,13 @@ namespace SignTool
             // Style codes follow iTextSharp Font: 0 normal, 1 bold, 2 italic, 3 bold italic. Any
             // unknown text falls back to normal.
             if (_fontstyle.ToLower() == "bold italic")
-                fontStyle = 3;
+                fontStyle = iTextSharp.text.Font.BOLDITALIC;
             else if (_fontstyle.ToLower() == "bold")
-                fontStyle = 1;
+                fontStyle = iTextSharp.text.Font.BOLD;
             else if (_fontstyle.ToLower() == "italic")
-                fontStyle = 2;
+                fontStyle = iTextSharp.text.Font.ITALIC;
             else
-                fontStyle = 0;
+                fontStyle = iTextSharp.text.Font.NORMAL;
 
             float x1 = _x1Pos;
             float y1 = _y1Pos;
@@ -104,7 +104,7 @@ namespace SignTool
             Rectangle realrect = _reader.GetPageSizeWithRotation(int.Parse(pageNumber));
             // The page rotation is copied to the widget MKRotation and the TextField, so the text
             // is drawn upright on rotated pages.
-            int pagenum = _reader.GetPageRotation(int.Parse(pageNumber));
+            int pageRotation = _reader.GetPageRotation(int.Parse(pageNumber));
             float height = realrect.Top - realrect.Bottom;
             iTextSharp.text.Font _appFont = iTextSharp.text.FontFactory.GetFont(appearanceFontName, _fontSize, fontStyle);
             BaseFont _basefont = _appFont.BaseFont;
@@ -116,7 +116,7 @@ namespace SignTool
             f.ChoiceExports = exportValues;
             f.Choices = _Comboitems;
             f.ChoiceSelection = _selectedIndex;
-            f.Rotation = pagenum;
+            f.Rotation = pageRotation;
             f.Font = _basefont;
             f.TextColor = new BaseColor(clr);
             f.FontSize = _fontSize;
@@ -128,7 +128,7 @@ namespace SignTool
             PdfObject obj = form.Get(PdfName.AP);
             //Get new fields
             AcroFields fields = _stamper.AcroFields;
-            AcroFields.Item BF = fields.GetFieldItem(_comboBoxName);
+            AcroFields.Item fieldItem = fields.GetFieldItem(_comboBoxName);
 
             // form1 is the parent field that holds the name, options and values. Widgets are
             // attached to it as kids.
@@ -163,7 +163,7 @@ namespace SignTool
             }
 
             //To create new form fields
-            if (BF == null)
+            if (fieldItem == null)
             {
 
                 PdfAnnotation widget = new PdfAnnotation(_stamper.Writer, pos);
@@ -172,7 +172,7 @@ namespace SignTool
                 widget.Put(PdfName.PARENT, form1.IndirectReference);
                 widget.MKBackgroundColor = BaseColor.WHITE;
                 widget.Put(PdfName.DA, new PdfString(defaultAppearance, PdfObject.UNICODE));
-                widget.MKRotation = pagenum;
+                widget.MKRotation = pageRotation;
 
                 //Lock the field if requested
                 if (locked)
@@ -196,14 +196,14 @@ namespace SignTool
                 widget.Put(PdfName.SUBTYPE, PdfName.WIDGET);
                 widget.MKBackgroundColor = BaseColor.WHITE;
                 widget.Put(PdfName.DA, new PdfString(defaultAppearance, PdfObject.UNICODE));
-                widget.MKRotation = pagenum;
+                widget.MKRotation = pageRotation;
                 widget.Put(PdfName.AP, obj);
                 //Lock the field if requested
                 if (locked)
                     widget.Flags = PdfAnnotation.FLAGS_LOCKED | PdfAnnotation.FLAGS_PRINT;
                 else
                     widget.Flags = PdfAnnotation.FLAGS_PRINT;
-                PdfDictionary item = BF.GetMerged(0);
+                PdfDictionary item = fieldItem.GetMerged(0);
                 PdfNumber ff = item.GetAsNumber(PdfName.FF);
                 PdfString da = item.GetAsString(PdfName.DA);
                 PdfArray indices = item.GetAsArray(PdfName.I);
@@ -320,7 +320,7 @@ namespace SignTool
 
                     // wd is the original merged field-and-widget dictionary. It is turned into a
                     // pure widget below, and form1 becomes its parent field.
-                    PdfDictionary wd = BF.GetValue(0);
+                    PdfDictionary wd = fieldItem.GetValue(0);
 
                     if (_toolTip != string.Empty)
                     {
@@ -343,9 +343,9 @@ namespace SignTool
                     PdfString _defaultValue = wd.GetAsString(PdfName.DV);
 
                     PdfArray kids = new PdfArray();
-                    // The existing widget stays the first kid, so BF.GetWidgetRef(0) and the
+                    // The existing widget stays the first kid, so fieldItem.GetWidgetRef(0) and the
                     // earlier widget order are preserved.
-                    kids.Add(BF.GetWidgetRef(0));
+                    kids.Add(fieldItem.GetWidgetRef(0));
                     kids.Add(widget.IndirectReference);
                     form1.Put(PdfName.KIDS, kids);
                     _stamper.AddAnnotation(form1, int.Parse(pageNumber));

@@ -23,24 +23,24 @@ namespace SignTool
             int _style = 0;
             if (_fontstyle.ToLower() == "bold italic")
             {
-                _style = 3;
+                _style = iTextSharp.text.Font.BOLDITALIC;
             }
             else if (_fontstyle.ToLower() == "bold")
             {
-                _style = 1;
+                _style = iTextSharp.text.Font.BOLD;
             }
             else if (_fontstyle.ToLower() == "italic")
             {
-                _style = 2;
+                _style = iTextSharp.text.Font.ITALIC;
             }
             else
             {
-                _style = 0;
+                _style = iTextSharp.text.Font.NORMAL;
             }
             // Default appearance operator string, font name then size then the caller's colour
             // operator. For example, Helv, 12 and "0 g" give "/Helv 12 Tf 0 g".
-            string HelvBold = @"/" + _fontName + ' ' + _fontSize + " Tf " + _fontcolor;
-            bool _getactaulvalue = false;
+            string defaultAppearance = @"/" + _fontName + ' ' + _fontSize + " Tf " + _fontcolor;
+            bool appendMode = false;
             float _tempx1_pos = _x1pos;
             float _tempy1_pos = _y1pos;
             float _tempx2_pos = _x2pos;
@@ -61,11 +61,11 @@ namespace SignTool
             // untouched.
             if (_reader.AcroFields.GetSignatureNames().Count > 0)
             {
-                _getactaulvalue = true;
+                appendMode = true;
             }
             else
             {
-                _getactaulvalue = false;
+                appendMode = false;
             }
 
             string _tempPdfFileNameWithPath = System.IO.Path.GetTempPath();
@@ -87,7 +87,7 @@ namespace SignTool
                 // The fourth argument turns on append mode, which keeps signatures valid. '\0'
                 // keeps the document's PDF version. The stamper owns the temp FileStream and
                 // closes it when the stamper closes.
-                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, _tempStream = new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', _getactaulvalue);
+                _stamper = new iTextSharp.text.pdf.PdfStamper(_reader, _tempStream = new FileStream(_tempPdfFileNameWithPath, FileMode.Create), '\0', appendMode);
             }
             catch (iTextSharp.text.DocumentException)
             {
@@ -107,11 +107,11 @@ namespace SignTool
             }
             #region"Calculation for the X and Y Axis"
 
-            string formName = hToolcmbNavigation.SelectedItem.ToString();
+            string pageNumber = hToolcmbNavigation.SelectedItem.ToString();
             // The selected navigation item is the page number as text. Page size and rotation are
             // read for that page.
-            iTextSharp.text.Rectangle rect = _reader.GetPageSizeWithRotation(int.Parse(formName));
-            int pageRotation = _reader.GetPageRotation(int.Parse(formName));
+            iTextSharp.text.Rectangle rect = _reader.GetPageSizeWithRotation(int.Parse(pageNumber));
+            int pageRotation = _reader.GetPageRotation(int.Parse(pageNumber));
             float PageHeight = rect.Top - rect.Bottom;
             // The caller gives screen-style coordinates with y growing downward, while PDF space
             // grows upward, so both y values are flipped against the page height. For example,
@@ -137,7 +137,7 @@ namespace SignTool
 				 * Refer: http://api.itextpdf.com/itext/com/itextpdf/text/pdf/BaseField.html#setOptions(int)
 				 * </summary>
 				 */
-                _txt.Options = (int)iTextSharp.text.pdf.TextField.MULTILINE;
+                _txt.Options = iTextSharp.text.pdf.TextField.MULTILINE;
             }
 
             // True only when the existing field holds a value that differs from its default. That
@@ -209,11 +209,11 @@ namespace SignTool
             /*
 			 * Set the TextField should be aligned left, right or center. 
 			 */
-            if (aligment == (int)(PdfFormField.Q_LEFT))
+            if (aligment == PdfFormField.Q_LEFT)
             {
                 _formField.Quadding = PdfFormField.Q_LEFT;
             }
-            else if (aligment == (int)(PdfFormField.Q_CENTER))
+            else if (aligment == PdfFormField.Q_CENTER)
             {
                 _formField.Quadding = PdfFormField.Q_CENTER;
             }
@@ -223,9 +223,9 @@ namespace SignTool
             }
 
             /*
-			 * pass the "HelvBold" string, which specifies the font size and color
+			 * pass the defaultAppearance string, which specifies the font size and color
 			 */
-            _formField.Put(PdfName.DA, new PdfString(HelvBold.ToString(), "UnicodeBig"));
+            _formField.Put(PdfName.DA, new PdfString(defaultAppearance, "UnicodeBig"));
             AcroFields _acrFlds = null;
             _acrFlds = _stamper.AcroFields;
 
@@ -233,10 +233,10 @@ namespace SignTool
             // own.
             _stamper.Writer.AcroForm.NeedAppearances = false;
 
-            AcroFields.Item _inFieldNames = _acrFlds.GetFieldItem(_fieldName);
+            AcroFields.Item fieldItem = _acrFlds.GetFieldItem(_fieldName);
             // No field of this name exists yet. A new parent field is created with a single widget
             // kid.
-            if (_inFieldNames == null)
+            if (fieldItem == null)
             {
                 if (_DefaultValue != string.Empty)
                 {
@@ -260,18 +260,18 @@ namespace SignTool
                     _fieldWidget.Flags = PdfAnnotation.FLAGS_PRINT;
                 }
 
-                _fieldWidget.Put(PdfName.DA, new PdfString(HelvBold.ToString(), "UnicodeBig"));
+                _fieldWidget.Put(PdfName.DA, new PdfString(defaultAppearance, "UnicodeBig"));
                 _fieldWidget.SetAppearance(PdfName.N, pa);
                 _fieldWidget.SetHighlighting(PdfAnnotation.HIGHLIGHT_NONE);
                 _fieldWidget.MKRotation = pageRotation;
-                _stamper.AddAnnotation(_fieldWidget, int.Parse(formName));
+                _stamper.AddAnnotation(_fieldWidget, int.Parse(pageNumber));
 
                 PdfArray kids = new PdfArray();
                 kids.Add(_fieldWidget.IndirectReference);
                 _formField.Put(PdfName.KIDS, kids);
                 // Adding the parent through AddAnnotation also registers it in the document's
                 // AcroForm.
-                _stamper.AddAnnotation(_formField, int.Parse(formName));
+                _stamper.AddAnnotation(_formField, int.Parse(pageNumber));
             }
             else
             {
@@ -289,12 +289,12 @@ namespace SignTool
                 _fieldWidget.MKRotation = pageRotation;
                 _fieldWidget.SetAppearance(PdfName.N, pa);
                 _fieldWidget.SetHighlighting(PdfAnnotation.HIGHLIGHT_NONE);
-                _fieldWidget.Put(PdfName.DA, new PdfString(HelvBold.ToString(), "UnicodeBig"));
+                _fieldWidget.Put(PdfName.DA, new PdfString(defaultAppearance, "UnicodeBig"));
                 _fieldWidget.Put(PdfName.Q, new PdfNumber(aligment));
-                PdfDictionary mergedDict1 = _inFieldNames.GetMerged(0);
+                PdfDictionary mergedDict1 = fieldItem.GetMerged(0);
                 // In append mode only objects marked as used are written again, so the existing
                 // field and widget dictionaries changed below are marked.
-                _inFieldNames.MarkUsed(_acrFlds, AcroFields.Item.WRITE_VALUE | AcroFields.Item.WRITE_WIDGET);
+                fieldItem.MarkUsed(_acrFlds, AcroFields.Item.WRITE_VALUE | AcroFields.Item.WRITE_WIDGET);
                 PdfNumber maxLength = mergedDict1.GetAsNumber(PdfName.MAXLEN);
                 PdfNumber flags = mergedDict1.GetAsNumber(PdfName.FF);
                 PdfDictionary parentDict = mergedDict1.GetAsDict(PdfName.PARENT);
@@ -308,7 +308,7 @@ namespace SignTool
                     {
                         // 4096 is the multiline bit of the field flags. This overwrites any other
                         // flags on the parent.
-                        parentDict.Put(PdfName.FF, new PdfNumber(4096));
+                        parentDict.Put(PdfName.FF, new PdfNumber(PdfFormField.FF_MULTILINE));
                     }
                     else
                     {
@@ -397,7 +397,7 @@ namespace SignTool
 
                                 if (_isMultiLine)
                                 {
-                                    _txt1.Options = (int)iTextSharp.text.pdf.TextField.MULTILINE;
+                                    _txt1.Options = iTextSharp.text.pdf.TextField.MULTILINE;
                                 }
 
                                 if (oldDefVal != null)
@@ -464,7 +464,7 @@ namespace SignTool
                     widgets.Add(_fieldWidget.IndirectReference);
                     PdfDictionary widget1 = widgets.GetAsDict(0);
                     _fieldWidget.Put(PdfName.PARENT, widget1.Get(PdfName.PARENT));
-                    _stamper.AddAnnotation(_fieldWidget, int.Parse(formName));
+                    _stamper.AddAnnotation(_fieldWidget, int.Parse(pageNumber));
                 } // if (parentDict != null)
                 else
                 {
@@ -507,7 +507,7 @@ namespace SignTool
                         }
                     }
                     // Kids exists Prepare the Form Field
-                    PdfDictionary v = _inFieldNames.GetValue(0);
+                    PdfDictionary v = fieldItem.GetValue(0);
                     if (_DefaultValue != string.Empty)
                     {
                         _formField.DefaultValueAsString = _DefaultValue;
@@ -553,10 +553,10 @@ namespace SignTool
                     }
 
                     PdfArray kidsArr = new PdfArray();
-                    kidsArr.Add(_inFieldNames.GetWidgetRef(0));
+                    kidsArr.Add(fieldItem.GetWidgetRef(0));
                     kidsArr.Add(_fieldWidget.IndirectReference);
                     _formField.Put(PdfName.KIDS, kidsArr);
-                    _stamper.AddAnnotation(_formField, int.Parse(formName));
+                    _stamper.AddAnnotation(_formField, int.Parse(pageNumber));
 
                     /*
 					 * The existing widget becomes a kid of the new form field: it gets a fresh appearance
@@ -568,8 +568,8 @@ namespace SignTool
                     // The same TextField settings are reused to draw an appearance at the old
                     // widget's position.
                     _txt.Box = finalRect1;
-                    PdfFormField ff = _txt.GetTextField();
-                    PdfObject obj = ff.Get(PdfName.AP);
+                    PdfFormField textField = _txt.GetTextField();
+                    PdfObject obj = textField.Get(PdfName.AP);
                     v.Put(PdfName.AP, obj);
                     v.Put(PdfName.PARENT, _formField.IndirectReference);
                     // These entries now live on the new parent. Leaving them on the kid would make
@@ -594,7 +594,7 @@ namespace SignTool
                         v.Remove(PdfName.DV);
                     }
                     _fieldWidget.Put(PdfName.PARENT, _formField.IndirectReference);
-                    _stamper.AddAnnotation(_fieldWidget, int.Parse(formName));
+                    _stamper.AddAnnotation(_fieldWidget, int.Parse(pageNumber));
                 }
             }
             #endregion
@@ -667,28 +667,28 @@ namespace SignTool
                     {
                         if ((v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsDict(PdfName.PARENT).GetAsString(PdfName.V)))
                         {
-                            return Convert.ToBoolean(false);
+                            return false;
                         }
                         else
                         {
-                            return Convert.ToBoolean(true);
+                            return true;
                         }
                     }
                 }
                 else if ((v.GetAsString(PdfName.DV)).ToString() == Convert.ToString(v.GetAsString(PdfName.V)))
                 {
-                    return Convert.ToBoolean(false);
+                    return false;
                 }
                 else
                 {
-                    return Convert.ToBoolean(true);
+                    return true;
                 }
             }
             else
             {
-                return Convert.ToBoolean(false);
+                return false;
             }
-            return Convert.ToBoolean(false);
+            return false;
         }
     }
 }
