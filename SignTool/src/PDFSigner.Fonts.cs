@@ -127,7 +127,7 @@ namespace SignTool
         private string[] GetWindowsEquivalentFont(string fontname)
         {
             string[] fontstyle = new string[2];
-            string encyrptedfontname = string.Empty;
+            string standardFontName = string.Empty;
             var pdfname = new PdfName(fontname);
             foreach (var kvp in PdfAppearance.stdFieldFontNames)
             {
@@ -135,20 +135,20 @@ namespace SignTool
                 // least one character.
                 if (kvp.Value.ToString() == fontname.ToString() || kvp.Key == fontname.Substring(1).ToString())
                 {
-                    encyrptedfontname = kvp.Key;
+                    standardFontName = kvp.Key;
                     break;
                 }
             }
 
-            if (encyrptedfontname.ToUpper().Contains("COURIER"))
+            if (standardFontName.ToUpper().Contains("COURIER"))
             {
                 fontstyle[0] = "Courier New";
             }
-            else if (encyrptedfontname.ToUpper().Contains("HELVETICA"))
+            else if (standardFontName.ToUpper().Contains("HELVETICA"))
             {
                 fontstyle[0] = "Arial";
             }
-            else if (encyrptedfontname.ToUpper().Contains("TIMES"))
+            else if (standardFontName.ToUpper().Contains("TIMES"))
             {
                 fontstyle[0] = "Times New Roman";
             }
@@ -160,15 +160,15 @@ namespace SignTool
             if (fontstyle != null)
             {
                 // Combined styles are tested first because "-BOLDOBLIQUE" also contains "-BOLD".
-                if (encyrptedfontname.ToUpper().Contains("-BOLDOBLIQUE") || encyrptedfontname.ToUpper().Contains("-BOLDITALIC"))
+                if (standardFontName.ToUpper().Contains("-BOLDOBLIQUE") || standardFontName.ToUpper().Contains("-BOLDITALIC"))
                 {
                     fontstyle[1] = "BoldItalic";
                 }
-                else if (encyrptedfontname.ToUpper().Contains("-BOLD"))
+                else if (standardFontName.ToUpper().Contains("-BOLD"))
                 {
                     fontstyle[1] = "Bold";
                 }
-                else if (encyrptedfontname.ToUpper().Contains("-OBLIQUE") || encyrptedfontname.ToUpper().Contains("-ITALIC"))
+                else if (standardFontName.ToUpper().Contains("-OBLIQUE") || standardFontName.ToUpper().Contains("-ITALIC"))
                 {
                     fontstyle[1] = "Italic";
                 }
@@ -200,19 +200,19 @@ namespace SignTool
                 // Comparison is against the lower-cased text, so "Bold Italic" gives 3.
                 if (fontdetails[3].ToString().ToLower() == "bold italic")
                 {
-                    familyType = 3;
+                    familyType = iTextSharp.text.Font.BOLDITALIC;
                 }
                 else if (fontdetails[3].ToString().ToLower() == "bold")
                 {
-                    familyType = 1;
+                    familyType = iTextSharp.text.Font.BOLD;
                 }
                 else if (fontdetails[3].ToString().ToLower() == "italic")
                 {
-                    familyType = 2;
+                    familyType = iTextSharp.text.Font.ITALIC;
                 }
                 else
                 {
-                    familyType = 0;
+                    familyType = iTextSharp.text.Font.NORMAL;
                 }
                 AppearanceFontdetails[3] = Convert.ToString(familyType);
             }

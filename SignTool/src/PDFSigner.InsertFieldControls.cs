@@ -326,8 +326,7 @@ namespace SignTool
                 // closes the _stamper and _reader fields, which are separate from this local.
                 if (reader != null) reader.Close();
 
-                bool val = InsertListBoxProperties(pageNo, pageHeight, string.Empty, string.Empty, string.Empty, 0, 0, null, null, false, false, string.Empty, null, null);
-                return val;
+                return InsertListBoxProperties(pageNo, pageHeight, string.Empty, string.Empty, string.Empty, 0, 0, null, null, false, false, string.Empty, null, null);
             }
             catch (Exception ex)
             {
@@ -636,7 +635,6 @@ namespace SignTool
                     _picBox.UnWireAllWiredControls();
                     _innerpic.Refresh();
 
-                    string s = lstbox.Tag.ToString();
                     if (GetSignedFieldCount() > 0 || m_SecureOptions.ToolListbox == false)
                     {
                         _rightClickCopyMnu.Visible = false;
