@@ -227,9 +227,9 @@ namespace SignTool
         /// settings and page settings are carried into the properties dialog, the field is created
         /// through SignField, and the method always returns false.
         /// </summary>
-        private bool CopyBlankSignatureField(string p)
+        private bool CopyBlankSignatureField(string ctrlTag)
         {
-            string oldFName = p.Split(new char[] { (';') })[1].ToString();
+            string oldFName = ctrlTag.Split(new char[] { (';') })[1].ToString();
 
             string readOnlystate = string.Empty;
             string readLstFields = String.Empty;
@@ -474,7 +474,7 @@ namespace SignTool
         #region CopyListBox
 
         /// <summary>
-        /// Rebuilds a list box from a copied tag, using elements 1–10 for multiselect, tag, bold
+        /// Rebuilds a list box from a copied tag, using elements 1–10 for multiselect, tooltip, locked
         /// and coordinates, and using the named field's options, selection and font. The result is
         /// passed to InsertListBoxProperties.
         /// </summary>
@@ -483,7 +483,7 @@ namespace SignTool
             string Name = string.Empty;
             string Tooltip = string.Empty;
             string Multiselect = string.Empty;
-            string Tag = string.Empty;
+            string copiedToolTip = string.Empty;
             string custompagetype = String.Empty;
             bool multiSelect = false;
             PdfString value = null;
@@ -497,8 +497,8 @@ namespace SignTool
             {
                 multiSelect = true;
             }
-            string Bold = sProperties[3].ToUpper().ToString();
-            bool bold = Bold == "TRUE" ? true : false;
+            string lockedText = sProperties[3].ToUpper().ToString();
+            bool locked = lockedText == "TRUE" ? true : false;
             // These coordinates are parsed with the current culture, not _ixsaLiaCulture.
             float X1Pos = float.Parse(sProperties[4].ToString());
             float X2Pos = float.Parse(sProperties[6].ToString());
@@ -506,8 +506,8 @@ namespace SignTool
             float Y2Pos = float.Parse(sProperties[7].ToString());
             float width = X2Pos - X1Pos;
             float height = Y2Pos - Y1Pos;
-            Tag = sProperties[2].ToString();
-            int fontSize = Convert.ToInt32(sProperties[10]);
+            copiedToolTip = sProperties[2].ToString();
+            int kidIndex = Convert.ToInt32(sProperties[10]);
             PdfReader rdr = null;
 
             if (_secureWithOpenPwd)
@@ -540,15 +540,15 @@ namespace SignTool
                 }
             }
 
-            // Despite the names, ratioHeight holds the rounded-up width and ratioWidth the
+            // roundedWidth holds the rounded-up width and roundedHeight the
             // rounded-up height. For example, a width of 80.2 becomes 81, so _x2Pos = _x1Pos + 81.
-            int ratioHeight = (int)Math.Ceiling(width);
-            int ratioWidth = (int)Math.Ceiling(height);
+            int roundedWidth = (int)Math.Ceiling(width);
+            int roundedHeight = (int)Math.Ceiling(height);
             string ypos = Math.Ceiling(positions[0].position.Bottom).ToString();
-            string xpos = Convert.ToString(ratioWidth);
+            string xpos = Convert.ToString(roundedHeight);
 
-            _x2Pos = ratioHeight + _x1Pos;
-            _y2Pos = ratioWidth + _y1Pos;
+            _x2Pos = roundedWidth + _x1Pos;
+            _y2Pos = roundedHeight + _y1Pos;
 
             string pageNo = hToolcmbNavigation.SelectedItem.ToString();
 
@@ -557,12 +557,12 @@ namespace SignTool
             float pg_height = pageSize.Top - pageSize.Bottom;
             float pg_width = pageSize.Right - pageSize.Left;
 
-            _x2Pos = ratioHeight + _x1Pos;
-            _y2Pos = ratioWidth + _y1Pos;
+            _x2Pos = roundedWidth + _x1Pos;
+            _y2Pos = roundedHeight + _y1Pos;
 
             string[] choice_sel = fields.GetListSelection(fieldName);
-            string[] choice_exp = fields.GetListOptionDisplay(fieldName);
-            string[] choice_exp1 = fields.GetListOptionExport(fieldName);
+            string[] choiceDisplay = fields.GetListOptionDisplay(fieldName);
+            string[] choiceExport = fields.GetListOptionExport(fieldName);
             // A box that would run past the right edge is shifted left by the overflow and the
             // margin. For example, with a page width of 612 and _x2Pos of 650, _x1Pos moves 43 left
             // and _x2Pos becomes 607. This keeps a 5-point margin and the box's width.
@@ -588,9 +588,9 @@ namespace SignTool
 
             if (value != null)
             {
-                for (int k = 0; k < choice_exp1.Length; k++)
+                for (int k = 0; k < choiceExport.Length; k++)
                 {
-                    if (choice_exp1[k] == value.ToUnicodeString())
+                    if (choiceExport[k] == value.ToUnicodeString())
                         break;
                 }
             }
@@ -600,9 +600,9 @@ namespace SignTool
                 // x becomes the index of the first selected export value, and stays 0 when there
                 // is no selection or no match. choice_sel[0] assumes the selection array is not
                 // empty.
-                for (int j = 0; j < choice_exp1.Length; j++)
+                for (int j = 0; j < choiceExport.Length; j++)
                 {
-                    if (choice_exp1[j] == choice_sel[0].ToString())
+                    if (choiceExport[j] == choice_sel[0].ToString())
                     {
                         x = j;
                         break;
@@ -611,23 +611,23 @@ namespace SignTool
             }
 
             Dictionary<object, object> dictKeyValuePair = null;
-            if (choice_exp1 != null)
+            if (choiceExport != null)
             {
                 dictKeyValuePair = new Dictionary<object, object>();
 
-                for (int j = 0; j < choice_exp.Length; j++)
+                for (int j = 0; j < choiceDisplay.Length; j++)
                 {
 
                     // The display text is the key and the export value is the value, falling back
                     // to the display text when there is no export value. A duplicate display text
                     // overwrites the earlier entry.
-                    if (choice_exp1[j] != null)
+                    if (choiceExport[j] != null)
                     {
-                        dictKeyValuePair[choice_exp[j]] = choice_exp1[j];
+                        dictKeyValuePair[choiceDisplay[j]] = choiceExport[j];
                     }
                     else
                     {
-                        dictKeyValuePair[choice_exp[j]] = choice_exp[j];
+                        dictKeyValuePair[choiceDisplay[j]] = choiceDisplay[j];
                     }
 
                 }
@@ -636,7 +636,7 @@ namespace SignTool
             #region font properties
             string fontColor = string.Empty;
             int FontSize = 0;
-            string fthickcolor = string.Empty;
+            string fontStyle = string.Empty;
             string fontFamilyname = string.Empty;
 
 
@@ -651,7 +651,7 @@ namespace SignTool
                 PdfDictionary widget = fld1.GetValue(0);
 
 
-                GetFontdataFromdictionary(ref fontColor, ref FontSize, ref fthickcolor, ref fontFamilyname, fieldPositions, widget, fld1, false, fontSize);
+                GetFontdataFromdictionary(ref fontColor, ref FontSize, ref fontStyle, ref fontFamilyname, fieldPositions, widget, fld1, false, kidIndex);
                 if (string.IsNullOrEmpty(fontColor))
                 {
                     // With no font colour on the field, black ("000000") is used, so FromHtml
@@ -669,7 +669,7 @@ namespace SignTool
             }
 
             #endregion font properties
-            return InsertListBoxProperties(pageNo, pg_height, fontFamilyname, fthickcolor, fontColor, FontSize, x, choice_exp, choice_sel, multiSelect, true, Tag, choice_exp1, dictKeyValuePair);
+            return InsertListBoxProperties(pageNo, pg_height, fontFamilyname, fontStyle, fontColor, FontSize, x, choiceDisplay, choice_sel, multiSelect, true, copiedToolTip, choiceExport, dictKeyValuePair);
         }
         #endregion
     }
