@@ -142,7 +142,7 @@ namespace SignTool
 
             // True only when the existing field holds a value that differs from its default. That
             // value is then kept as the shown text instead of the new default.
-            bool _isThereYetValue = getActualValue(_reader.AcroFields, _fieldName);
+            bool _isThereYetValue = ValueDiffersFromDefault(_reader.AcroFields, _fieldName);
 
             string _actualText = _reader.AcroFields.GetField(_fieldName);
             string _valueForPDFtext = string.Empty;
@@ -654,7 +654,7 @@ namespace SignTool
         /// value. The default and value are read from the widget dictionary, or failing that from
         /// its parent. It returns false when there is no such field or no default anywhere.
         /// </summary>
-        private bool getActualValue(AcroFields acroFields, string _fieldName)
+        private bool ValueDiffersFromDefault(AcroFields acroFields, string _fieldName)
         {
             AcroFields.Item FieldItem = acroFields.GetFieldItem(_fieldName);
             if (FieldItem != null)

@@ -339,16 +339,16 @@ namespace SignTool
                             // dialog to show.
                             if (act.ToString() == "/Include")
                             {
-                                PdfArray pages = (PdfArray)lk.Get(PdfName.FIELDS);
-                                if (pages != null)
+                                PdfArray lockFields = (PdfArray)lk.Get(PdfName.FIELDS);
+                                if (lockFields != null)
                                 {
                                     readLstFields = string.Empty;
-                                    for (int q = 0; q < pages.Size; q++)
+                                    for (int q = 0; q < lockFields.Size; q++)
                                     {
                                         if (readLstFields == string.Empty)
-                                            readLstFields = "" + pages[q];
+                                            readLstFields = "" + lockFields[q];
                                         else
-                                            readLstFields = readLstFields + "," + pages[q];
+                                            readLstFields = readLstFields + "," + lockFields[q];
                                     }
                                 }
                             }
@@ -356,16 +356,16 @@ namespace SignTool
 
                             if (act.ToString() == "/Exclude")
                             {
-                                PdfArray pages = (PdfArray)lk.Get(PdfName.FIELDS);
-                                if (pages != null)
+                                PdfArray lockFields = (PdfArray)lk.Get(PdfName.FIELDS);
+                                if (lockFields != null)
                                 {
                                     readLstFields = string.Empty;
-                                    for (int wq = 0; wq < pages.Size; wq++)
+                                    for (int wq = 0; wq < lockFields.Size; wq++)
                                     {
                                         if (readLstFields == string.Empty)
-                                            readLstFields = "" + pages[wq];
+                                            readLstFields = "" + lockFields[wq];
                                         else
-                                            readLstFields = readLstFields + "," + pages[wq];
+                                            readLstFields = readLstFields + "," + lockFields[wq];
                                     }
                                 }
                             }
