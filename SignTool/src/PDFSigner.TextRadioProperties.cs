@@ -48,7 +48,7 @@ namespace SignTool
                 string TxtHeight = string.Empty;
                 bool SignedDoc = false;
                 //1.0.0.9-Start: Changes to make text field multi line..
-                string UMultiLine = string.Empty;
+                string TxtToolTip = string.Empty;
                 string TxtDefaultValue = string.Empty;
                 //1.0.0.9-End: Changes to make text field multi line..
 
@@ -61,15 +61,15 @@ namespace SignTool
                     FtFldLocked = true;
 
                 // tagData is a semicolon-separated list; this method reads index 2 (locked flag),
-                // 3 to 6 (left, top, right, bottom), 9 (font type), 10 (alignment) and 11 (field
+                // 3 to 6 (left, bottom, right, top), 9 (kid index), 10 (alignment) and 11 (field
                 // name). A shorter list throws IndexOutOfRangeException, which the catch below
                 // turns into an error message.
                 string txtFldLeft = tagArr[3];
-                string txtFldTop = tagArr[4];
+                string txtFldBottom = tagArr[4];
                 string txtFldRight = tagArr[5];
-                string txtFldBottom = tagArr[6];
+                string txtFldTop = tagArr[6];
                 int FtAlignment = Convert.ToInt32(tagArr[10]);
-                int TextFontType = Convert.ToInt32(tagArr[9]);
+                int kidIndex = Convert.ToInt32(tagArr[9]);
                 string fieldName = tagArr[11];
                 // GetFieldItem returns null for an unknown name, and then nothing is shown and
                 // nothing is changed.
@@ -86,7 +86,7 @@ namespace SignTool
                         // Font colour, size, style and name come back through the ref arguments
                         // and become the dialog's starting values.
                         GetFontdataFromdictionary(ref FtFontColor, ref FtFontSize, ref FtFontStyle, ref FtFontName, FldPosition,
-                                PdfDicWdgtValue, itemBasic, false, TextFontType);
+                                PdfDicWdgtValue, itemBasic, false, kidIndex);
 
                         //Check if Field is Multiline f
                         PdfNumber dicFieldFlags = dicItmWdgt.GetAsNumber(PdfName.FF);
@@ -102,8 +102,7 @@ namespace SignTool
                                 if (dicFieldFlags != null)
                                 {
                                     int FldFlags = dicFieldFlags.IntValue;
-                                    // 4096 is bit 13 of /Ff, the multiline flag for text fields.
-                                    if ((FldFlags & 4096) == 4096)
+                                    if ((FldFlags & PdfFormField.FF_MULTILINE) == PdfFormField.FF_MULTILINE)
                                         FtMultiLine = true;
                                 }
                             }
@@ -111,7 +110,7 @@ namespace SignTool
                         else
                         {
                             int FldFlags = dicFieldFlags.IntValue;
-                            if ((FldFlags & 4096) == 4096)
+                            if ((FldFlags & PdfFormField.FF_MULTILINE) == PdfFormField.FF_MULTILINE)
                                 FtMultiLine = true;
                         }
                         // Find the Tool Tip of the field
@@ -126,12 +125,12 @@ namespace SignTool
                             {
                                 dicFieldTU = dicParentNode.GetAsString(PdfName.TU);
                                 if (dicFieldTU != null)
-                                    UMultiLine = dicFieldTU.ToUnicodeString();
+                                    TxtToolTip = dicFieldTU.ToUnicodeString();
                             }
 
                         }
                         else
-                            UMultiLine = dicFieldTU.ToUnicodeString();
+                            TxtToolTip = dicFieldTU.ToUnicodeString();
 
                         //Find the Default Value of the Field
                         PdfString dicFieldDV = dicItmWdgt.GetAsString(PdfName.DV);
@@ -187,8 +186,8 @@ namespace SignTool
                                                 // the position's bounds on all four sides.
                                                 if ((Convert.ToInt32(float.Parse(txtFldLeft, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Left) &&
                                                         Convert.ToInt32(float.Parse(txtFldRight, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Right) &&
-                                                        Convert.ToInt32(float.Parse(txtFldBottom, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Top) &&
-                                                        Convert.ToInt32(float.Parse(txtFldTop, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Bottom)))
+                                                        Convert.ToInt32(float.Parse(txtFldTop, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Top) &&
+                                                        Convert.ToInt32(float.Parse(txtFldBottom, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Bottom)))
                                                 {
                                                     TxtPosn = string.Empty;
                                                     TxtBottom = string.Empty;
@@ -214,8 +213,8 @@ namespace SignTool
                                 {
                                     if ((Convert.ToInt32(float.Parse(txtFldLeft, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Left) &&
                                                         Convert.ToInt32(float.Parse(txtFldRight, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Right) &&
-                                                        Convert.ToInt32(float.Parse(txtFldBottom, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Top) &&
-                                                        Convert.ToInt32(float.Parse(txtFldTop, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Bottom)))
+                                                        Convert.ToInt32(float.Parse(txtFldTop, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Top) &&
+                                                        Convert.ToInt32(float.Parse(txtFldBottom, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Bottom)))
                                     {
                                         TxtPosn = string.Empty;
                                         TxtBottom = string.Empty;
@@ -247,7 +246,7 @@ namespace SignTool
                             frmTextFieldProp ddTxtProp = new frmTextFieldProp();
                             ddTxtProp.ShowProperties = true;
                             ddTxtProp.TxtFldName = fieldName;
-                            ddTxtProp.TxtFldToolTip = UMultiLine;//1.0.0.9-: Changes to make text field multi line..
+                            ddTxtProp.TxtFldToolTip = TxtToolTip;//1.0.0.9-: Changes to make text field multi line..
                             ddTxtProp.TxtFldDefaultValue = TxtDefaultValue;//1.0.0.9-: Changes to make text field multi line..
                             ddTxtProp.Multiline = FtMultiLine;//1.0.0.9-: Changes to make text field multi line..
 
@@ -315,15 +314,13 @@ namespace SignTool
                                 if (oldFldXPosn != ddTxtProp.FieldXPosition || oldFldYPosn != ddTxtProp.FieldYPosition ||
                                   Math.Round((double)float.Parse(TxtWidht)).ToString() != ddTxtProp.FieldWidth || Math.Round((double)float.Parse(TxtHeight)).ToString() != ddTxtProp.FieldHeight)
                                 {
-                                    PdfArray newFldPosn = new PdfArray();
-
                                     // This reverses the display transform from above: add back the
                                     // crop offsets to get page coordinates measured from the top.
                                     // Subtracting from pageRect.Height then gives PDF Y values.
-                                    float lowerLeftX = float.Parse(ddTxtProp.FieldXPosition, _ixsaLiaCulture) + (float)_cropLeft;
-                                    float lowerleftY = float.Parse(ddTxtProp.FieldYPosition, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
-                                    float upperRightX = float.Parse(ddTxtProp.FieldXPosition, _ixsaLiaCulture) + float.Parse(ddTxtProp.FieldWidth, _ixsaLiaCulture) + (float)_cropLeft;
-                                    float upperRightY = float.Parse(ddTxtProp.FieldYPosition, _ixsaLiaCulture) + float.Parse(ddTxtProp.FieldHeight, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
+                                    float lowerLeftX = float.Parse(ddTxtProp.FieldXPosition, _ixsaLiaCulture) + _cropLeft;
+                                    float lowerleftY = float.Parse(ddTxtProp.FieldYPosition, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
+                                    float upperRightX = float.Parse(ddTxtProp.FieldXPosition, _ixsaLiaCulture) + float.Parse(ddTxtProp.FieldWidth, _ixsaLiaCulture) + _cropLeft;
+                                    float upperRightY = float.Parse(ddTxtProp.FieldYPosition, _ixsaLiaCulture) + float.Parse(ddTxtProp.FieldHeight, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
 
                                     iTextSharp.text.Rectangle textboxrect = new iTextSharp.text.Rectangle(lowerLeftX,     // LL x
                                         pageRect.Height - lowerleftY,    // LL y
@@ -338,10 +335,10 @@ namespace SignTool
                                     text.Rotation = this._pageRotation;      //1.0.0.7-01: Text Field multiline,Rotation and Tooltip 
                                     text.Text = TxtDefaultValue;              //1.0.0.7-01: Text Field multiline,Rotation and Tooltip
                                     text.FontSize = (float)ddTxtProp.TxtFldFontSize;
-                                    // Setting 4096 turns on multiline again, so the new appearance
+                                    // Setting MULTILINE turns on multiline again, so the new appearance
                                     // wraps text the same way as the original field.
                                     if (FtMultiLine == true)
-                                        text.Options = 4096;
+                                        text.Options = TextField.MULTILINE;
 
                                     PdfFormField pdfFieldTxt = text.GetTextField();
                                     PdfObject pdfObjTxt = pdfFieldTxt.Get(PdfName.AP);
@@ -566,7 +563,7 @@ namespace SignTool
                                                 RdFldFound = false;
                                                 // Here the top coordinate is compared with the
                                                 // position's Top and the bottom with its Bottom,
-                                                // which is the reverse of the text field check.
+                                                // as in the text field check.
                                                 if ((Convert.ToInt32(float.Parse(txtFldLeft, _ixsaLiaCulture)) >= Convert.ToInt32(Pos[i].position.Left) &&
                                                     Convert.ToInt32(float.Parse(txtFldRight, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Right) &&
                                                     Convert.ToInt32(float.Parse(txtFldTop, _ixsaLiaCulture)) <= Convert.ToInt32(Pos[i].position.Top) &&
@@ -673,9 +670,8 @@ namespace SignTool
                                 if (oldFldXPosn != ddRdBtnProp.FieldXPosition || oldFldYPosn != ddRdBtnProp.FieldYPosition ||
                                     Math.Round((double)float.Parse(RdFldWidth)).ToString() != ddRdBtnProp.FieldWidth || Math.Round((double)float.Parse(RdFldHeight)).ToString() != ddRdBtnProp.FieldHeight)
                                 {
-                                    PdfArray newFldPosn = new PdfArray();
-                                    float lowerLeftX = float.Parse(ddRdBtnProp.FieldXPosition, _ixsaLiaCulture) + (float)_cropLeft;
-                                    float lowerleftY = float.Parse(ddRdBtnProp.FieldYPosition, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
+                                    float lowerLeftX = float.Parse(ddRdBtnProp.FieldXPosition, _ixsaLiaCulture) + _cropLeft;
+                                    float lowerleftY = float.Parse(ddRdBtnProp.FieldYPosition, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
                                     // The crop offsets are added only after the square adjustment
                                     // below, so the side lengths are compared without them.
                                     float upperRightX = float.Parse(ddRdBtnProp.FieldXPosition, _ixsaLiaCulture) + float.Parse(ddRdBtnProp.FieldWidth, _ixsaLiaCulture);
@@ -688,8 +684,8 @@ namespace SignTool
                                     else
                                         upperRightX = float.Parse(ddRdBtnProp.FieldXPosition, _ixsaLiaCulture) + float.Parse(ddRdBtnProp.FieldHeight, _ixsaLiaCulture);
 
-                                    upperRightY = upperRightY + ((float)_ActualPageHeight - _CropTop);
-                                    upperRightX = upperRightX + (float)_cropLeft;
+                                    upperRightY = upperRightY + (_ActualPageHeight - _CropTop);
+                                    upperRightX = upperRightX + _cropLeft;
                                     RadioCheckField bg = null;
                                     iTextSharp.text.Rectangle textboxrect = new iTextSharp.text.Rectangle(lowerLeftX,     // LL x
                                         pageRect.Height - lowerleftY,    // LL y
