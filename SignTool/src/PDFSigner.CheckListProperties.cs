@@ -281,13 +281,12 @@ namespace SignTool
                                     // counts as a change.
                                     if (xPos != frmObj.FieldXPosition || newYPos != frmObj.FieldYPosition || Math.Round(float.Parse(fldWidth)).ToString() != frmObj.FieldWidth || Math.Round(float.Parse(fldHeight)).ToString() != frmObj.FieldHeight)
                                     {
-                                        PdfArray jsAction = new PdfArray();
                                         // These steps undo the crop offsets to get back to
                                         // full-page coordinates. lly here is still a top-down
                                         // distance. Subtracting it from PageRect.Height when rect1
                                         // is built flips it back to the PDF bottom-up axis.
                                         float llx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + _cropLeft;
-                                        float lly = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
+                                        float lly = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
                                         float urx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldWidth, _ixsaLiaCulture);
                                         float ury = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture);
                                         // The new box is squared using the smaller of the entered
@@ -299,24 +298,24 @@ namespace SignTool
                                         else
                                             urx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture);
                                         urx += _cropLeft;
-                                        ury += (float)_ActualPageHeight - _CropTop;
+                                        ury += _ActualPageHeight - _CropTop;
 
-                                        RadioCheckField radbtn = null;
+                                        RadioCheckField checkBoxField = null;
                                         // The y values are flipped from top-down to PDF bottom-up.
                                         // Because ury is the larger top-down value, rect1's lower
                                         // y comes from ury, and Rectangle normalises the corners.
                                         Rectangle rect1 = new Rectangle(llx, PageRect.Height - lly, urx, PageRect.Height - ury);
-                                        radbtn = new RadioCheckField(_stamper.Writer, rect1, fieldName, exportVal);
-                                        radbtn.CheckType = RadioCheckField.TYPE_CHECK;
-                                        radbtn.BackgroundColor = BaseColor.WHITE;
-                                        radbtn.BorderColor = BaseColor.BLACK;
+                                        checkBoxField = new RadioCheckField(_stamper.Writer, rect1, fieldName, exportVal);
+                                        checkBoxField.CheckType = RadioCheckField.TYPE_CHECK;
+                                        checkBoxField.BackgroundColor = BaseColor.WHITE;
+                                        checkBoxField.BorderColor = BaseColor.BLACK;
 
                                         // Create checked appearance
-                                        PdfAppearance yes_app = radbtn.GetAppearance(false, true);
+                                        PdfAppearance yes_app = checkBoxField.GetAppearance(false, true);
                                         // Create unchecked appearance
-                                        PdfAppearance off_app = radbtn.GetAppearance(false, false);
-                                        // Get a PdfFormField object for the radiobutton
-                                        PdfFormField field1 = radbtn.CheckField;
+                                        PdfAppearance off_app = checkBoxField.GetAppearance(false, false);
+                                        // Get a PdfFormField object for the check box
+                                        PdfFormField field1 = checkBoxField.CheckField;
                                         // The "on" appearance is keyed by the export value, which
                                         // has had its leading slash removed. "Off" is the
                                         // unchecked state name that viewers expect.
@@ -442,14 +441,14 @@ namespace SignTool
                 PdfString DV = null;
                 string[] ListboxArray = tagData.Split(';');
                 // The list-box tag layout differs from the check-box one. Index 2 is the lock
-                // flag, indexes 3 to 6 are the edges, index 9 is the font gap and index 10 is the
-                // name. A font gap that is not a whole number throws here.
+                // flag, indexes 3 to 6 are the edges, index 9 is the kid index and index 10 is the
+                // name. A kid index that is not a whole number throws here.
                 string fieldName = ListboxArray[10];
                 string rectLeft = ListboxArray[3];
                 string rectBottom = ListboxArray[4];
                 string rectRight = ListboxArray[5];
                 string rectTop = ListboxArray[6];
-                int fontGapping = Convert.ToInt32(ListboxArray[9]);
+                int kidIndex = Convert.ToInt32(ListboxArray[9]);
 
                 if (ListboxArray[2] == "False")
                     FieldLocked = false;
@@ -465,7 +464,7 @@ namespace SignTool
                         PdfDictionary widgetValue = fld.GetValue(0);
                         GetFontdataFromdictionary(ref fldTxtColor, ref fldFontSize, ref fldFontStyle,
                             ref fldFontName, fldPosition, widgetValue,
-                            fld, false, fontGapping);
+                            fld, false, kidIndex);
 
                         DV = widget.GetAsString(PdfName.DV);
                         Flags = null;
@@ -483,7 +482,7 @@ namespace SignTool
                                 Flags = null;
                                 Flags = Parent.GetAsNumber(PdfName.FF);
                                 if (Flags != null)
-                                    if ((Flags.IntValue & (int)PdfFormField.FF_MULTISELECT) == (int)PdfFormField.FF_MULTISELECT)
+                                    if ((Flags.IntValue & PdfFormField.FF_MULTISELECT) == PdfFormField.FF_MULTISELECT)
                                     {
                                         MultipleSelection = true;
                                     }
@@ -491,7 +490,7 @@ namespace SignTool
                         }
                         else
                         {
-                            if ((Flags.IntValue & (int)PdfFormField.FF_MULTISELECT) == (int)PdfFormField.FF_MULTISELECT)
+                            if ((Flags.IntValue & PdfFormField.FF_MULTISELECT) == PdfFormField.FF_MULTISELECT)
                             {
                                 MultipleSelection = true;
                             }
@@ -614,7 +613,7 @@ namespace SignTool
                             frmObj.MultipleSelection = MultipleSelection;
                             frmObj.ListItems = ListboxItems;
                             frmObj.FieldXPosition = Convert.ToString(float.Parse(tempXPos) - _cropLeft);
-                            frmObj.FieldYPosition = (pageRect.Height - (float.Parse(tempYPos, _ixsaLiaCulture) + float.Parse(tempfldHeight.ToString(), _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
+                            frmObj.FieldYPosition = (pageRect.Height - (float.Parse(tempYPos, _ixsaLiaCulture) + float.Parse(tempfldHeight, _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
                             frmObj.FieldWidth = tempfldWidth;
                             frmObj.FieldHeight = tempfldHeight;
                             frmObj.PageWidth = pageRect.Width;
@@ -665,35 +664,34 @@ namespace SignTool
                                 if (FieldLocked == false && _reader.AcroFields.GetSignatureNames().Count == 0)
                                 {
                                     tempXPos = Convert.ToString(Math.Round(float.Parse(tempXPos) - _cropLeft));
-                                    string newYPos = Math.Round(pageRect.Height - (float.Parse(tempYPos, _ixsaLiaCulture) + float.Parse(tempfldHeight.ToString(), _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
+                                    string newYPos = Math.Round(pageRect.Height - (float.Parse(tempYPos, _ixsaLiaCulture) + float.Parse(tempfldHeight, _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
                                     if ((tempXPos != frmObj.FieldXPosition) || (newYPos != frmObj.FieldYPosition) ||
                                         (Math.Round(float.Parse(tempfldWidth)).ToString() != frmObj.FieldWidth) ||
                                         (Math.Round(float.Parse(tempfldHeight)).ToString() != frmObj.FieldHeight))
                                     {
-                                        PdfArray jsAction = new PdfArray();
                                         float llx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + _cropLeft;
-                                        float lly = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
+                                        float lly = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
                                         // Unlike the check-box path, the list box keeps its width
                                         // and height as entered. The crop offsets are added
                                         // directly to each corner.
                                         float urx = float.Parse(frmObj.FieldXPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldWidth, _ixsaLiaCulture) + _cropLeft;
-                                        float ury = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture) + ((float)_ActualPageHeight - _CropTop);
+                                        float ury = float.Parse(frmObj.FieldYPosition, _ixsaLiaCulture) + float.Parse(frmObj.FieldHeight, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
                                         Rectangle rectVal = new Rectangle(llx, pageRect.Height - lly, urx, pageRect.Height - ury);
 
-                                        TextField mS_combo;
-                                        mS_combo = new TextField(_stamper.Writer, rectVal, frmObj.ListBoxName);
+                                        TextField listField;
+                                        listField = new TextField(_stamper.Writer, rectVal, frmObj.ListBoxName);
                                         if (MultipleSelection)
                                         {
-                                            mS_combo.Options = TextField.MULTISELECT;
+                                            listField.Options = TextField.MULTISELECT;
                                         }
 
-                                        mS_combo.Choices = frmObj.ListItems;
+                                        listField.Choices = frmObj.ListItems;
                                         // The redrawn list shows the dialog's items with the
                                         // chosen index selected. Only the appearance built from
                                         // them is copied to the widget, so the stored option
                                         // entries are left as they were.
-                                        mS_combo.ChoiceSelection = frmObj.SelectedItemIndex;
-                                        PdfFormField field = mS_combo.GetListField();
+                                        listField.ChoiceSelection = frmObj.SelectedItemIndex;
+                                        PdfFormField field = listField.GetListField();
 
                                         PdfObject appearance = field.Get(PdfName.AP);
                                         widget.Put(PdfName.AP, appearance);
