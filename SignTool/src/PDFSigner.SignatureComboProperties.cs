@@ -21,7 +21,7 @@ namespace SignTool
 			{
 				string readOnlyAction = string.Empty;
 				string readOnlyList = string.Empty;
-				string actionType = string.Empty;
+				string pageModeName = string.Empty;
 				PdfNumber PdfFieldFlags = null;
 				bool _signeddoc = false;
 				bool lockflag = false;
@@ -38,23 +38,23 @@ namespace SignTool
 							PdfName pagemode = (PdfName)pagesDict.Get(PdfName.PAGEMODE);
 							if (pagemode != null)
 							{
-								actionType = pagemode.ToString();
-								if (actionType == "/Default")
+								pageModeName = pagemode.ToString();
+								if (pageModeName == "/Default")
 								{
 									// Each /PageMode value is mapped to the dialog's page choice.
 									// The fields keep their previous values when an entry is
 									// absent.
 									signFieldCustomPages = "CURRENT";
 								}
-								else if (actionType == "/AllPages")
+								else if (pageModeName == "/AllPages")
 								{
 									signFieldCustomPages = "ALL";
 								}
-								else if (actionType == "/LastPage")
+								else if (pageModeName == "/LastPage")
 								{
 									signFieldCustomPages = "LAST";
 								}
-								else if (actionType == "/PageLayout")
+								else if (pageModeName == "/PageLayout")
 								{
 									signFieldCustomPages = "PAGES";
 									PdfString pagestring = (PdfString)pagesDict.Get(PdfName.PAGEELEMENT);
@@ -116,7 +116,7 @@ namespace SignTool
 							lockflag = false;
 							// Bit 128 of the annotation /F flags is checked here and treated as
 							// locked.
-							if ((PdfFieldFlags.IntValue & 128) == 128)
+							if ((PdfFieldFlags.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
 							{
 								lockflag = true;
 							}
@@ -181,8 +181,6 @@ namespace SignTool
 									if (Math.Round(pos[0].position.Left - _cropLeft).ToString() != frmSigProp.FieldXPosition || Math.Round(float.Parse(fieldYPos) - (_ActualPageHeight - _CropTop)).ToString() != frmSigProp.FieldYPosition ||
 									  Math.Round(pos[0].position.Right - pos[0].position.Left).ToString() != frmSigProp.FieldWidth || Math.Round(pos[0].position.Top - pos[0].position.Bottom).ToString() != frmSigProp.FieldHeight)
 									{
-										PdfArray rect = new PdfArray();
-
 										// These parses use _ixsaLiaCulture, while the dialog values
 										// above were produced with the current culture. Both
 										// cultures need the same decimal separator for the round
@@ -253,7 +251,7 @@ namespace SignTool
 	    /// <summary>
 	    /// Opens the drop-down property dialog for the field described by tagData, a semicolon
 	    /// list. Index 2 holds the locked flag ("False" or anything else), indices 3-6 the
-	    /// left/bottom/right/top bounds, 9 the page and 10 the name. Fewer than 11 parts throws,
+	    /// left/bottom/right/top bounds, 9 the kid index and 10 the name. Fewer than 11 parts throws,
 	    /// which is caught and shown as a message. The method closes _stamper and _reader on exit.
 	    /// </summary>
 	    private void ShowComboBoxProperties(AcroFields acroFlds, string tagData, Rectangle pageRect)
@@ -267,7 +265,7 @@ namespace SignTool
                 bool _signeddoc = false;
                 bool enterTextFlag = false;
                 bool fieldfound = false;
-                string rectMaxX = string.Empty;
+                string rectMinX = string.Empty;
                 string rectMinY = string.Empty;
                 string rectWidth = string.Empty;
                 string rectHeight = string.Empty;
@@ -283,7 +281,7 @@ namespace SignTool
                 string sFieldBottom = arrTag[4];
                 string sFieldRight = arrTag[5];
                 string sFieldTop = arrTag[6];
-                int sPage = Convert.ToInt32(arrTag[9]);
+                int kidIndex = Convert.ToInt32(arrTag[9]);
                 
                 bool fieldLocked;
                 if(arrTag[2] == "False")
@@ -304,7 +302,7 @@ namespace SignTool
                     {
                         PdfDefaultValue = dict.GetAsString(PdfName.DV);
                         PdfDictionary dictV = PdfItem.GetValue(0);
-                        GetFontdataFromdictionary(ref fColor, ref size, ref fStyle, ref fName, pos, dictV, PdfItem, false, sPage);
+                        GetFontdataFromdictionary(ref fColor, ref size, ref fStyle, ref fName, pos, dictV, PdfItem, false, kidIndex);
                         PdfFieldFlags = null;
                         // /Ff is read from the widget first and from /Parent when the widget lacks
                         // it. In that case the default value is also taken from the parent,
@@ -312,16 +310,16 @@ namespace SignTool
                         PdfFieldFlags = dict.GetAsNumber(PdfName.FF);
                         if (PdfFieldFlags == null)
                         {
-                            PdfDictionary kidZEROWAndValue = dict.GetAsDict(PdfName.PARENT);
-                            if (kidZEROWAndValue != null)
+                            PdfDictionary parentDict = dict.GetAsDict(PdfName.PARENT);
+                            if (parentDict != null)
                             {
-                                PdfDefaultValue = kidZEROWAndValue.GetAsString(PdfName.DV);
-                                PdfFieldFlags = kidZEROWAndValue.GetAsNumber(PdfName.FF);
+                                PdfDefaultValue = parentDict.GetAsString(PdfName.DV);
+                                PdfFieldFlags = parentDict.GetAsNumber(PdfName.FF);
                                 if (PdfFieldFlags != null)
                                 {
                                     // Bit 262144 (bit 19) of the field flags is the editable-combo
                                     // flag defined for choice fields.
-                                    if ((PdfFieldFlags.IntValue & 262144) == 262144)
+                                    if ((PdfFieldFlags.IntValue & PdfFormField.FF_EDIT) == PdfFormField.FF_EDIT)
                                     {
                                         enterTextFlag = true;
                                     }
@@ -330,7 +328,7 @@ namespace SignTool
                         }
                         else
                         {
-                            if ((PdfFieldFlags.IntValue & 262144) == 262144)
+                            if ((PdfFieldFlags.IntValue & PdfFormField.FF_EDIT) == PdfFormField.FF_EDIT)
                             {
                                 enterTextFlag = true;
                             }
@@ -339,10 +337,10 @@ namespace SignTool
                         PdfString getTU = dict.GetAsString(PdfName.TU);
                         if (getTU == null)
                         {
-                            PdfDictionary getTUfromKids = dict.GetAsDict(PdfName.PARENT);
-                            if (getTUfromKids != null)
+                            PdfDictionary tuParent = dict.GetAsDict(PdfName.PARENT);
+                            if (tuParent != null)
                             {
-                                getTU = getTUfromKids.GetAsString(PdfName.TU);
+                                getTU = tuParent.GetAsString(PdfName.TU);
                                 if (getTU != null)
                                     tooltipText = getTU.ToUnicodeString();
                             }
@@ -382,11 +380,11 @@ namespace SignTool
                                                 if (Convert.ToInt32(float.Parse(sFieldLeft, _ixsaLiaCulture)) >= Convert.ToInt32(pos1[i].position.Left) && Convert.ToInt32(float.Parse(sFieldRight, _ixsaLiaCulture)) <= Convert.ToInt32(pos1[i].position.Right)
                                                         && Convert.ToInt32(float.Parse(sFieldTop, _ixsaLiaCulture)) <= Convert.ToInt32(pos1[i].position.Top) && Convert.ToInt32(float.Parse(sFieldBottom, _ixsaLiaCulture)) >= Convert.ToInt32(pos1[i].position.Bottom))
                                                 {
-                                                    rectMaxX = string.Empty;
+                                                    rectMinX = string.Empty;
                                                     rectMinY = string.Empty;
                                                     rectWidth = string.Empty;
                                                     rectHeight = string.Empty;
-                                                    rectMaxX = pos1[i].position.Left.ToString();
+                                                    rectMinX = pos1[i].position.Left.ToString();
                                                     rectMinY = pos1[i].position.Bottom.ToString();
                                                     rectWidth = pos1[i].position.Width.ToString();
                                                     rectHeight = pos1[i].position.Height.ToString();
@@ -408,11 +406,11 @@ namespace SignTool
                                     if (Convert.ToInt32(float.Parse(sFieldLeft, _ixsaLiaCulture)) >= Convert.ToInt32(pos1[i].position.Left) && Convert.ToInt32(float.Parse(sFieldRight, _ixsaLiaCulture)) <= Convert.ToInt32(pos1[i].position.Right)
                                         && Convert.ToInt32(float.Parse(sFieldTop, _ixsaLiaCulture)) <= Convert.ToInt32(pos1[i].position.Top) && Convert.ToInt32(float.Parse(sFieldBottom, _ixsaLiaCulture)) >= Convert.ToInt32(pos1[i].position.Bottom))
                                     {
-                                        rectMaxX = string.Empty;
+                                        rectMinX = string.Empty;
                                         rectMinY = string.Empty;
                                         rectWidth = string.Empty;
                                         rectHeight = string.Empty;
-                                        rectMaxX = pos1[i].position.Left.ToString();
+                                        rectMinX = pos1[i].position.Left.ToString();
                                         rectMinY = pos1[i].position.Bottom.ToString();
                                         rectWidth = pos1[i].position.Width.ToString();
                                         rectHeight = pos1[i].position.Height.ToString();
@@ -428,8 +426,8 @@ namespace SignTool
                         if (fieldfound)
                         {
                             List<string> fldoptsdisp = new List<string>(acroFlds.GetListSelection(sFieldName));
-                            string[] lbdd = acroFlds.GetListOptionDisplay(sFieldName);
-                            string[] lbde = acroFlds.GetListOptionExport(sFieldName);
+                            string[] displayItems = acroFlds.GetListOptionDisplay(sFieldName);
+                            string[] exportValues = acroFlds.GetListOptionExport(sFieldName);
 
                             frmComboBoxProp frmComboProp = new frmComboBoxProp();
                             frmComboProp.ShowProperties = true;
@@ -437,8 +435,8 @@ namespace SignTool
                             frmComboProp.ComboBoxName = sFieldName;
                             frmComboProp.tooltip = tooltipText;
                             frmComboProp.EnterText = enterTextFlag;
-                            frmComboProp.ComboBoxItems = lbdd;
-                            frmComboProp.FieldXPosition = Convert.ToString(float.Parse(rectMaxX) - _cropLeft);
+                            frmComboProp.ComboBoxItems = displayItems;
+                            frmComboProp.FieldXPosition = Convert.ToString(float.Parse(rectMinX) - _cropLeft);
                             frmComboProp.FieldYPosition = (pageRect.Height - (float.Parse(rectMinY, _ixsaLiaCulture) + float.Parse(rectHeight, _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
                             frmComboProp.FieldWidth = rectWidth;
                             frmComboProp.FieldHeight = rectHeight;
@@ -472,9 +470,9 @@ namespace SignTool
                             // at the dialog default when none matches.
                             if (PdfDefaultValue != null)
                             {
-                                for (int l = 0; l < lbde.Length; l++)
+                                for (int l = 0; l < exportValues.Length; l++)
                                 {
-                                    if (lbde[l] == PdfDefaultValue.ToUnicodeString())
+                                    if (exportValues[l] == PdfDefaultValue.ToUnicodeString())
                                     {
                                         frmComboProp.SelectedItemIndex = l;
                                         break;
@@ -494,12 +492,10 @@ namespace SignTool
                                     // dialog, but rounded. Without rounding here, any fractional
                                     // value would always differ from the dialog's text.
                                     var fieldYPosition = System.Math.Round(pageRect.Height - (float.Parse(rectMinY, _ixsaLiaCulture) + float.Parse(rectHeight, _ixsaLiaCulture)) - (_ActualPageHeight - _CropTop)).ToString();
-                                    rectMaxX = Convert.ToString(System.Math.Round(float.Parse(rectMaxX) - _cropLeft));
-                                    if (rectMaxX != frmComboProp.FieldXPosition || fieldYPosition != frmComboProp.FieldYPosition ||
+                                    rectMinX = Convert.ToString(System.Math.Round(float.Parse(rectMinX) - _cropLeft));
+                                    if (rectMinX != frmComboProp.FieldXPosition || fieldYPosition != frmComboProp.FieldYPosition ||
                                       (System.Math.Round(float.Parse(rectWidth)).ToString()) != frmComboProp.FieldWidth || (System.Math.Round(float.Parse(rectHeight)).ToString()) != frmComboProp.FieldHeight)
                                     {
-                                        PdfArray rect = new PdfArray();
-
                                         var x1 = (float.Parse(frmComboProp.FieldXPosition, _ixsaLiaCulture)) + _cropLeft;
                                        
                                         var y1 = float.Parse(frmComboProp.FieldYPosition, _ixsaLiaCulture) + (_ActualPageHeight - _CropTop);
@@ -515,7 +511,7 @@ namespace SignTool
                                         tf.Choices = frmComboProp.ComboBoxItems;
                                         tf.ChoiceSelection = frmComboProp.SelectedItemIndex;
                                         PdfFormField field = tf.GetComboField();
-                                        var toCopy = ((PdfDictionary)field).Get(PdfName.AP);
+                                        var toCopy = field.Get(PdfName.AP);
                                         dict.Put(PdfName.AP, toCopy);
                                         // kidValue is the last kid examined in the search, not
                                         // necessarily the matched one. When it is set, the new
