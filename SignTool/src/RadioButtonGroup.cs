@@ -484,8 +484,7 @@ namespace SignTool
         {
             UpdateRegistry updtReg = new UpdateRegistry();
             Dictionary<string, object> htRegistryVal = updtReg.GetRegistryValues();
-            int skipValue = 2 * int.Parse(htRegistryVal["GridSize"].ToString());
-            return skipValue;
+            return 2 * int.Parse(htRegistryVal["GridSize"].ToString());
         }
 
         /// <summary>
@@ -500,8 +499,7 @@ namespace SignTool
                 AcroFields af = this._reader.AcroFields;
                 foreach (KeyValuePair<string, AcroFields.Item> datafield in af.Fields)
                 {
-                    // In iTextSharp, field type 3 is a radio button.
-                    if (af.GetFieldType(datafield.Key.ToString()) == 3 && this._fieldName == datafield.Key.ToString())
+                    if (af.GetFieldType(datafield.Key.ToString()) == AcroFields.FIELD_TYPE_RADIOBUTTON && this._fieldName == datafield.Key.ToString())
                     {
                         FieldPositionList afList = af.GetFieldPositions(datafield.Key.ToString());
                         if (afList.Count > 0)

@@ -40,7 +40,7 @@ namespace SignTool
 
         private string _pdfName, _ownerPassword, _cmbBoxName, _toolTip, _fieldName;
         private string _fontColor = string.Empty, _fontName, _fontsyle;
-        private bool _secureWithOwnerPassword, _enterText, _showProperties;
+        private bool _secureWithOpenPwd, _enterText, _showProperties;
         private bool _designerMode, _signedDoc, _anyExceptExtractPages;
         private bool _securedDoc;
         private int _selItemIndex, _fontSize;

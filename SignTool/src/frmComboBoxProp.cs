@@ -53,7 +53,7 @@ namespace SignTool
         {
             set
             {
-                _secureWithOwnerPassword = value;
+                _secureWithOpenPwd = value;
             }
         }
         /// <summary>
@@ -393,7 +393,7 @@ namespace SignTool
                 ASCIIEncoding encoding;
                 // The reader stays open for name checks until the form closes. It is only opened
                 // in create mode, so CheckFieldExists depends on this branch having run.
-                if (_secureWithOwnerPassword)
+                if (_secureWithOpenPwd)
                 {
                     encoding = new ASCIIEncoding();
                     _reader = new PdfReader(_pdfName, encoding.GetBytes(_ownerPassword));
@@ -571,24 +571,24 @@ namespace SignTool
                     // is stored later. A value at or past the page edge is reduced by 1 first. For
                     // example, X = 612 on a 612-wide page becomes 611 and passes, but X = 614
                     // becomes 613 and is rejected.
-                    float fataX = float.Parse(txtXPosition.Text);
-                    if (fataX >= _pageWidth)
+                    float typedX = float.Parse(txtXPosition.Text);
+                    if (typedX >= _pageWidth)
                     {
-                        fataX = fataX - 1;
+                        typedX = typedX - 1;
                     }
-                    float fataY = float.Parse(txtYPosition.Text);
-                    if (fataY >= _pageHeight)
+                    float typedY = float.Parse(txtYPosition.Text);
+                    if (typedY >= _pageHeight)
                     {
-                        fataY = fataY - 1;
+                        typedY = typedY - 1;
                     }
-                    if (fataX > _pageWidth)
+                    if (typedX > _pageWidth)
                     {
                         MessageBox.Show("X coordinate should be with in the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         tabProp.SelectedTab = tabLocation;
                         DialogResult = DialogResult.None;
                         return;
                     }
-                    if (fataY > _pageHeight)
+                    if (typedY > _pageHeight)
                     {
                         MessageBox.Show("Y coordinate should be with in the page limits.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         tabProp.SelectedTab = tabLocation;

@@ -41,7 +41,7 @@ namespace SignTool
 
         private string _pdfName, _ownerPassword, _sigFieldName, _toolTip = string.Empty;
         private string _readOnlyOption, _readOnlyList, _sigFieldPage, _pagesText;
-        private bool _secureWithOwnerPassword, _showProperties;
+        private bool _secureWithOpenPwd, _showProperties;
         private bool _designerMode, _signedDoc, _anyExceptExtractPages;
         private bool _securedDoc;
         private iTextSharp.text.pdf.PdfReader _reader;

@@ -39,7 +39,7 @@ namespace SignTool
         /// </summary>
         public bool SecurewithOpenPwd
         {
-            set { _secureWithOwnerPassword = value; }
+            set { _secureWithOpenPwd = value; }
         }
         /// <summary>
         /// To get or set the Signature Field name
@@ -202,7 +202,7 @@ namespace SignTool
             {
                 //Obtaining height width of the pdf page and its fields
                 // The password bytes are UTF-8, as PDFSigner opens the file with.
-                if (_secureWithOwnerPassword)
+                if (_secureWithOpenPwd)
                 {
                     _reader = new PdfReader(_pdfName, new UTF8Encoding().GetBytes(_ownerPassword));
                 }

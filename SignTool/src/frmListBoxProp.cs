@@ -65,7 +65,7 @@ namespace SignTool
         private string _fieldName;
         private string _fontName;
         private string _fontsyle;
-        private bool _secureWithOwnerPassword;
+        private bool _secureWithOpenPwd;
         private bool _multipleSelection;
         private bool _showProperties;
         private bool _designerMode;
@@ -97,7 +97,7 @@ namespace SignTool
         }
         public bool SecureWithOpenPassword
         {
-            set { _secureWithOwnerPassword = value; }
+            set { _secureWithOpenPwd = value; }
         }
         public string ListBoxName
         {
@@ -850,7 +850,7 @@ namespace SignTool
                 btnUp.Enabled = true;
                 btnDown.Enabled = true;
                 chkMultiselect.Enabled = true;
-                if (_secureWithOwnerPassword)
+                if (_secureWithOpenPwd)
                 {
                     // The owner password is passed to PdfReader as ASCII bytes.
                     ASCIIEncoding pass = new ASCIIEncoding();
@@ -1323,8 +1323,7 @@ namespace SignTool
         private bool IsFloat(string input)
         {
             float f = 0;
-            bool conversionSucceeded = float.TryParse(input, out f);
-            return conversionSucceeded;
+            return float.TryParse(input, out f);
         }
 
         /// <summary>

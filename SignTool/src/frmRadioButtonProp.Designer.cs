@@ -41,7 +41,7 @@ namespace SignTool
         // _endSeperator, which holds the same text.
         private const string _endSeperator = "~#~";
         private string _pdfName, _ownerPassword, _radioBtnName, _toolTip, _exportValue, _fieldName;
-        private bool _secureWithOwnerPassword, _checkedState, _showProperties;
+        private bool _secureWithOpenPwd, _checkedState, _showProperties;
         private bool _designerMode, _signedDoc, _anyExceptExtractPages;
         private bool _securedDoc;
         private List<string> _radioBtnList = new List<string>();

@@ -39,7 +39,7 @@ namespace SignTool
         /// </summary>
         public bool SecurewithOpenPwd
         {
-            set { _secureWithOwnerPassword = value; }
+            set { _secureWithOpenPwd = value; }
         }
         /// <summary>
         /// To get or set the Radio Button name
@@ -223,7 +223,7 @@ namespace SignTool
             {
                 //Obtaining height width of the pdf page
                 // The password bytes are UTF-8, as PDFSigner opens the file with.
-                if (_secureWithOwnerPassword)
+                if (_secureWithOpenPwd)
                 {
                     _reader = new PdfReader(_pdfName, new UTF8Encoding().GetBytes(_ownerPassword));
                 }

@@ -48,7 +48,7 @@ namespace SignTool
 
         private string _pdfName, _ownerPassword, _txtFldName, _toolTip, _defaultValue, _fieldName;
         private string _fontColor = string.Empty, _fontName, _fontsyle;
-        private bool _secureWithOwnerPassword, _multiline, _showProperties;
+        private bool _secureWithOpenPwd, _multiline, _showProperties;
         private bool _designerMode, _signedDoc, _anyExceptExtractPages;
         private bool _securedDoc;
         private int _alignment, _fontSize;
