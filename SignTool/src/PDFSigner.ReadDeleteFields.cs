@@ -30,8 +30,8 @@ namespace SignTool
 				// do not remove Opt assignment; We need to make sure the next declarations are within try catch
 				AcroFields.Item Opt = null;
 				// local variables
-				bool boolFlags = false, boolHidden = false, colorStringDefined = false;
-				string[] stBackGroundColor = null;
+				bool multiSelect = false, locked = false, colorStringDefined = false;
+				string[] fontdetails = null;
 				string ColorString = string.Empty;
 
 				// Each entry is one widget of the field; only widgets on the page selected in
@@ -92,14 +92,14 @@ namespace SignTool
 										// For example "0 0.5 1 rg" gives 0, 128 and 255, named
 										// "ff0080ff". A missing "rg" leaves ColorString as it was,
 										// and float.Parse reads the PDF's dot decimals whatever the culture.
-										stBackGroundColor = DA.ToUnicodeString().Split(' ');
-										int indexOf = Array.IndexOf(stBackGroundColor, "rg");
+										fontdetails = DA.ToUnicodeString().Split(' ');
+										int indexOf = Array.IndexOf(fontdetails, "rg");
 										if (indexOf > -1)
 										{
-											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString(), CultureInfo.InvariantCulture) * 255,
-												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString(), CultureInfo.InvariantCulture) * 255,
-												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString(), CultureInfo.InvariantCulture) * 255;
-											ColorString = Color.FromArgb(Convert.ToInt32(fBackGroundRedColor), Convert.ToInt32(fBackGroundGreenColor), Convert.ToInt32(fBackGroundBlueColor)).Name;
+											float red = float.Parse(fontdetails[indexOf - 3], CultureInfo.InvariantCulture) * 255,
+												  green = float.Parse(fontdetails[indexOf - 2], CultureInfo.InvariantCulture) * 255,
+												  blue = float.Parse(fontdetails[indexOf - 1], CultureInfo.InvariantCulture) * 255;
+											ColorString = Color.FromArgb(Convert.ToInt32(red), Convert.ToInt32(green), Convert.ToInt32(blue)).Name;
 										}
 									}
 
@@ -115,24 +115,24 @@ namespace SignTool
 											Flags = tempDic.GetAsNumber(PdfName.FF);
 											if (Flags != null) // It has it's parents flags
 											{
-												if ((Flags.IntValue & 1) == 1)
+												if ((Flags.IntValue & PdfFormField.FF_READ_ONLY) == PdfFormField.FF_READ_ONLY)
 													continue;
 
-												// Bit 0x00200000 sets boolFlags and it is never
+												// FF_MULTISELECT sets multiSelect and it is never
 												// cleared, so once set it stays set for the later
 												// widgets of this field.
-												if ((Flags.IntValue & 0x00200000) == 0x00200000)
-												{ boolFlags = true; }; //List Box flag set					
+												if ((Flags.IntValue & PdfFormField.FF_MULTISELECT) == PdfFormField.FF_MULTISELECT)
+												{ multiSelect = true; }; //Multi-select flag set					
 											}
 										}
 									}
 									else
 									{
-										if ((Flags.IntValue & 1) == 1)
+										if ((Flags.IntValue & PdfFormField.FF_READ_ONLY) == PdfFormField.FF_READ_ONLY)
 											continue;
 
-										if ((Flags.IntValue & 0x00200000) == 0x00200000)
-										{ boolFlags = true; }; //List Box flag set
+										if ((Flags.IntValue & PdfFormField.FF_MULTISELECT) == PdfFormField.FF_MULTISELECT)
+										{ multiSelect = true; }; //Multi-select flag set
 									}
 
 
@@ -154,26 +154,26 @@ namespace SignTool
 									PdfNumber F = Merge.GetAsNumber(PdfName.F);
 									if (F != null)
 									{
-										// Annotation flag 0x80 is the Hidden bit.
-										if ((F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
-											boolHidden = true;
+										// Annotation flag 0x80 is the Locked bit.
+										if ((F.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
+											locked = true;
 										else
-											boolHidden = false;
+											locked = false;
 									}
 									else
 									{
 										// With no F on the merged dictionary, the flag is taken
 										// from the j-th kid. That kid is expected to exist, or the
-										// catch below reports the error; a kid without F sets boolHidden false.
+										// catch below reports the error; a kid without F sets locked false.
 										if (Merge.GetAsArray(PdfName.KIDS) != null) // Kids
 										{
 											PdfArray temp = Merge.GetAsArray(PdfName.KIDS);
 											PdfDictionary d = temp.GetAsDict(j);
 											F = d.GetAsNumber(PdfName.F);
-											if (F != null && (F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
-												boolHidden = true;
+											if (F != null && (F.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
+												locked = true;
 											else
-												boolHidden = false;
+												locked = false;
 										}
 									}
 								}
@@ -183,7 +183,7 @@ namespace SignTool
 							string[] stValues = acroFlds.GetListSelection(listBoxName);
 							string[] stDisplay = acroFlds.GetListOptionDisplay(listBoxName);
 							string[] stExports = acroFlds.GetListOptionExport(listBoxName);
-							_innerpic.Controls.Add(CreateListBoxControl(listBoxName, stValues, stDisplay, stExports, fieldPositions[j].position, boolFlags, ToolTip, boolHidden, fieldPositions[j].page, j, colorStringDefined, stBackGroundColor, ColorString));
+							_innerpic.Controls.Add(CreateListBoxControl(listBoxName, stValues, stDisplay, stExports, fieldPositions[j].position, multiSelect, ToolTip, locked, fieldPositions[j].page, j, colorStringDefined, fontdetails, ColorString));
 						}
 					}
 				}
@@ -203,8 +203,8 @@ namespace SignTool
 				AcroFields.Item Opt = null;
 
 				// local variables
-				bool colorStringDefined = false, boolFlags = false, boolHidden = false;
-				string[] stBackGroundColor = null;
+				bool colorStringDefined = false, enterText = false, locked = false;
+				string[] fontdetails = null;
 				string ColorString = string.Empty;
 
 				FieldPositionList FldPositions = AcroFlds.GetFieldPositions(comboBoxName);
@@ -251,14 +251,14 @@ namespace SignTool
 
 									if (colorStringDefined && DA != null)
 									{
-										stBackGroundColor = DA.ToUnicodeString().Split(' ');
-										int indexOf = Array.IndexOf(stBackGroundColor, "rg");
+										fontdetails = DA.ToUnicodeString().Split(' ');
+										int indexOf = Array.IndexOf(fontdetails, "rg");
 										if (indexOf > -1)
 										{
-											float fBackGroundRedColor = float.Parse(stBackGroundColor[indexOf - 3].ToString(), CultureInfo.InvariantCulture) * 255,
-												  fBackGroundGreenColor = float.Parse(stBackGroundColor[indexOf - 2].ToString(), CultureInfo.InvariantCulture) * 255,
-												  fBackGroundBlueColor = float.Parse(stBackGroundColor[indexOf - 1].ToString(), CultureInfo.InvariantCulture) * 255;
-											ColorString = Color.FromArgb(Convert.ToInt32(fBackGroundRedColor), Convert.ToInt32(fBackGroundGreenColor), Convert.ToInt32(fBackGroundBlueColor)).Name;
+											float red = float.Parse(fontdetails[indexOf - 3], CultureInfo.InvariantCulture) * 255,
+												  green = float.Parse(fontdetails[indexOf - 2], CultureInfo.InvariantCulture) * 255,
+												  blue = float.Parse(fontdetails[indexOf - 1], CultureInfo.InvariantCulture) * 255;
+											ColorString = Color.FromArgb(Convert.ToInt32(red), Convert.ToInt32(green), Convert.ToInt32(blue)).Name;
 										}
 									}
 
@@ -271,24 +271,24 @@ namespace SignTool
 											Flags = tempDic.GetAsNumber(PdfName.FF);
 											if (Flags != null) // It has it's parents flags
 											{
-												if ((Flags.IntValue & 1) == 1)
+												if ((Flags.IntValue & PdfFormField.FF_READ_ONLY) == PdfFormField.FF_READ_ONLY)
 													continue;
 
-												// Bit 0x00040000 is the combo flag. As in
-												// ReadListBox, boolFlags is never reset within the
+												// FF_EDIT lets text be typed. As in
+												// ReadListBox, enterText is never reset within the
 												// loop.
-												if ((Flags.IntValue & 0x00040000) == 0x00040000)
-												{ boolFlags = true; }; //Combo Box flag set					
+												if ((Flags.IntValue & PdfFormField.FF_EDIT) == PdfFormField.FF_EDIT)
+												{ enterText = true; }; //Edit flag set					
 											}
 										}
 									}
 									else
 									{
-										if ((Flags.IntValue & 1) == 1)
+										if ((Flags.IntValue & PdfFormField.FF_READ_ONLY) == PdfFormField.FF_READ_ONLY)
 											continue;
 
-										if ((Flags.IntValue & 0x00040000) == 0x00040000)
-										{ boolFlags = true; }; //Combo Box flag set
+										if ((Flags.IntValue & PdfFormField.FF_EDIT) == PdfFormField.FF_EDIT)
+										{ enterText = true; }; //Edit flag set
 									}
 
 									PdfString TU = Merge.GetAsString(PdfName.TU);
@@ -310,10 +310,10 @@ namespace SignTool
 									PdfNumber F = Merge.GetAsNumber(PdfName.F);
 									if (F != null)
 									{
-										if ((F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
-											boolHidden = true;
+										if ((F.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
+											locked = true;
 										else
-											boolHidden = false;
+											locked = false;
 									}
 									else
 									{
@@ -322,20 +322,20 @@ namespace SignTool
 											PdfArray temp = Merge.GetAsArray(PdfName.KIDS);
 											PdfDictionary d = temp.GetAsDict(j);
 											// Unlike ReadListBox, a missing kid is skipped here; a
-											// kid without F sets boolHidden false.
+											// kid without F sets locked false.
 											if(d != null) {
 												F = d.GetAsNumber(PdfName.F);
-												if (F != null && (F.IntValue & 0x00000080) == 0x00000080) // F.IntValue == 128 // Hidden
-													boolHidden = true;
+												if (F != null && (F.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
+													locked = true;
 												else
-													boolHidden = false;
+													locked = false;
 											}
 										}
 									}
 
 									_innerpic.Controls.Add(CreateComboBoxControl(comboBoxName, AcroFlds.GetListSelection(comboBoxName), AcroFlds.GetListOptionDisplay(comboBoxName),
-										AcroFlds.GetListOptionExport(comboBoxName), FldPositions[j].position, boolFlags, ToolTip, j, boolHidden, FldPositions[j].page, j,
-										colorStringDefined, stBackGroundColor, ColorString));
+										AcroFlds.GetListOptionExport(comboBoxName), FldPositions[j].position, enterText, ToolTip, j, locked, FldPositions[j].page, j,
+										colorStringDefined, fontdetails, ColorString));
 									// The widget height is turned from points (72 per inch) into
 									// pixels at _imageDPI. For example, a height of 20.2 is
 									// rounded up to 21, and 21 * 150 / 72 gives 43.
@@ -461,7 +461,7 @@ namespace SignTool
 													// Setting field flag bit 1 (the read-only bit) on
 													// each named field; names that are not in the form
 													// are passed through as they stand.
-													_stamper.AcroFields.SetFieldProperty(arr[i].ToString(), "setfflags", 1, null);
+													_stamper.AcroFields.SetFieldProperty(arr[i].ToString(), "setfflags", PdfFormField.FF_READ_ONLY, null);
 
 												}
 
@@ -534,7 +534,7 @@ namespace SignTool
 													}
 													if (!foundFlag)
 													{
-														_stamper.AcroFields.SetFieldProperty(entry.Key.ToString(), "setfflags", 1, null);
+														_stamper.AcroFields.SetFieldProperty(entry.Key.ToString(), "setfflags", PdfFormField.FF_READ_ONLY, null);
 													} // Read-only
 
 												}
@@ -586,7 +586,7 @@ namespace SignTool
 												}
 												foreach (KeyValuePair<string, AcroFields.Item> entry in _reader.AcroFields.Fields)
 												{
-													_stamper.AcroFields.SetFieldProperty(entry.Key.ToString(), "setfflags", 1, null);
+													_stamper.AcroFields.SetFieldProperty(entry.Key.ToString(), "setfflags", PdfFormField.FF_READ_ONLY, null);
 												}
 
 												if (_stamper != null)
