@@ -182,7 +182,7 @@ namespace SignTool
 
                 // The size is taken with rotation applied, so on a page rotated by 90 degrees
                 // width and height are swapped from the unrotated media box.
-                float oldWidth = psize.Right - psize.Left;
+                float actualWidth = psize.Right - psize.Left;
                 float actualHeight = psize.Top - psize.Bottom;
 
                 float excessWidth;
@@ -190,11 +190,11 @@ namespace SignTool
                 // A box that runs past the right edge is shifted left by the overflow, so its
                 // width is kept. With a page 612 wide and a box from 580 to 650, excess is 38 and
                 // the box becomes 542 to 612.
-                if (location2 > oldWidth)
+                if (location2 > actualWidth)
                 {
-                    excessWidth = location2 - oldWidth;
+                    excessWidth = location2 - actualWidth;
                     location0 = location0 - excessWidth;
-                    location2 = oldWidth;
+                    location2 = actualWidth;
                 }
                 // A box that runs past the bottom is clipped, not shifted, so it loses height
                 // there. Only the right and bottom edges are adjusted here.
@@ -213,8 +213,8 @@ namespace SignTool
 
                 signature.SetWidget(position, PdfAnnotation.HIGHLIGHT_INVERT);
 
-                // 4 is the annotation Print flag, so the field is printed with the page.
-                signature.Flags = 4;
+                // The annotation Print flag: the field is printed with the page.
+                signature.Flags = PdfAnnotation.FLAGS_PRINT;
                 // The default appearance uses Helvetica with size 0, which means auto-size, in
                 // black.
                 signature.Put(PdfName.DA, new PdfString("/Helv 0 Tf 0 g", PdfObject.TEXT_UNICODE));             
@@ -417,20 +417,20 @@ namespace SignTool
                 // _imageDPI. At 150 DPI, 72 points map to 150 pixels.
                 float dis = (_pageRect.Height - _CropTop);
 
-                float heightDH = _imageDPI * (float)dis / 72;
-                float cropBottomDB = _imageDPI * (float)_cropBottom / 72;
+                float heightDH = _imageDPI * dis / 72;
+                float cropBottomDB = _imageDPI * _cropBottom / 72;
 
                 // Blank fields get overlays only when the document is not a signed version, so a
                 // signed document shows no movable signature fields.
                 if (!_signedVersion)
                 {
-                    IList<string> ava = _reader.AcroFields.GetBlankSignatureNames();
+                    IList<string> blankSignatureNames = _reader.AcroFields.GetBlankSignatureNames();
 
-                    if (ava.Count > 0)
+                    if (blankSignatureNames.Count > 0)
                     {
-                        for (int i = 0; i < ava.Count; i++)
+                        for (int i = 0; i < blankSignatureNames.Count; i++)
                         {
-                            iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(ava[i].ToString());
+                            iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(blankSignatureNames[i].ToString());
 
                             if (poslist.Count > 0)
                             {
@@ -457,13 +457,13 @@ namespace SignTool
 
                                     // Read-only blank fields get no overlay, so they cannot be
                                     // picked or moved.
-                                    if (!SignFieldReadOnly(this._reader, ava[i].ToString()))
+                                    if (!SignFieldReadOnly(this._reader, blankSignatureNames[i].ToString()))
                                     {
 
 
-                                        pbSignature.Name = ava[i].ToString();
+                                        pbSignature.Name = blankSignatureNames[i].ToString();
 
-                                        AcroFields.Item signatureField = _reader.AcroFields.GetFieldItem(ava[i].ToString());
+                                        AcroFields.Item signatureField = _reader.AcroFields.GetFieldItem(blankSignatureNames[i].ToString());
 
                                         if (signatureField != null)
                                         {
@@ -473,13 +473,13 @@ namespace SignTool
                                             {
                                                 PdfNumber ff = signature.GetAsNumber(PdfName.F);
 
-                                                // 128 is bit 8 of the annotation /F flags, the
+                                                // FLAGS_LOCKED is bit 8 of the annotation /F flags, the
                                                 // Locked bit. The result goes into the first tag
                                                 // element, which pic_MouseDown checks against
                                                 // "True". readOnly is not reset between fields, so a
                                                 // field with no merged dictionary keeps the previous
                                                 // field's value.
-                                                if (ff != null && (ff.IntValue & 128) == 128)
+                                                if (ff != null && (ff.IntValue & PdfAnnotation.FLAGS_LOCKED) == PdfAnnotation.FLAGS_LOCKED)
                                                 {
                                                     readOnly = true;
                                                 }
@@ -501,7 +501,7 @@ namespace SignTool
                                             using (var graphics = Graphics.FromImage(img2))
                                             {
                                             }
-                                            pbSignature.Image = (Image)img2;
+                                            pbSignature.Image = img2;
                                         }
 
                                         pbSignature.Bounds = spotloc;
@@ -521,7 +521,7 @@ namespace SignTool
 
                                         // The blank bitmap made above is replaced, so it is disposed.
                                         pbSignature.Image.Dispose();
-                                        pbSignature.Image = (Image)blankSignature;
+                                        pbSignature.Image = blankSignature;
 
                                         pbSignature.Size = new Size(spotloc.Width, spotloc.Height);
                                         pbSignature.BackColor = System.Drawing.Color.Transparent;
@@ -552,12 +552,12 @@ namespace SignTool
 
                                                 string actFieldName = tagstr[8];
 
-                                                count = (int)int.Parse(tagstr[7]);
+                                                count = int.Parse(tagstr[7]);
 
-                                                if (actFieldName == ava[i].ToString())
+                                                if (actFieldName == blankSignatureNames[i].ToString())
                                                 {
                                                     count = count + 1;
-                                                    tagString = readOnly + ";" + poslist[0].position.Left + ";" + poslist[0].position.Bottom + ";" + poslist[0].position.Right + ";" + poslist[0].position.Top + ";" + poslist[0].page + ";" + pbSignature.Bounds + ";" + count + ";" + ava[i].ToString();
+                                                    tagString = readOnly + ";" + poslist[0].position.Left + ";" + poslist[0].position.Bottom + ";" + poslist[0].position.Right + ";" + poslist[0].position.Top + ";" + poslist[0].page + ";" + pbSignature.Bounds + ";" + count + ";" + blankSignatureNames[i].ToString();
                                                 }
                                             }
                                         }
@@ -565,7 +565,7 @@ namespace SignTool
                                         if (tagString == "")
                                         {
                                             count = 0;
-                                            tagString = readOnly + ";" + poslist[0].position.Left + ";" + poslist[0].position.Bottom + ";" + poslist[0].position.Right + ";" + poslist[0].position.Top + ";" + poslist[0].page + ";" + pbSignature.Bounds + ";" + count + ";" + ava[i].ToString();
+                                            tagString = readOnly + ";" + poslist[0].position.Left + ";" + poslist[0].position.Bottom + ";" + poslist[0].position.Right + ";" + poslist[0].position.Top + ";" + poslist[0].page + ";" + pbSignature.Bounds + ";" + count + ";" + blankSignatureNames[i].ToString();
                                         }
 
 
@@ -582,13 +582,13 @@ namespace SignTool
 
                 // Signed fields get no control. Their validity icon is drawn straight onto _hBMP
                 // at the field's top-left, at the icon's own size.
-                IList<string> vsa = _reader.AcroFields.GetSignatureNames();
+                IList<string> signatureNames = _reader.AcroFields.GetSignatureNames();
 
-                if (vsa.Count > 0)
+                if (signatureNames.Count > 0)
                 {
-                    for (int i = 0; i < vsa.Count; i++)
+                    for (int i = 0; i < signatureNames.Count; i++)
                     {
-                        iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(vsa[i].ToString());
+                        iTextSharp.text.pdf.FieldPositionList poslist = _reader.AcroFields.GetFieldPositions(signatureNames[i].ToString());
 
                         if (poslist.Count > 0)
                         {
@@ -607,7 +607,7 @@ namespace SignTool
                                 _sigY1 = (int)(((Math.Ceiling(poslist[0].position.Top)) + (_ActualPageHeight - _CropTop)) * _imageDPI) / 72;
 
                                 Bitmap image;
-                                image = GetSignatureValidityIcon(vsa[i].ToString());
+                                image = GetSignatureValidityIcon(signatureNames[i].ToString());
 
                                 if (image != null)
                                 {
