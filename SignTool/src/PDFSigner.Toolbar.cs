@@ -752,17 +752,17 @@ namespace SignTool
             AcroFields.Item fld = fields.GetFieldItem(fieldName);
             FieldPositionList fieldPositions = fields.GetFieldPositions(fieldName);
             string[] choice_sel = fields.GetListSelection(fieldName);
-            string[] choice_exp = fields.GetListOptionDisplay(fieldName);
-            string[] choice_exp1 = fields.GetListOptionExport(fieldName);
+            string[] choice_display = fields.GetListOptionDisplay(fieldName);
+            string[] choice_export = fields.GetListOptionExport(fieldName);
 
             string fontColor = string.Empty;
             int FontSize = 0;
-            string fthickcolor = string.Empty;
+            string fontStyle = string.Empty;
             string fontFamilyname = string.Empty;
             if (fld != null)
             {
                 PdfDictionary widget = fld.GetValue(0);
-                GetFontdataFromdictionary(ref fontColor, ref FontSize, ref fthickcolor, ref fontFamilyname, fieldPositions, widget, fld, false, kidIndex);
+                GetFontdataFromdictionary(ref fontColor, ref FontSize, ref fontStyle, ref fontFamilyname, fieldPositions, widget, fld, false, kidIndex);
             }
 
             string pageNo = hToolcmbNavigation.SelectedItem.ToString();
@@ -788,14 +788,14 @@ namespace SignTool
             }
 
             // The selected index is that of the first selected export value, 0 when none.
-            int x = 0;
-            if (choice_sel != null && choice_sel.Length > 0 && choice_exp1 != null)
+            int selectedIndex = 0;
+            if (choice_sel != null && choice_sel.Length > 0 && choice_export != null)
             {
-                for (int j = 0; j < choice_exp1.Length; j++)
+                for (int j = 0; j < choice_export.Length; j++)
                 {
-                    if (choice_exp1[j] == choice_sel[0])
+                    if (choice_export[j] == choice_sel[0])
                     {
-                        x = j;
+                        selectedIndex = j;
                         break;
                     }
                 }
@@ -803,23 +803,23 @@ namespace SignTool
 
             // Display text → export value, falling back to the display text, as in CopyListBox.
             Dictionary<object, object> dictKeyValuePair = null;
-            if (choice_exp1 != null && choice_exp != null)
+            if (choice_export != null && choice_display != null)
             {
                 dictKeyValuePair = new Dictionary<object, object>();
-                for (int j = 0; j < choice_exp.Length; j++)
+                for (int j = 0; j < choice_display.Length; j++)
                 {
-                    if (j < choice_exp1.Length && choice_exp1[j] != null)
+                    if (j < choice_export.Length && choice_export[j] != null)
                     {
-                        dictKeyValuePair[choice_exp[j]] = choice_exp1[j];
+                        dictKeyValuePair[choice_display[j]] = choice_export[j];
                     }
                     else
                     {
-                        dictKeyValuePair[choice_exp[j]] = choice_exp[j];
+                        dictKeyValuePair[choice_display[j]] = choice_display[j];
                     }
                 }
             }
 
-            return InsertComboBoxProperties(pageNo, pg_height, choice_exp, choice_sel, choice_exp1, x, fontFamilyname, fthickcolor, FontSize, fontColor, enterText, true, toolTip, dictKeyValuePair);
+            return InsertComboBoxProperties(pageNo, pg_height, choice_display, choice_sel, choice_export, selectedIndex, fontFamilyname, fontStyle, FontSize, fontColor, enterText, true, toolTip, dictKeyValuePair);
         }
 
         /// <summary>
