@@ -261,8 +261,7 @@ namespace SignTool
             rect = rect.Replace(",", " ");
             string pts = obj.ConvertToString(rect);
             var match = System.Text.RegularExpressions.Regex.Match(pts, @"\D*(\d+)\D*(\d+)\D*(\d+)\D*(\d+)");
-            var rec = new System.Drawing.Rectangle(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value), int.Parse(match.Groups[4].Value));
-            return rec;
+            return new System.Drawing.Rectangle(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value), int.Parse(match.Groups[4].Value));
         }
         /// <summary>
         /// This function saves the form fields rectangle
@@ -291,7 +290,7 @@ namespace SignTool
                 float fieldURY = 0.0f;
 
                 iTextSharp.text.Rectangle fieldRect = null;
-                bool isSignxed = false;
+                bool isSigned = false;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
                     if (_secureWithOpenPwd)
@@ -308,15 +307,15 @@ namespace SignTool
                     // revision.
                     if (_reader.AcroFields.GetSignatureNames().Count > 0)
                     {
-                        isSignxed = true;
+                        isSigned = true;
                     }
                     else
                     {
-                        isSignxed = false;
+                        isSigned = false;
                     }
 
                     System.Drawing.Rectangle ri = new System.Drawing.Rectangle();
-                    _stamper = new PdfStamper(_reader, memoryStream, '\0', isSignxed);
+                    _stamper = new PdfStamper(_reader, memoryStream, '\0', isSigned);
                     AcroFields formFields = _stamper.AcroFields;
                     bool isFilled = false;
 

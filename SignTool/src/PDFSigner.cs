@@ -505,7 +505,7 @@ namespace SignTool
                         if (previousImage != null) previousImage.Dispose();
                         _innerpic.Top = 0;
                         _innerpic.Left = 0;
-                        this._innerpic.Image = (System.Drawing.Image)this._hBMP;
+                        this._innerpic.Image = this._hBMP;
                         this._innerpic.Size = this._innerpic.Image.Size;
                         // Runtime field controls from the previous page or zoom are released
                         // before the fields are rebuilt for this render.
@@ -667,7 +667,7 @@ namespace SignTool
                 int y = ((int)(Math.Ceiling(bottom) * this._imageDPI) / 72);
                 int width = ((int)(Math.Ceiling(fldPosition.Width) * this._imageDPI) / 72);
                 int height = ((int)(Math.Ceiling(fldPosition.Height) * this._imageDPI) / 72);
-                string rbosTag = string.Empty;
+                string fieldTag = string.Empty;
                 if (fontDataExists)
                 {
                     ApplyExistingFontDetails(txtBox, fontdetails, colorName);
@@ -695,13 +695,13 @@ namespace SignTool
                     // The tag is a ';'-separated record that other handlers index by position.
                     // Index 1 is the tooltip and index 2 the locked flag ("True" or "False"). Keep
                     // this order, and note that fieldName is last and may itself contain ';'.
-                    rbosTag = "Multiline" + ";" + toolTip + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";" + fldPosition.Top + ";" + pageNumber + ";" + txtBox.Bounds + ";" + kidIndex + ";" + aligment + ";" + fieldName;
+                    fieldTag = "Multiline" + ";" + toolTip + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";" + fldPosition.Top + ";" + pageNumber + ";" + txtBox.Bounds + ";" + kidIndex + ";" + aligment + ";" + fieldName;
                 }
                 else
                 {
-                    rbosTag = "Singleline" + ";" + toolTip + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";" + fldPosition.Top + ";" + pageNumber + ";" + txtBox.Bounds + ";" + kidIndex + ";" + aligment + ";" + fieldName;
+                    fieldTag = "Singleline" + ";" + toolTip + ";" + locked + ";" + fldPosition.Left + ";" + fldPosition.Bottom + ";" + fldPosition.Right + ";" + fldPosition.Top + ";" + pageNumber + ";" + txtBox.Bounds + ";" + kidIndex + ";" + aligment + ";" + fieldName;
                 }
-                txtBox.Tag = rbosTag;
+                txtBox.Tag = fieldTag;
                 txtBox.ShortcutsEnabled = false;
                 // Mono ignores ShortcutsEnabled: an empty menu keeps its own edit menu away.
                 txtBox.ContextMenu = new ContextMenu();
