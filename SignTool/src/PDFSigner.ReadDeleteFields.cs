@@ -27,8 +27,8 @@ namespace SignTool
 		{
 			try
 			{
-				// do not remove Opt assignment; We need to make sure the next declarations are within try catch
-				AcroFields.Item Opt = null;
+				// do not remove fieldItem assignment; We need to make sure the next declarations are within try catch
+				AcroFields.Item fieldItem = null;
 				// local variables
 				bool multiSelect = false, locked = false, colorStringDefined = false;
 				string[] fontdetails = null;
@@ -44,11 +44,11 @@ namespace SignTool
 					{
 						if (hToolcmbNavigation.SelectedIndex + 1 == fieldPositions[j].page)
 						{
-							Opt = acroFlds.GetFieldItem(listBoxName); // For List and Combo Box - Options
+							fieldItem = acroFlds.GetFieldItem(listBoxName);
 							// variables local to for
 							string ToolTip = string.Empty;
 
-							if (Opt != null)
+							if (fieldItem != null)
 							{
 								PdfDictionary Merge = null;
 								// For a field with several widgets, the merged item dictionary at
@@ -56,11 +56,11 @@ namespace SignTool
 								// itself is read.
 								if (fieldPositions.Count > 1)
 								{
-									Merge = Opt.GetValue(j);
+									Merge = fieldItem.GetValue(j);
 								}
 								else
 								{
-									Merge = Opt.GetWidget(j);
+									Merge = fieldItem.GetWidget(j);
 								}
 								if (Merge != null)
 								{
@@ -71,7 +71,7 @@ namespace SignTool
 									{
 										// The widget's own DA is preferred, and the merged
 										// dictionary's DA is used only when the widget has none.
-										DA = Opt.GetWidget(j).GetAsString(PdfName.DA);
+										DA = fieldItem.GetWidget(j).GetAsString(PdfName.DA);
 										if (DA == null) DA = Merge.GetAsString(PdfName.DA); // Now merge
 										if (DA != null)
 											colorStringDefined = true;
@@ -178,7 +178,7 @@ namespace SignTool
 									}
 								}
 							}
-							// The control is added even when Opt is null or a flag lookup failed,
+							// The control is added even when fieldItem is null or a flag lookup failed,
 							// using whatever colour and flag values earlier widgets left behind.
 							string[] stValues = acroFlds.GetListSelection(listBoxName);
 							string[] stDisplay = acroFlds.GetListOptionDisplay(listBoxName);
@@ -199,8 +199,8 @@ namespace SignTool
 		{
 			try
 			{
-				// do not remove Opt assignment; We need to make sure the next declarations are within try catch
-				AcroFields.Item Opt = null;
+				// do not remove fieldItem assignment; We need to make sure the next declarations are within try catch
+				AcroFields.Item fieldItem = null;
 
 				// local variables
 				bool colorStringDefined = false, enterText = false, locked = false;
@@ -217,17 +217,17 @@ namespace SignTool
 							// variables local to for
 							string ToolTip = string.Empty;
 
-							Opt = AcroFlds.GetFieldItem(comboBoxName); // For List and Combo Box - Options
-							if (Opt != null)
+							fieldItem = AcroFlds.GetFieldItem(comboBoxName);
+							if (fieldItem != null)
 							{
 								PdfDictionary Merge = null;
 								if (FldPositions.Count > 1)
 								{
-									Merge = Opt.GetValue(j);
+									Merge = fieldItem.GetValue(j);
 								}
 								else
 								{
-									Merge = Opt.GetWidget(j);
+									Merge = fieldItem.GetWidget(j);
 								}
 								if (Merge != null)
 								{
@@ -235,7 +235,7 @@ namespace SignTool
 									PdfString DA = null;
 									if (FldPositions.Count > 1)
 									{
-										DA = Opt.GetWidget(j).GetAsString(PdfName.DA);
+										DA = fieldItem.GetWidget(j).GetAsString(PdfName.DA);
 										if (DA == null) DA = Merge.GetAsString(PdfName.DA); // Now merge
 										if (DA != null)
 											colorStringDefined = true;
@@ -404,19 +404,19 @@ namespace SignTool
 					_reader = new PdfReader(_pdfFile);
 				if (_reader != null)
 				{
-					AcroFields.Item Opt = _reader.AcroFields.GetFieldItem(signFldName);
-					if (Opt != null)
+					AcroFields.Item fieldItem = _reader.AcroFields.GetFieldItem(signFldName);
+					if (fieldItem != null)
 					{
-						var Merge = Opt.GetWidget(0);
+						var widget = fieldItem.GetWidget(0);
 
-						if (Merge != null)
+						if (widget != null)
 						{
 							// The widget's LOCK entry may be an indirect reference, so it is
 							// resolved before being read as a dictionary.
-							PdfDictionary field = (PdfDictionary)PdfReader.GetPdfObject(Merge.Get(PdfName.LOCK));
-							if (field != null)
+							PdfDictionary lockDict = (PdfDictionary)PdfReader.GetPdfObject(widget.Get(PdfName.LOCK));
+							if (lockDict != null)
 							{
-								PdfName Action = (PdfName)field.Get(PdfName.ACTION);
+								PdfName Action = (PdfName)lockDict.Get(PdfName.ACTION);
 								if (Action != null)
 								{
 									// "/Include" makes read-only only the fields listed in FIELDS;
@@ -424,7 +424,7 @@ namespace SignTool
 									// "/All" makes read-only every field.
 									if (Action.ToString() == "/Include")
 									{
-										PdfArray arr = (PdfArray)field.Get(PdfName.FIELDS);
+										PdfArray arr = (PdfArray)lockDict.Get(PdfName.FIELDS);
 										if (arr != null && arr.Size > 0)
 										{
 											_memoryStream = null;
@@ -482,9 +482,9 @@ namespace SignTool
 									// These checks run one after another on the same action name
 									// rather than as else branches, so only the one that matches
 									// does anything.
-									if (((PdfName)field.Get(PdfName.ACTION)).ToString() == "/Exclude")
+									if (((PdfName)lockDict.Get(PdfName.ACTION)).ToString() == "/Exclude")
 									{
-										PdfArray arr = (PdfArray)field.Get(PdfName.FIELDS);
+										PdfArray arr = (PdfArray)lockDict.Get(PdfName.FIELDS);
 										if (arr != null && arr.Size > 0 && _reader.AcroFields.Fields.Count > 0)
 										{
 											_memoryStream = null;
@@ -554,7 +554,7 @@ namespace SignTool
 									}
 									// "/All" has no FIELDS array to check; it needs only at least
 									// one field in the form.
-									if (((PdfName)field.Get(PdfName.ACTION)).ToString() == "/All")
+									if (((PdfName)lockDict.Get(PdfName.ACTION)).ToString() == "/All")
 									{
 										if (_reader.AcroFields.Fields.Count > 0)
 										{
