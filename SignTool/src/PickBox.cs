@@ -34,7 +34,7 @@ namespace SignTool
         private int _startx;
         private int _starty;
         private Point _startMouse;
-        private System.Windows.Forms.Control _myControl = null;
+        private System.Windows.Forms.Control _lastControl = null;
         private System.Windows.Forms.Control.ControlCollection c = null;
         private Color _boxColor = Color.White;
         private System.Windows.Forms.Label[] _lbl = new Label[8];
@@ -73,7 +73,7 @@ namespace SignTool
                 _lbl[i].MouseMove += new MouseEventHandler(lbl_MouseMove);
                 _lbl[i].MouseUp += new MouseEventHandler(lbl_MouseUp);
 
-                _myControl = _mControl;
+                _lastControl = _mControl;
             }
         }
         #endregion
@@ -118,7 +118,7 @@ namespace SignTool
                     _mControl.MouseMove -= new MouseEventHandler(ctl_MouseMove);
                     _mControl.MouseUp -= new MouseEventHandler(ctl_MouseUp);
                     _mControl.KeyDown -= new System.Windows.Forms.KeyEventHandler(this.ctl_KeyDown);
-                    _myControl = _mControl;
+                    _lastControl = _mControl;
                     _mControl = null;
                 }
             }
@@ -135,7 +135,7 @@ namespace SignTool
             if (_mControl != null)
             {
                 _mControl.Cursor = oldCursor;
-                _myControl = _mControl;
+                _lastControl = _mControl;
                 _mControl.MouseDown -= new MouseEventHandler(ctl_MouseDown);
                 _mControl.MouseMove -= new MouseEventHandler(ctl_MouseMove);
                 _mControl.MouseUp -= new MouseEventHandler(ctl_MouseUp);
@@ -167,7 +167,7 @@ namespace SignTool
                 {
                     _lbl[i].Visible = true;
                 }
-                _myControl = _mControl;
+                _lastControl = _mControl;
             }
         }
         private void HideHandles()
@@ -267,7 +267,7 @@ namespace SignTool
                         // 150*204/96 = 318.
                         comboHeight = 204 * (int)_imageDPI/ 96;
                         _mControl.SetBounds(_mControl.Left, _mControl.Top, this._mControl.Width, comboHeight);
-                        _myControl = _mControl;
+                        _lastControl = _mControl;
                     }
                 }
                 // Dibujar los nuevos limites
@@ -300,7 +300,7 @@ namespace SignTool
                     _lbl[i].SetBounds(xArr[i], yArr[i], _boxSize, _boxSize);
                 }
 
-                this._myControl = this._mControl;
+                this._lastControl = this._mControl;
             }
         }
         /// <summary>
@@ -406,9 +406,9 @@ namespace SignTool
             _starty = e.Y;
             HideHandles();
 
-            if (_myControl != null)
+            if (_lastControl != null)
             {
-                c = new Control.ControlCollection(_myControl);
+                c = new Control.ControlCollection(_lastControl);
             }
         }
         private void ctl_MouseMove(object sender, MouseEventArgs e)
@@ -434,7 +434,7 @@ namespace SignTool
                 _mControl.Left = xLeft;
                 _mControl.Top = yTop;
                 this._isControlMoved = true;
-                this._myControl = this._mControl;
+                this._lastControl = this._mControl;
             }
         }
         private void ctl_MouseUp(object sender, MouseEventArgs e)
@@ -498,7 +498,7 @@ namespace SignTool
             }
             this._isControlMoved = true;
             this.MoveHandles();
-            this._myControl = _mControl;
+            this._lastControl = _mControl;
         }
         #endregion
 
