@@ -491,8 +491,6 @@ namespace SignTool
         /// <returns></returns>
         private iTextSharp.text.Rectangle CheckFormFieldsWHValues(Control ctrl, iTextSharp.text.Rectangle ctrlRect, System.Drawing.Rectangle oldRect)
         {
-            iTextSharp.text.Rectangle dRect = null;
-
             // Minimum sizes in PDF points are 18x18 for list boxes, 15x15 for picture boxes, and
             // 12x12 for other controls. Combos need only a width of at least 12, and their height
             // must not exceed 150. Any failing rectangle yields null, which the callers treat as
@@ -501,32 +499,28 @@ namespace SignTool
             {
                 if (ctrlRect.Width >= 18 && ctrlRect.Height >= 18)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else if (ctrl is PictureBox)
             {
                 if (ctrlRect.Width >= 15 && ctrlRect.Height >= 15)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else if (ctrl is ixsaLiaCombo)
             {
                 if (ctrlRect.Width >= 12 && ctrlRect.Height <= 150)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else
             {
                 if (ctrlRect.Width >= 12 && ctrlRect.Height >= 12)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             return null;
