@@ -120,10 +120,10 @@ namespace SignTool
 
                 // The rectangle the user drew is in PDF points with a top-left origin: x grows
                 // right, y grows down from the top of the page.
-                float location0 = _x1Pos;
-                float location2 = _x2Pos;
-                float location1 = _y1Pos;
-                float location3 = _y2Pos;
+                float fieldLeft = _x1Pos;
+                float fieldRight = _x2Pos;
+                float fieldTop = _y1Pos;
+                float fieldBottom = _y2Pos;
 
                 pageNo = String.Empty;
 
@@ -190,17 +190,17 @@ namespace SignTool
                 // A box that runs past the right edge is shifted left by the overflow, so its
                 // width is kept. With a page 612 wide and a box from 580 to 650, excess is 38 and
                 // the box becomes 542 to 612.
-                if (location2 > actualWidth)
+                if (fieldRight > actualWidth)
                 {
-                    excessWidth = location2 - actualWidth;
-                    location0 = location0 - excessWidth;
-                    location2 = actualWidth;
+                    excessWidth = fieldRight - actualWidth;
+                    fieldLeft = fieldLeft - excessWidth;
+                    fieldRight = actualWidth;
                 }
                 // A box that runs past the bottom is clipped, not shifted, so it loses height
                 // there. Only the right and bottom edges are adjusted here.
-                if (location3 > actualHeight)
+                if (fieldBottom > actualHeight)
                 {
-                    location3 = actualHeight;
+                    fieldBottom = actualHeight;
                 }
 
 
@@ -208,7 +208,7 @@ namespace SignTool
 
                 // This flips y into PDF space, where the origin is bottom-left. On a page 792
                 // high, y values 100 and 140 become 692 and 652.
-                position = new iTextSharp.text.Rectangle(location0, actualHeight - location1, location2, actualHeight - location3);
+                position = new iTextSharp.text.Rectangle(fieldLeft, actualHeight - fieldTop, fieldRight, actualHeight - fieldBottom);
 
 
                 signature.SetWidget(position, PdfAnnotation.HIGHLIGHT_INVERT);

@@ -1275,8 +1275,8 @@ namespace SignTool
             for (int i = 0; i + 1 < array.Size; i += 2)
             {
                 PdfDictionary efDict = array.GetAsDict(i + 1);
-                PdfString k = (PdfString)efDict.Get(PdfName.F);
-                if (k == null || k.ToString() != removedName)
+                PdfString fileName = (PdfString)efDict.Get(PdfName.F);
+                if (fileName == null || fileName.ToString() != removedName)
                 {
                     keptFiles.Add(array[i]);
                     keptFiles.Add(array[i + 1]);
