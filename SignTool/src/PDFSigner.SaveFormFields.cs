@@ -261,8 +261,7 @@ namespace SignTool
             rect = rect.Replace(",", " ");
             string pts = obj.ConvertToString(rect);
             var match = System.Text.RegularExpressions.Regex.Match(pts, @"\D*(\d+)\D*(\d+)\D*(\d+)\D*(\d+)");
-            var rec = new System.Drawing.Rectangle(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value), int.Parse(match.Groups[4].Value));
-            return rec;
+            return new System.Drawing.Rectangle(int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value), int.Parse(match.Groups[4].Value));
         }
         /// <summary>
         /// This function saves the form fields rectangle
@@ -291,7 +290,7 @@ namespace SignTool
                 float fieldURY = 0.0f;
 
                 iTextSharp.text.Rectangle fieldRect = null;
-                bool isSignxed = false;
+                bool isSigned = false;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
                     if (_secureWithOpenPwd)
@@ -308,15 +307,15 @@ namespace SignTool
                     // revision.
                     if (_reader.AcroFields.GetSignatureNames().Count > 0)
                     {
-                        isSignxed = true;
+                        isSigned = true;
                     }
                     else
                     {
-                        isSignxed = false;
+                        isSigned = false;
                     }
 
                     System.Drawing.Rectangle ri = new System.Drawing.Rectangle();
-                    _stamper = new PdfStamper(_reader, memoryStream, '\0', isSignxed);
+                    _stamper = new PdfStamper(_reader, memoryStream, '\0', isSigned);
                     AcroFields formFields = _stamper.AcroFields;
                     bool isFilled = false;
 
@@ -492,8 +491,6 @@ namespace SignTool
         /// <returns></returns>
         private iTextSharp.text.Rectangle CheckFormFieldsWHValues(Control ctrl, iTextSharp.text.Rectangle ctrlRect, System.Drawing.Rectangle oldRect)
         {
-            iTextSharp.text.Rectangle dRect = null;
-
             // Minimum sizes in PDF points are 18x18 for list boxes, 15x15 for picture boxes, and
             // 12x12 for other controls. Combos need only a width of at least 12, and their height
             // must not exceed 150. Any failing rectangle yields null, which the callers treat as
@@ -502,32 +499,28 @@ namespace SignTool
             {
                 if (ctrlRect.Width >= 18 && ctrlRect.Height >= 18)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else if (ctrl is PictureBox)
             {
                 if (ctrlRect.Width >= 15 && ctrlRect.Height >= 15)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else if (ctrl is ixsaLiaCombo)
             {
                 if (ctrlRect.Width >= 12 && ctrlRect.Height <= 150)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             else
             {
                 if (ctrlRect.Width >= 12 && ctrlRect.Height >= 12)
                 {
-                    dRect = ctrlRect;
-                    return dRect;
+                    return ctrlRect;
                 }
             }
             return null;
