@@ -430,7 +430,7 @@ public class DocumentJobsTests
             Assert.True(On(form, "mnuToolsExportMetaData"));
             ChooseFolder(folder);
             Ui.Click("OK");
-            Ui.Handler(form, "mnuToolsExportmetadta_Click");
+            Ui.Handler(form, "mnuToolsExportMetaData_Click");
             Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
         });
         string xml = File.ReadAllText(Path.Combine(folder, "fields.xml"));
@@ -483,7 +483,7 @@ public class DocumentJobsTests
             var form = TestPdf.Start(path);
             ChooseFolder(folder);
             Ui.Click("OK");
-            Ui.Handler(form, "mnuToolsExportmetadta_Click");
+            Ui.Handler(form, "mnuToolsExportMetaData_Click");
             Assert.Contains(Ui.Seen, s => s.Contains("exported successfully"));
         });
         var fields = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "states.xml")).Descendants().Where(e => e.Name.LocalName == "Field" && e.HasElements)

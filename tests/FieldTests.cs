@@ -513,7 +513,7 @@ public class FieldTests
         Ui.Run(() =>
         {
             var form = TestPdf.Start(path);
-            var handles = Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl");
+            var handles = Ui.Get<Label[]>(Ui.Get(form, "_pickBox"), "_lbl");
             // Pressed and released off it, no field is selected yet: Ctrl+Right leaves "Name".
             Mouse(Overlay(form, "Name"), 5, 5, 5, 5);
             Ui.Call(Overlay(form, "Name"), "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
@@ -709,7 +709,7 @@ public class FieldTests
             var field = Overlay(form, "Name");
             Mouse(field, 5, 5, 5, 5);
             Ui.Call(field, "OnClick", EventArgs.Empty);
-            Assert.DoesNotContain(Ui.Get<Label[]>(Ui.Get(form, "_picBox"), "_lbl"), l => l.Visible);
+            Assert.DoesNotContain(Ui.Get<Label[]>(Ui.Get(form, "_pickBox"), "_lbl"), l => l.Visible);
             Ui.Answer(f =>
             {
                 Assert.False(Ui.Get<TextBox>(f, "txtXPosition").Enabled);

@@ -510,7 +510,7 @@ namespace SignTool
             mnuToolsExportMetaData.Name = "mnuToolsExportMetaData";
             mnuToolsExportMetaData.Size = new System.Drawing.Size(217, 22);
             mnuToolsExportMetaData.Text = "Export Field Definition Data";
-            mnuToolsExportMetaData.Click += new EventHandler(mnuToolsExportmetadta_Click);
+            mnuToolsExportMetaData.Click += new EventHandler(mnuToolsExportMetaData_Click);
 
             //
             // fileToolStripMenuItem

@@ -26,7 +26,7 @@ namespace SignTool
         #region Runtime controls
         private SplitContainer _splitter1;
         private Panel _pnlDefaultPanel;
-        private PickBox _picBox;
+        private PickBox _pickBox;
         private ContextMenuStrip _contextProperties;
         private ToolStripMenuItem _rightClickProperties;
         private ToolStripMenuItem _rightClickCopyMnu;
@@ -164,7 +164,7 @@ namespace SignTool
             this._pnlDefaultPanel.BringToFront();
             this._splitter1.BringToFront();
 
-            this._picBox = new PickBox();
+            this._pickBox = new PickBox();
 
             // Menu of the form-field overlays and of the empty page.
             this._rightClickProperties = new ToolStripMenuItem("Properties");
@@ -865,7 +865,7 @@ namespace SignTool
         {
             try
             {
-                this._picBox.UnWireAllWiredControls();
+                this._pickBox.UnWireAllWiredControls();
                 for (int i = this._innerpic.Controls.Count - 1; i >= 0; i--)
                 {
                     Control control = this._innerpic.Controls[i];

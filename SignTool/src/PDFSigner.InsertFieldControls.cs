@@ -130,7 +130,7 @@ namespace SignTool
         {
             // Save is enabled only when a drag actually moved the control. A plain click leaves it
             // alone.
-            if (_picBox.IsControlMoved == true)
+            if (_pickBox.IsControlMoved == true)
             {
                 hToolSave.Enabled = true;
                 mnuFileSave.Enabled = true;
@@ -217,8 +217,8 @@ namespace SignTool
                         // is set.
                         if (_securedDoc == true)
                         {
-                            _picBox.InnerPic = _innerpic;
-                            _picBox.WireControl(chkbox);
+                            _pickBox.InnerPic = _innerpic;
+                            _pickBox.WireControl(chkbox);
                         }
                     }
                     else
@@ -245,7 +245,7 @@ namespace SignTool
                     // Field rectangles are saved before unwiring. Otherwise a move still in
                     // progress would be dropped when the context menu opens.
                     SaveFormFieldRectangles();
-                    _picBox.UnWireAllWiredControls();
+                    _pickBox.UnWireAllWiredControls();
                     _innerpic.Refresh();
 
                     _rightClickProperties.Visible = true;
@@ -278,7 +278,7 @@ namespace SignTool
         private void chkbox_LostFocus(object sender, System.EventArgs e)
         {
             // Losing focus releases every wired control, so no drag handles stay attached.
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
         }
 
         /// <summary>
@@ -574,7 +574,7 @@ namespace SignTool
 
         private void lstBox_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (_picBox.IsControlMoved == true)
+            if (_pickBox.IsControlMoved == true)
             {
                 hToolSave.Enabled = true;
                 mnuFileSave.Enabled = true;
@@ -624,15 +624,15 @@ namespace SignTool
 
                         if (_securedDoc == true)
                         {
-                            _picBox.InnerPic = _innerpic;
-                            _picBox.WireControl(lstbox);
+                            _pickBox.InnerPic = _innerpic;
+                            _pickBox.WireControl(lstbox);
                         }
                     }
                 }
                 else
                 {
                     SaveFormFieldRectangles();
-                    _picBox.UnWireAllWiredControls();
+                    _pickBox.UnWireAllWiredControls();
                     _innerpic.Refresh();
 
                     if (GetSignedFieldCount() > 0 || m_SecureOptions.ToolListbox == false)
@@ -660,7 +660,7 @@ namespace SignTool
 
         private void lstBox_LostFocus(object sender, System.EventArgs e)
         {
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
         }
 
         /// <summary>
@@ -931,7 +931,7 @@ namespace SignTool
         private void cmbBox_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // Save is enabled only after an actual move.
-            if (_picBox.IsControlMoved == true)
+            if (_pickBox.IsControlMoved == true)
             {
                 hToolSave.Enabled = true;
                 mnuFileSave.Enabled = true;

@@ -40,8 +40,8 @@ namespace SignTool
                         }
                         if (_securedDoc)
                         {
-                            _picBox.InnerPic = _innerpic;
-                            _picBox.WireControl(combo);
+                            _pickBox.InnerPic = _innerpic;
+                            _pickBox.WireControl(combo);
                         }
                     }
                 }
@@ -54,7 +54,7 @@ namespace SignTool
                     SaveFormFieldRectangles();
                     // Every wired control is released before the menu opens, so the drag handles
                     // do not stay on another field.
-                    _picBox.UnWireAllWiredControls();
+                    _pickBox.UnWireAllWiredControls();
                     _innerpic.Refresh();
                     string actFieldName = tagValues[10];
                     _rightClickProperties.Visible = true;
@@ -90,7 +90,7 @@ namespace SignTool
         /// </summary>
         private void cmbBox_LostFocus(object sender, EventArgs e)
         {
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
 
         }
 
@@ -350,7 +350,7 @@ namespace SignTool
                     // The file is written only after everything above succeeds. A write failure
                     // leaves the file on disk as it was.
                     System.IO.File.WriteAllBytes(_pdfFile, _memoryStream.ToArray());
-                    SetCursorPosition();
+                    SaveFieldsAndRedraw();
                     _memoryStream.Dispose();
                     signFldAdded = true;
 
@@ -673,7 +673,7 @@ namespace SignTool
         /// </summary>
         private void pic_MouseUp(object sender, MouseEventArgs e)
         {
-            if (_picBox.IsControlMoved)
+            if (_pickBox.IsControlMoved)
             {
                 hToolSave.Enabled = true;
                 mnuFileSave.Enabled = true;
@@ -728,8 +728,8 @@ namespace SignTool
                                 // document a left click does nothing more.
                                 if (_securedDoc)
                                 {
-                                    _picBox.InnerPic = _innerpic;
-                                    _picBox.WireControl(ctl);
+                                    _pickBox.InnerPic = _innerpic;
+                                    _pickBox.WireControl(ctl);
                                 }
                             }
                         }
@@ -751,7 +751,7 @@ namespace SignTool
 
                     // Unwiring after the menu is shown stops a drag from starting during the right
                     // click.
-                    _picBox.UnWireAllWiredControls();
+                    _pickBox.UnWireAllWiredControls();
                     _sign = false;
                 }
             }
@@ -765,7 +765,7 @@ namespace SignTool
         private void pic_LostFocus(object sender, EventArgs e)
         {
             _sign = false;
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
         }
 
         #endregion

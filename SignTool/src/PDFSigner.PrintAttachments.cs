@@ -117,7 +117,7 @@ namespace SignTool
         /// <summary>
         /// Saves pending field edits and redraws the page while keeping the current scroll offset.
         /// </summary>
-        void SetCursorPosition()
+        void SaveFieldsAndRedraw()
         {
             bool bResult = SaveAllFormFields();
             if (bResult == true)
@@ -234,7 +234,7 @@ namespace SignTool
                 _pencil = false;
                 // Saving and redrawing comes last so the new field shows up at the same scroll
                 // position.
-                SetCursorPosition();
+                SaveFieldsAndRedraw();
             }
             catch (Exception e)
             {
@@ -271,7 +271,7 @@ namespace SignTool
                 _innerpic.Cursor = Cursors.Default;
                 _radioButton = false;
                 _pencil = false;
-                SetCursorPosition();
+                SaveFieldsAndRedraw();
 
             }
 
@@ -307,7 +307,7 @@ namespace SignTool
                 _innerpic.Refresh();
                 _checkBox = false;
                  _pencil = false;
-                SetCursorPosition();
+                SaveFieldsAndRedraw();
             }
             catch (Exception e)
             {
@@ -347,7 +347,7 @@ namespace SignTool
                 _innerpic.Cursor = Cursors.Default;
                 _listBox = false;
                 _pencil = false;
-                SetCursorPosition();
+                SaveFieldsAndRedraw();
             }
             catch (Exception e)
             {
@@ -393,7 +393,7 @@ namespace SignTool
                 _innerpic.Cursor = Cursors.Default;
                 _comboBox = false;
                 _pencil = false;
-                SetCursorPosition();
+                SaveFieldsAndRedraw();
             }
             catch (Exception e)
             {
@@ -781,7 +781,7 @@ namespace SignTool
                         }
                         // Attachment names must be unique in the document; a name already present
                         // is refused.
-                        if (_rflMenu.CheckForAttachFileExists(_reader.Catalog, textValue))
+                        if (_attachments.CheckForAttachFileExists(_reader.Catalog, textValue))
                         {
                             MessageBox.Show("The selected file already exists.", "ixsaLia Forms Designer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return false;

@@ -126,7 +126,7 @@ namespace SignTool
                                 // just above, which releases its hold on the file before the
                                 // write.
                                 File.WriteAllBytes(_pdfFile, _memoryStream.ToArray());
-                                SetCursorPosition();
+                                SaveFieldsAndRedraw();
                             }
                         }
                         catch
@@ -194,7 +194,7 @@ namespace SignTool
 
                     _textBox = false;
                     _pencil = false;
-                    SetCursorPosition();
+                    SaveFieldsAndRedraw();
 
                     if (_signaturePanelTree && _CopyBlankSignatureField)
                     {

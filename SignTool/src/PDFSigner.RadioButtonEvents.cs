@@ -102,7 +102,7 @@ namespace SignTool
         private void radioBtn_MouseUp(object sender, MouseEventArgs e)
         {
             // Saving becomes available only when a drag actually moved the control.
-            if (_picBox.IsControlMoved)
+            if (_pickBox.IsControlMoved)
             {
                 this.hToolSave.Enabled = true;
                 this.mnuFileSave.Enabled = true;
@@ -164,8 +164,8 @@ namespace SignTool
                             if (_securedDoc)
                             {
 
-                                _picBox.InnerPic = this._innerpic;
-                                _picBox.WireControl(radioBtn);
+                                _pickBox.InnerPic = this._innerpic;
+                                _pickBox.WireControl(radioBtn);
                             }
                         }
 
@@ -176,7 +176,7 @@ namespace SignTool
                             // Any other button saves the current rectangles and drops all drag
                             // wiring before the context menu opens.
                             SaveFormFieldRectangles();
-                            _picBox.UnWireAllWiredControls();
+                            _pickBox.UnWireAllWiredControls();
                             _innerpic.Refresh();
 
                             _rightClickProperties.Visible = true;
@@ -207,7 +207,7 @@ namespace SignTool
         {
             // Leaving the control ends any drag wiring, so a later mouse move does not carry it
             // along.
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
         }
         #endregion Radio Button.
         #endregion

@@ -374,7 +374,7 @@ namespace SignTool
 					// The reader is closed after the dialog returns OK so that the document is
 					// re-read from the file.
 					if (_reader != null) _reader.Close();
-					SetCursorPosition();
+					SaveFieldsAndRedraw();
 					if (_signList) { DrawSignaturePanel(); vToolAttachments.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.Control); vToolSignatureFields.BackColor = System.Drawing.Color.White; } // Previously created Annotation removed
 					return true;
 				}

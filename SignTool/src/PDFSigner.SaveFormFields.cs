@@ -280,7 +280,7 @@ namespace SignTool
                 _stamper.Close();
                 _stamper = null;
             }
-            if (_picBox.IsControlMoved == true)
+            if (_pickBox.IsControlMoved == true)
             {
                 _dirty = true;
 
@@ -477,7 +477,7 @@ namespace SignTool
                     File.WriteAllBytes(_pdfFile, memoryStream.ToArray());
                     // The moved flag is cleared only after a successful write, so a failed save
                     // leaves the move pending.
-                    _picBox.IsControlMoved = false;
+                    _pickBox.IsControlMoved = false;
                 }
 
             }

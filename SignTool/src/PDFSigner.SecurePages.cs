@@ -315,7 +315,7 @@ namespace SignTool
         private void SaveFieldEdits()
         {
             SaveFormFieldRectangles();
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
             if (SaveAllFormFields())
                 SetDirtyFlag();
         }

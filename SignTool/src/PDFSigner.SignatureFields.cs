@@ -28,7 +28,7 @@ namespace SignTool
             try
             {
                 SaveFormFieldRectangles();
-                _picBox.UnWireAllWiredControls();
+                _pickBox.UnWireAllWiredControls();
                 if (!this._signedVersion)
                 {
                     _sign = false;
@@ -781,7 +781,7 @@ namespace SignTool
         /// Exports field definitions as &lt;pdf name&gt;.xml in a chosen folder. The name comes
         /// from _orgPDFFile, while the data is read from _pdfFile.
         /// </summary>
-        private void mnuToolsExportmetadta_Click(object sender, EventArgs e)
+        private void mnuToolsExportMetaData_Click(object sender, EventArgs e)
         {
             _copyMnutag = string.Empty;
             if (_pdfFile == null)
@@ -792,7 +792,7 @@ namespace SignTool
             // Pending rectangle edits are saved before the export, so that they can be included
             // when the file is read.
             SaveFormFieldRectangles();
-            _picBox.UnWireAllWiredControls();
+            _pickBox.UnWireAllWiredControls();
             FolderBrowserDialog dlg = new FolderBrowserDialog();
             DialogResult r = dlg.ShowDialog();
             if (r == DialogResult.OK)

@@ -18,7 +18,7 @@ namespace SignTool
         /// <summary>
         /// Writes out and checks the files embedded in the document for the attachments panel.
         /// </summary>
-        private PdfAttachments _rflMenu = new PdfAttachments();
+        private PdfAttachments _attachments = new PdfAttachments();
 
         #region Win32
 
@@ -752,8 +752,8 @@ namespace SignTool
             AcroFields.Item fld = fields.GetFieldItem(fieldName);
             FieldPositionList fieldPositions = fields.GetFieldPositions(fieldName);
             string[] choice_sel = fields.GetListSelection(fieldName);
-            string[] choice_display = fields.GetListOptionDisplay(fieldName);
-            string[] choice_export = fields.GetListOptionExport(fieldName);
+            string[] choiceDisplay = fields.GetListOptionDisplay(fieldName);
+            string[] choiceExport = fields.GetListOptionExport(fieldName);
 
             string fontColor = string.Empty;
             int FontSize = 0;
@@ -789,11 +789,11 @@ namespace SignTool
 
             // The selected index is that of the first selected export value, 0 when none.
             int selectedIndex = 0;
-            if (choice_sel != null && choice_sel.Length > 0 && choice_export != null)
+            if (choice_sel != null && choice_sel.Length > 0 && choiceExport != null)
             {
-                for (int j = 0; j < choice_export.Length; j++)
+                for (int j = 0; j < choiceExport.Length; j++)
                 {
-                    if (choice_export[j] == choice_sel[0])
+                    if (choiceExport[j] == choice_sel[0])
                     {
                         selectedIndex = j;
                         break;
@@ -803,23 +803,23 @@ namespace SignTool
 
             // Display text → export value, falling back to the display text, as in CopyListBox.
             Dictionary<object, object> dictKeyValuePair = null;
-            if (choice_export != null && choice_display != null)
+            if (choiceExport != null && choiceDisplay != null)
             {
                 dictKeyValuePair = new Dictionary<object, object>();
-                for (int j = 0; j < choice_display.Length; j++)
+                for (int j = 0; j < choiceDisplay.Length; j++)
                 {
-                    if (j < choice_export.Length && choice_export[j] != null)
+                    if (j < choiceExport.Length && choiceExport[j] != null)
                     {
-                        dictKeyValuePair[choice_display[j]] = choice_export[j];
+                        dictKeyValuePair[choiceDisplay[j]] = choiceExport[j];
                     }
                     else
                     {
-                        dictKeyValuePair[choice_display[j]] = choice_display[j];
+                        dictKeyValuePair[choiceDisplay[j]] = choiceDisplay[j];
                     }
                 }
             }
 
-            return InsertComboBoxProperties(pageNo, pg_height, choice_display, choice_sel, choice_export, selectedIndex, fontFamilyname, fontStyle, FontSize, fontColor, enterText, true, toolTip, dictKeyValuePair);
+            return InsertComboBoxProperties(pageNo, pg_height, choiceDisplay, choice_sel, choiceExport, selectedIndex, fontFamilyname, fontStyle, FontSize, fontColor, enterText, true, toolTip, dictKeyValuePair);
         }
 
         /// <summary>
@@ -993,7 +993,7 @@ namespace SignTool
                             if (_dirty)
                             {
                                 File.WriteAllBytes(_pdfFile, _memoryStream.ToArray());
-                                SetCursorPosition();
+                                SaveFieldsAndRedraw();
                             }
                         }
                         catch
@@ -1048,7 +1048,7 @@ namespace SignTool
                         }
                     }
                     SetDirtyFlag();
-                    SetCursorPosition();
+                    SaveFieldsAndRedraw();
                     if (_signaturePanelTree)
                     {
                         DrawSignaturePanel();

@@ -100,7 +100,7 @@ namespace SignTool
             // The view button does nothing until an attachment node has set _attachFileName.
             if (this._attachFileName != string.Empty)
             {
-                this._rflMenu.ViewFile(this._secureWithOpenPwd, this._pdfFile, this._openPwd, this._attachFileName, this._caption, this._encoding, "ixsaLiaFormsDesigner");
+                this._attachments.ViewFile(this._secureWithOpenPwd, this._pdfFile, this._openPwd, this._attachFileName, this._caption, this._encoding, "ixsaLiaFormsDesigner");
             }
         }
 
@@ -213,7 +213,7 @@ namespace SignTool
         {
             try
             {
-                _picBox.UnWireAllWiredControls();
+                _pickBox.UnWireAllWiredControls();
                 if (!File.Exists(this._pdfFile))
                 {
                     return;
@@ -443,8 +443,8 @@ namespace SignTool
                     }
                     // The picture box helper gets the same zoom and DPI, so that moved controls
                     // map back to points consistently.
-                    this._picBox.ZoomPercentage = hToolcmbZoom.SelectedItem.ToString() ;
-                    this._picBox.ImageDPI = this._imageDPI;
+                    this._pickBox.ZoomPercentage = hToolcmbZoom.SelectedItem.ToString() ;
+                    this._pickBox.ImageDPI = this._imageDPI;
                     //Create a Rasterizer.InputPdf
                     Rasterizer.InputPdf pdfFile = null;
                     if (this._secureWithOpenPwd)
@@ -731,7 +731,7 @@ namespace SignTool
 
         private void txtBox_MouseUp(object sender, MouseEventArgs e)
         {
-            if (this._picBox.IsControlMoved)
+            if (this._pickBox.IsControlMoved)
             {
                 this.hToolSave.Enabled = true;
                 this.mnuFileSave.Enabled = true;
@@ -771,7 +771,7 @@ namespace SignTool
 
         private void txtBox_LostFocus(object sender, EventArgs e)
         {
-            this._picBox.UnWireAllWiredControls();
+            this._pickBox.UnWireAllWiredControls();
         }
 
         /// <summary>
@@ -816,8 +816,8 @@ namespace SignTool
                         {
                             if (this._securedDoc)
                             {
-                                this._picBox.InnerPic = this._innerpic;
-                                this._picBox.WireControl(txtBox);
+                                this._pickBox.InnerPic = this._innerpic;
+                                this._pickBox.WireControl(txtBox);
                             }
                         }
                         else
@@ -829,7 +829,7 @@ namespace SignTool
                 else
                 {
                     this.SaveFormFieldRectangles();
-                    this._picBox.UnWireAllWiredControls();
+                    this._pickBox.UnWireAllWiredControls();
                     this._rightClickProperties.Visible = true;
                     if (this.GetSignedFieldCount() > 0 || !this.m_SecureOptions.ToolTextbox)
                     {
