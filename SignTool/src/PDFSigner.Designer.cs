@@ -109,7 +109,7 @@ namespace SignTool
         /// <summary>
         /// Print pdf.
         /// </summary>
-        private System.Windows.Forms.ToolStripMenuItem ptrinToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem printToolStripMenuItem;
 
         /// <summary>
         /// Tool menu
@@ -330,7 +330,7 @@ namespace SignTool
             openToolStripMenuItem = new ToolStripMenuItem();
             saveToolStripMenuItem = new ToolStripMenuItem();
             saveAsToolStripMenuItem = new ToolStripMenuItem();
-            ptrinToolStripMenuItem = new ToolStripMenuItem();
+            printToolStripMenuItem = new ToolStripMenuItem();
             menuStrip1 = new MenuStrip();
             mnuAbout = new ToolStripMenuItem();
             mnuAboutAbout = new ToolStripMenuItem();
@@ -549,11 +549,11 @@ namespace SignTool
             saveAsToolStripMenuItem.Size = new System.Drawing.Size(161, 22);
             saveAsToolStripMenuItem.Text = "SaveAs...";
             //
-            // ptrinToolStripMenuItem
+            // printToolStripMenuItem
             //
-            ptrinToolStripMenuItem.Name = "ptrinToolStripMenuItem";
-            ptrinToolStripMenuItem.Size = new System.Drawing.Size(161, 22);
-            ptrinToolStripMenuItem.Text = "Print...   Ctrl+P";
+            printToolStripMenuItem.Name = "printToolStripMenuItem";
+            printToolStripMenuItem.Size = new System.Drawing.Size(161, 22);
+            printToolStripMenuItem.Text = "Print...   Ctrl+P";
             // 
             // menuStrip1
             // 
