@@ -1,21 +1,3 @@
-using System;
-using System.IO;
-using System.Windows.Forms;
-using System.Diagnostics;
-using System.Drawing;
-using System.Drawing.Printing;
-using System.Security.Cryptography.X509Certificates;
-using System.Security.Cryptography;
-using System.Threading;
-using ceTe.DynamicPDF.Rasterizer;
-
-using iTextSharp.text;
-using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.security;
-using SigUtil;
-using log4net;
-using Microsoft.Win32;
-
 namespace SignTool
 {
 	#region Resources
